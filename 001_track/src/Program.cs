@@ -17,7 +17,8 @@ namespace track
         private const string Usage =
             "usage: track [--settings FILE] COMMAND ...\n" +
             "  saml-request IDP_LOGIN_URL SP_ENTITY_ID ACS_URL [RELAY_STATE]\n" +
-            "  saml-response FILE";
+            "  saml-response FILE\n" +
+            "  tickets list | create NAME | show NAME | save NAME FILE.json | delete NAME | images | add-image FILE | image NAME OUT";
 
         private sealed class UsageException : Exception
         {
@@ -80,6 +81,8 @@ namespace track
                     return SamlRequest(Arguments(args, 4, 5), output);
                 case "saml-response":
                     return SamlResponse(Arguments(args, 2, 2), settings, output);
+                case "tickets":
+                    return Tickets(args, settings, output);
                 default:
                     throw new UsageException();
             }

@@ -12,7 +12,7 @@ using track.application.Models;
 using track.domain;
 using track.domain.Entities;
 using track.domain.Enums;
-using track.infrastructure.logging.AppLog;
+using track.infrastructure.logging;
 
 namespace track.composition
 {

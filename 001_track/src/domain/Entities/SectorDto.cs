@@ -1,0 +1,21 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace track.domain.Entities
+{
+    [Table("Sectors")]
+    public class SectorDto
+    {
+        [Key]
+        public Guid IdSectors { get; set; }
+
+        public int Number { get; set; }
+
+        public string Name { get; set; }
+
+        public bool Active { get; set; }
+
+        public DateTime? DeletedAt { get; set; }
+    }
+}

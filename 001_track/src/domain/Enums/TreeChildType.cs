@@ -1,0 +1,8 @@
+namespace track.domain.Enums
+{
+    public enum TreeChildType
+    {
+        Department,
+        Employee
+    }
+}

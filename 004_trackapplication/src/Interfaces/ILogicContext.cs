@@ -1,0 +1,26 @@
+using track.application.Dtos.Helpers;
+using track.application.Logic;
+using track.infrastructure.logging;
+
+namespace track.application.Interfaces
+{
+    /// <summary>
+    /// The portal's logic context: data access, the session's cached lists, the parameters and the
+    /// log, as the services and reports take them.
+    /// </summary>
+    public interface ILogicContext
+    {
+        ICrudService CrudService { get; }
+
+        AuxiliarTablesDto AuxiliarTables { get; }
+
+        EmployeeDetailsDto EmployeeDetails { get; }
+
+        Parameters Parameters { get; }
+
+        IStaticLog Log { get; }
+
+        /// <summary>Runs a SQL batch and returns the rows it affected.</summary>
+        int ExecuteCustom(string query);
+    }
+}

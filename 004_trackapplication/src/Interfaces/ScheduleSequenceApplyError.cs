@@ -1,0 +1,7 @@
+namespace track.application.Interfaces
+{
+    public enum ScheduleSequenceApplyError
+    {
+        None
+    }
+}

@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using track.application.Dtos.Aggregates;
+using track.application.Dtos.Helpers;
+using track.application.Helpers;
+using track.application.Interfaces;
+using track.application.Logic;
+using track.domain.Entities;
+using track.infrastructure.data.Repositories;
+using track.infrastructure.logging;
+
+namespace track.composition
+{
+    /// <summary>
+    /// The logic context composed on the portal's database: the generic repository, the CRUD service
+    /// behind the session cache, the repositories, the parameters, the session lists and the log.
+    /// </summary>
+    public sealed class Logic : ILogicContext
+    {
+        private readonly GenericRepository _repository;
+        private readonly ICrudService _crud;
+
+        public Logic(string connectionString)
+        {
+            _repository = new GenericRepository(connectionString);
+            _crud = new CrudService(_repository);
+            CrudService = new SessionCacheCrudService(_crud, new SessionCacheSynchronizer(this));
+            Parameters = new Parameters(this);
+            Parameters.Load();
+            LoadAuxiliarTables();
+            LoadEmployeeDetails();
+        }
+
+        public ICrudService CrudService { get; }
+
+        public AuxiliarTablesDto AuxiliarTables { get; private set; }
+
+        public EmployeeDetailsDto EmployeeDetails { get; private set; }
+
+        public Parameters Parameters { get; }
+
+        public IStaticLog Log => AppLog.Log;
+
+        public int ExecuteCustom(string query)
+        {
+            return _repository.ExecuteCustom(query);
+        }
+
+        /// <summary>The rows of T that are not soft-deleted.</summary>
+        private List<T> Active<T>() where T : class
+        {
+            var deletedAt = typeof(T).GetProperty("DeletedAt");
+            return _crud.GetAll<T>().Where(item => deletedAt == null || deletedAt.GetValue(item) == null).ToList();
+        }
+
+        private void LoadAuxiliarTables()
+        {
+            AuxiliarTables = new AuxiliarTablesDto
+            {
+                Departments = Active<DepartmentDto>(),
+                Cities = Active<CityDto>(),
+                CostCenters = Active<CostCenterDto>(),
+                Employees = Active<EmployeeDto>(),
+                Sectors = Active<SectorDto>(),
+                Schedules = Active<ScheduleDto>(),
+                Profiles = Active<ProfileDto>(),
+                Devices = Active<DeviceDto>(),
+                Reasons = Active<ReasonDto>(),
+                ScaleServices = Active<ScaleServiceDto>(),
+                TaskManagements = Active<TaskManagementDto>(),
+                TypeExtraHours = Active<TypeExtraHourDto>()
+            };
+        }
+
+        private void LoadEmployeeDetails()
+        {
+            var tables = AuxiliarTables;
+            EmployeeDetails = new EmployeeDetailsDto
+            {
+                DepartmentList = tables.Departments.ToList(),
+                DeviceList = tables.Devices.ToList(),
+                ReasonList = tables.Reasons.ToList(),
+                SectorList = tables.Sectors.ToList(),
+                ScaleServiceList = tables.ScaleServices.ToList(),
+                TaskManagementList = tables.TaskManagements.ToList(),
+                CostCenterList = tables.CostCenters.ToList(),
+                EmployeeList = tables.Employees.Select(employee => new EmployeeAggregateDto
+                {
+                    Employee = employee,
+                    Department = tables.Departments.FirstOrDefault(department => department.IdDepartment == employee.IdDepartment),
+                    City = tables.Cities.FirstOrDefault(city => city.IdCity == employee.City)
+                }).ToList()
+            };
+            RefreshVisibleScheduleAndProfileLists();
+            var trees = TreeBuilder.GetDepartmentsEmployeesTree(this);
+            EmployeeDetails.TreeDepartmentsList = trees.Item1;
+            EmployeeDetails.TreeDepartmentsEmployeesList = trees.Item2;
+        }
+
+        /// <summary>The enabled schedules and profiles of the session lists are offered for choice.</summary>
+        public void RefreshVisibleScheduleAndProfileLists()
+        {
+            EmployeeDetails.ScheduleList = AuxiliarTables.Schedules.Where(schedule => schedule.Enabled && schedule.DeletedAt == null).ToList();
+            EmployeeDetails.ProfileList = AuxiliarTables.Profiles.Where(profile => profile.Enabled && profile.DeletedAt == null).ToList();
+        }
+
+        /// <summary>
+        /// Reloads from the database the cost centres and/or the tasks (those of one cost centre
+        /// when idCostCenter is given) that the session shows.
+        /// </summary>
+        public void RefreshCostCenterTasksData(bool reloadCostCenters, bool reloadTasks, Guid? idCostCenter)
+        {
+            if (reloadCostCenters)
+                EmployeeDetails.CostCenterList = Active<CostCenterDto>();
+            if (reloadTasks)
+                EmployeeDetails.TaskManagementList = Active<TaskManagementDto>()
+                    .Where(task => idCostCenter == null || task.IdCostCenter == idCostCenter).ToList();
+        }
+    }
+}
