@@ -18,6 +18,7 @@ namespace track
             "usage: track [--settings FILE] COMMAND ...\n" +
             "  saml-request IDP_LOGIN_URL SP_ENTITY_ID ACS_URL [RELAY_STATE]\n" +
             "  saml-response FILE\n" +
+            "  migrate\n" +
             "  tickets list | create NAME | show NAME | save NAME FILE.json | delete NAME | images | add-image FILE | image NAME OUT";
 
         private sealed class UsageException : Exception
@@ -81,6 +82,9 @@ namespace track
                     return SamlRequest(Arguments(args, 4, 5), output);
                 case "saml-response":
                     return SamlResponse(Arguments(args, 2, 2), settings, output);
+                case "migrate":
+                    Arguments(args, 1, 1);
+                    return Migrate(settings, output);
                 case "tickets":
                     return Tickets(args, settings, output);
                 default:

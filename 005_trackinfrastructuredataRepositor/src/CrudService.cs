@@ -34,13 +34,7 @@ namespace track.infrastructure.data.Repositories
             return Select<T>(new[] { CrudFilter.Equal(map.Key.Name, id) }, null).FirstOrDefault();
         }
 
-        public bool Add<T>(T entity) where T : class
-        {
-            var key = EntityMap.For(typeof(T)).Key;
-            if (key.PropertyType == typeof(Guid) && (Guid)key.GetValue(entity) == Guid.Empty)
-                key.SetValue(entity, Guid.NewGuid());
-            return Write(() => _repository.Insert(entity), "add", typeof(T));
-        }
+        public bool Add<T>(T entity) where T : class => Write(() => _repository.Insert(entity), "add", typeof(T));
 
         public bool Update<T>(T entity) where T : class => Write(() => _repository.Update(entity), "update", typeof(T));
 

@@ -89,9 +89,12 @@ namespace track.infrastructure.data.Repositories
             return QueryCustom<T>($"SELECT * FROM [{map.Table}] WHERE [{map.Key.Name}] = @id", new { id }).FirstOrDefault();
         }
 
+        /// <summary>An empty Guid key gets a new value; a given key is kept.</summary>
         public bool Insert<T>(T entity) where T : class
         {
             var map = EntityMap.For(typeof(T));
+            if (map.Key.PropertyType == typeof(Guid) && (Guid)map.Key.GetValue(entity) == Guid.Empty)
+                map.Key.SetValue(entity, Guid.NewGuid());
             string sql = $"INSERT INTO [{map.Table}] ({string.Join(", ", map.Columns.Select(c => "[" + c.Name + "]"))}) " +
                          $"VALUES ({string.Join(", ", map.Columns.Select(c => "@" + c.Name))})";
             return ExecuteCustom(sql, entity) > 0;

@@ -16,6 +16,20 @@ namespace track.domain.Entities
 
         public bool Enable { get; set; }
 
+        public Guid Type { get; set; }
+
+        public bool IsTimeDevice { get; set; }
+
+        public bool IsAccessDevice { get; set; }
+
+        public bool UseGroups { get; set; }
+
+        public bool TimeAndAccessMovementDefinedInDevice { get; set; }
+
+        public Guid IdMovimentsDirection { get; set; }
+
+        public double EntryValue { get; set; }
+
         public DateTime? DeletedAt { get; set; }
     }
 }

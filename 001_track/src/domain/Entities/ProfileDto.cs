@@ -14,6 +14,12 @@ namespace track.domain.Entities
 
         public bool Enabled { get; set; }
 
+        public string Description { get; set; }
+
+        public string Code { get; set; }
+
+        public bool AvailableToAllDepartments { get; set; }
+
         public DateTime? DeletedAt { get; set; }
     }
 }

@@ -14,6 +14,20 @@ namespace track.domain.Entities
 
         public string Code { get; set; }
 
+        public string Abbreviation { get; set; }
+
+        public string Description { get; set; }
+
+        public string BackColor { get; set; }
+
+        public string TextColor { get; set; }
+
+        public bool DiscountFromSalary { get; set; }
+
+        public bool JustifiedAbsences { get; set; }
+
+        public bool DiscountMealAllowance { get; set; }
+
         public DateTime? DeletedAt { get; set; }
     }
 }

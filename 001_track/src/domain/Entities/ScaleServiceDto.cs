@@ -14,6 +14,26 @@ namespace track.domain.Entities
 
         public string Code { get; set; }
 
+        public Guid Id_Father { get; set; }
+
+        public string Description { get; set; }
+
+        public string Abbreviation { get; set; }
+
+        public int MinEmpQuant { get; set; }
+
+        public int MaxEmpQuant { get; set; }
+
+        public Guid IdDepartment { get; set; }
+
+        public DateTime StartDate { get; set; }
+
+        public DateTime EndDate { get; set; }
+
+        public int NumberOfHoursPerWorkingDay { get; set; }
+
+        public string ServType { get; set; }
+
         public DateTime? DeletedAt { get; set; }
     }
 }

@@ -16,6 +16,12 @@ namespace track.domain.Entities
 
         public bool Active { get; set; }
 
+        public bool LastSector { get; set; }
+
+        public string CodeEticadata { get; set; }
+
+        public DateTime? UpdatedAt { get; set; }
+
         public DateTime? DeletedAt { get; set; }
     }
 }

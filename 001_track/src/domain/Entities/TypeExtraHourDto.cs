@@ -14,6 +14,14 @@ namespace track.domain.Entities
 
         public string Description { get; set; }
 
+        public decimal Factor { get; set; }
+
+        public bool IsByPeriod { get; set; }
+
+        public DateTime StartTime { get; set; }
+
+        public DateTime EndTime { get; set; }
+
         public DateTime? DeletedAt { get; set; }
     }
 }

@@ -1,0 +1,19 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace track.domain.Entities
+{
+    [Table("EmployeesWorkRegime")]
+    public class EmployeeWorkRegimeDto
+    {
+        [Key]
+        public Guid IdEmployeesWorkRegime { get; set; }
+
+        public Guid IdEmployee { get; set; }
+
+        public DateTime StartDate { get; set; }
+
+        public bool IsActive { get; set; }
+    }
+}

@@ -1,0 +1,5 @@
+CREATE TABLE [dbo].[AptitudeExams] (
+    [idAptitudeExams] uniqueidentifier NOT NULL,
+    [name] nvarchar(max) NULL,
+    CONSTRAINT [PK_AptitudeExams] PRIMARY KEY ([idAptitudeExams])
+);

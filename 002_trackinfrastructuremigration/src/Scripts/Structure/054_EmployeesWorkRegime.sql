@@ -1,0 +1,7 @@
+CREATE TABLE [dbo].[EmployeesWorkRegime] (
+    [idEmployeesWorkRegime] uniqueidentifier NOT NULL,
+    [idEmployee] uniqueidentifier NULL,
+    [startDate] datetime NULL,
+    [isActive] bit NULL,
+    CONSTRAINT [PK_EmployeesWorkRegime] PRIMARY KEY ([idEmployeesWorkRegime])
+);

@@ -1,0 +1,7 @@
+CREATE TABLE [dbo].[EmployeeTrainingTarget] (
+    [idEmployeeTrainingTarget] uniqueidentifier NOT NULL,
+    [idEmployee] uniqueidentifier NULL,
+    [year] int NULL,
+    [requiredMinutes] int NULL,
+    CONSTRAINT [PK_EmployeeTrainingTarget] PRIMARY KEY ([idEmployeeTrainingTarget])
+);

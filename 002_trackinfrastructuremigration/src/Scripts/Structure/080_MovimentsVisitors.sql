@@ -1,0 +1,20 @@
+CREATE TABLE [dbo].[MovimentsVisitors] (
+    [idMovimentsVisitos] uniqueidentifier NOT NULL,
+    [idVisitors] uniqueidentifier NULL,
+    [date] datetime NULL,
+    [day] int NULL,
+    [month] int NULL,
+    [year] int NULL,
+    [movimentType] uniqueidentifier NULL,
+    [idMovimentsDirection] uniqueidentifier NULL,
+    [device] uniqueidentifier NULL,
+    [idDoor] uniqueidentifier NULL,
+    [doorID] int NULL,
+    [infoString] nvarchar(max) NULL,
+    [idAccessSchedules] nvarchar(max) NULL,
+    [cardNumber] nvarchar(max) NULL,
+    [idSportClasses] nvarchar(max) NULL,
+    [createdAt] datetime NULL,
+    [deletedAt] datetime NULL,
+    CONSTRAINT [PK_MovimentsVisitors] PRIMARY KEY ([idMovimentsVisitos])
+);

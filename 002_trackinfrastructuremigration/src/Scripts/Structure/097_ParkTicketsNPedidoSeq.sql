@@ -1,0 +1,1 @@
+CREATE SEQUENCE [dbo].[ParkTicketsNPedidoSeq] AS int START WITH 1 INCREMENT BY 1;

@@ -1,0 +1,5 @@
+CREATE TABLE [dbo].[SalaryType] (
+    [idSalaryType] uniqueidentifier NOT NULL,
+    [name] nvarchar(max) NULL,
+    CONSTRAINT [PK_SalaryType] PRIMARY KEY ([idSalaryType])
+);

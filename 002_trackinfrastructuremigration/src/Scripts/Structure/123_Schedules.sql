@@ -1,0 +1,20 @@
+CREATE TABLE [dbo].[Schedules] (
+    [idSchedules] uniqueidentifier NOT NULL,
+    [name] nvarchar(max) NULL,
+    [enabled] bit NULL,
+    [abbreviation] nvarchar(max) NULL,
+    [code] nvarchar(max) NULL,
+    [availableToAllDepartments] bit NULL,
+    [countAsNightHours] bit NULL,
+    [entryHour] datetime NULL,
+    [exitHour] datetime NULL,
+    [startEntryHour] datetime NULL,
+    [stopEntryHour] datetime NULL,
+    [startExitHour] datetime NULL,
+    [stopExitHour] datetime NULL,
+    [minWorkHours] datetime NULL,
+    [color] nvarchar(max) NULL,
+    [textColor] nvarchar(max) NULL,
+    [deletedAt] datetime NULL,
+    CONSTRAINT [PK_Schedules] PRIMARY KEY ([idSchedules])
+);

@@ -1,0 +1,25 @@
+using SqlServerStandIn;
+
+namespace track.Tests.Support;
+
+/// <summary>
+/// One in-process SQL Server stand-in (a TDS server over SQLite, see stubs/SqlServer) per test
+/// run, on a free port, with a data folder under the system temp folder cleaned at start.
+/// </summary>
+public static class TestSqlServer
+{
+    static readonly Lazy<TdsServer> Server = new(() =>
+    {
+        var data = Path.Combine(Path.GetTempPath(), "track-tests-sqlserver");
+        if (Directory.Exists(data)) Directory.Delete(data, recursive: true);
+        var server = new TdsServer(data);
+        server.Start();
+        AppDomain.CurrentDomain.ProcessExit += (_, _) => server.Dispose();
+        return server;
+    });
+
+    public static int Port => Server.Value.Port;
+
+    public static string ConnectionString(string database) =>
+        $"Server=127.0.0.1,{Port};Database={database};User Id=sa;Password=x;Encrypt=False;TrustServerCertificate=True";
+}
