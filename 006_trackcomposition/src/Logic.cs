@@ -26,6 +26,7 @@ namespace track.composition
             _repository = new GenericRepository(connectionString);
             _crud = new CrudService(_repository);
             CrudService = new SessionCacheCrudService(_crud, new SessionCacheSynchronizer(this));
+            Core = new Core(this);
             Parameters = new Parameters(this);
             Parameters.Load();
             LoadAuxiliarTables();
@@ -39,6 +40,8 @@ namespace track.composition
         public EmployeeDetailsDto EmployeeDetails { get; private set; }
 
         public Parameters Parameters { get; }
+
+        public Core Core { get; }
 
         public IStaticLog Log => AppLog.Log;
 

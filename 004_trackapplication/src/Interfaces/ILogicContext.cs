@@ -18,6 +18,8 @@ namespace track.application.Interfaces
 
         Parameters Parameters { get; }
 
+        Core Core { get; }
+
         IStaticLog Log { get; }
 
         /// <summary>Runs a SQL batch and returns the rows it affected.</summary>
