@@ -56,11 +56,11 @@ sealed class SqlSession : ITranslationContext, IDisposable
         _conn.Dispose();
     }
 
-    public void Reset(string loginDatabase)
+    public void Reset(string loginDatabase, bool keepTransaction)
     {
-        if (_tranCount > 0 || raw.sqlite3_get_autocommit(_db) == 0) { try { Exec("ROLLBACK"); } catch { } _tranCount = 0; }
+        if (!keepTransaction && (_tranCount > 0 || raw.sqlite3_get_autocommit(_db) == 0)) { try { Exec("ROLLBACK"); } catch { } _tranCount = 0; }
         _nocount = false;
-        if (!Database.Equals(loginDatabase, StringComparison.OrdinalIgnoreCase)) { _conn.Dispose(); Open(loginDatabase); }
+        if (_tranCount == 0 && !Database.Equals(loginDatabase, StringComparison.OrdinalIgnoreCase)) { _conn.Dispose(); Open(loginDatabase); }
     }
 
     // ------------------------------------------------------------------ ITranslationContext

@@ -503,7 +503,6 @@ sealed class SqlTranslator
         int assignEnd = Math.Min(output, Math.Min(from, where));
         var assigns = Sql.SplitCommas(L.GetRange(set + 1, assignEnd - set - 1))
             .Select(a => a.Count > 3 && a[1].IsOp(".") && a[3].IsOp("=") ? a.Skip(2).ToList() : a).ToList();
-        int fromEnd = Math.Min(where, output > from ? output : L.Count);
         var fromNodes = from < L.Count ? L.GetRange(from + 1, Math.Min(where, L.Count) - from - 1) : new List<Node>();
         var whereNodes = where < L.Count ? L.GetRange(where + 1, (output > where ? output : L.Count) - where - 1) : new List<Node>();
         var returning = output < L.Count ? Returning(L, output, new[] { from, where, L.Count }.Where(x => x > output).Min()) : null;

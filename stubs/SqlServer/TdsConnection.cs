@@ -59,7 +59,7 @@ sealed class TdsConnection
 
             while (_io.ReadMessage() is { } msg)
             {
-                if ((msg.Status & 0x08) != 0) _session!.Reset(_loginDatabase);
+                if ((msg.Status & 0x18) != 0) _session!.Reset(_loginDatabase, keepTransaction: (msg.Status & 0x10) != 0);
                 switch (msg.Type)
                 {
                     case PacketType.SqlBatch: HandleBatch(msg.Payload); break;
@@ -449,8 +449,17 @@ sealed class TdsSink : IResultSink
 
     public void Row(IReadOnlyList<(string Name, ColType Type)> columns, object?[] values)
     {
-        Writer.Byte(0xD1);
-        for (int i = 0; i < columns.Count; i++) Writer.Value(columns[i].Type, values[i]);
+        long start = Writer.Buffer.Length;
+        try
+        {
+            Writer.Byte(0xD1);
+            for (int i = 0; i < columns.Count; i++) Writer.Value(columns[i].Type, values[i]);
+        }
+        catch (Exception e) when (e is FormatException or InvalidCastException or OverflowException)
+        {
+            Writer.Buffer.SetLength(start);
+            throw new SqlError(241, e.Message);
+        }
     }
 
     public void Done(long? count, bool select) =>
