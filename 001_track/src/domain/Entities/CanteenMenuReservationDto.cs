@@ -21,5 +21,7 @@ namespace track.domain.Entities
         public bool CheckIn { get; set; }
 
         public DateTime DateCheckIn { get; set; }
+
+        public DateTime? CreatedAt { get; set; }
     }
 }

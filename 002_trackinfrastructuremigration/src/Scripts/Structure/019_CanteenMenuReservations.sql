@@ -6,5 +6,6 @@ CREATE TABLE [dbo].[CanteenMenuReservations] (
     [canceled] bit NULL,
     [checkIn] bit NULL,
     [dateCheckIn] datetime NULL,
+    [createdAt] datetime NULL,
     CONSTRAINT [PK_CanteenMenuReservations] PRIMARY KEY ([id])
 );
