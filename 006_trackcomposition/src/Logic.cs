@@ -27,6 +27,10 @@ namespace track.composition
             _crud = new CrudService(_repository);
             CrudService = new SessionCacheCrudService(_crud, new SessionCacheSynchronizer(this));
             Core = new Core(this);
+            WorkResumeRepository = new WorkResumeRepository(_repository);
+            HourPackageRepository = new HourPackageRepository(_repository);
+            MovementRepository = new MovementRepository(_repository);
+            AbsenceRepository = new AbsenceRepository(_repository);
             Parameters = new Parameters(this);
             Parameters.Load();
             LoadAuxiliarTables();
@@ -44,6 +48,14 @@ namespace track.composition
         public Core Core { get; }
 
         public IStaticLog Log => AppLog.Log;
+
+        public IWorkResumeRepository WorkResumeRepository { get; }
+
+        public IHourPackageRepository HourPackageRepository { get; }
+
+        public IMovementRepository MovementRepository { get; }
+
+        public IAbsenceRepository AbsenceRepository { get; }
 
         public int ExecuteCustom(string query)
         {

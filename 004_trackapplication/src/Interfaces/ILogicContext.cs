@@ -22,6 +22,14 @@ namespace track.application.Interfaces
 
         IStaticLog Log { get; }
 
+        IWorkResumeRepository WorkResumeRepository { get; }
+
+        IHourPackageRepository HourPackageRepository { get; }
+
+        IMovementRepository MovementRepository { get; }
+
+        IAbsenceRepository AbsenceRepository { get; }
+
         /// <summary>Runs a SQL batch and returns the rows it affected.</summary>
         int ExecuteCustom(string query);
     }

@@ -266,7 +266,7 @@ public class logicReportGeneral
 					TimeSpan totalExtra = default(TimeSpan);
 					teleworkInfoResume = EmployeeWorkRegimePresenceHelper.BuildWorkRegimePresenceSummary(employeeWorkResumes, (from x in workRegimes
 						where x.IdEmployee == idEmployees && x.IsActive
-						select x).ToList(), searchStart, searchStart, resumeSearchStart, resumeSearchStop);
+						select x).ToList(), searchStart, searchStop, resumeSearchStart, resumeSearchStop);
 					// Only days inside searchStart..searchStop become rows. Resumes elsewhere in
 					// the widened window feed only the presence summary above.
 					foreach (WorkResumeAggregateDto dayResume in (from x in employeeWorkResumes

@@ -15,5 +15,8 @@ namespace track.domain.Entities
         public DateTime StartDate { get; set; }
 
         public bool IsActive { get; set; }
+
+        /// <summary>The days a week the regime asks the employee to be present.</summary>
+        public int PresenceDaysPerWeek { get; set; }
     }
 }

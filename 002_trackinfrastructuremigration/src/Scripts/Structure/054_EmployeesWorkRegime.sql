@@ -3,5 +3,6 @@ CREATE TABLE [dbo].[EmployeesWorkRegime] (
     [idEmployee] uniqueidentifier NULL,
     [startDate] datetime NULL,
     [isActive] bit NULL,
+    [presenceDaysPerWeek] int NULL,
     CONSTRAINT [PK_EmployeesWorkRegime] PRIMARY KEY ([idEmployeesWorkRegime])
 );

@@ -31,5 +31,8 @@ namespace track.application.Dtos.Helpers
         public List<TreeDto> TreeDepartmentsList { get; set; }
 
         public List<TreeDto> TreeDepartmentsEmployeesList { get; set; }
+
+        /// <summary>The program's service user has the default role, which sees everything.</summary>
+        public RoleDetailsDto Role { get; set; } = new RoleDetailsDto();
     }
 }

@@ -6,5 +6,52 @@ namespace track.application.Dtos.Helpers
     /// </summary>
     public class ParameterSettings
     {
+        /// <summary>Every day of the period gets a report row, with a filler row for a day without a work resume.</summary>
+        public bool AllDaysInReports { get; set; }
+
+        /// <summary>Filler rows show the day's scheduled hours, absences and vacations; days with a schedule get one.</summary>
+        public bool ShowExpectedHoursInAllReportDays { get; set; }
+
+        /// <summary>Filler rows take the colours of their absence, vacation, holiday or weekend.</summary>
+        public bool ShowAbsencesColor { get; set; } = true;
+
+        public string VacationsBackColor { get; set; } = "LightGreen";
+
+        public string VacationsTextColor { get; set; } = "Black";
+
+        public string HolidaysBackColor { get; set; } = "LightBlue";
+
+        public string HolidaysTextColor { get; set; } = "Black";
+
+        public string WeekendsBackColor { get; set; } = "LightGray";
+
+        public string WeekendsTextColor { get; set; } = "Black";
+
+        /// <summary>Approved extra-hour records are rounded to steps of MinTimeForExtraHours minutes.</summary>
+        public bool RoundExtraHours { get; set; }
+
+        /// <summary>Rounding goes to the nearer step (half a step and above goes up) instead of down.</summary>
+        public bool RoundExtraHoursUp { get; set; }
+
+        /// <summary>The extra-hour rounding step, in minutes.</summary>
+        public double MinTimeForExtraHours { get; set; } = 15;
+
+        /// <summary>Reports show the full effective time instead of the effective time.</summary>
+        public bool FullEffectiveHours { get; set; }
+
+        /// <summary>The description of filler rows.</summary>
+        public string DescriptionToAppearInDaysWithoutSchedule { get; set; } = "";
+
+        /// <summary>Roles with OnlyIsDataBool see only the days with errors.</summary>
+        public bool OnlyShowToRolesOnlyIsDataDaysWithErrors { get; set; }
+
+        /// <summary>The cap, in minutes (0: none), on the hour-package balance carried into a month.</summary>
+        public int HourPackageMaxMonthPass { get; set; }
+
+        /// <summary>The cap carried into a quarter (January, May, September).</summary>
+        public int HourPackageMaxQuarterPass { get; set; }
+
+        /// <summary>The cap carried into a new year.</summary>
+        public int HourPackageYearTransitionMinutes { get; set; }
     }
 }
