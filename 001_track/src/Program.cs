@@ -20,6 +20,7 @@ namespace track
             "  saml-response FILE\n" +
             "  migrate\n" +
             "  tickets list | create NAME | show NAME | save NAME FILE.json | delete NAME | images | add-image FILE | image NAME OUT\n" +
+            "  report general FROM TO [NUMBER ...] [--resume]\n" +
             "  report KEY FROM TO OUT.html";
 
         private sealed class UsageException : Exception
@@ -89,7 +90,7 @@ namespace track
                 case "tickets":
                     return Tickets(args, settings, output);
                 case "report":
-                    return Report(args, settings, output);
+                    return args.Count > 1 && args[1] == "general" ? ReportGeneral(args, settings, output) : Report(args, settings, output);
                 default:
                     throw new UsageException();
             }
