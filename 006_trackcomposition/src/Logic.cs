@@ -27,6 +27,10 @@ namespace track.composition
             _crud = new CrudService(_repository);
             CrudService = new SessionCacheCrudService(_crud, new SessionCacheSynchronizer(this));
             Core = new Core(this);
+            AlertRepository = new AlertRepository(_repository);
+            ParkKioskRepository = new ParkKioskRepository(_repository);
+            ParkRepository = new ParkRepository(_repository);
+            AccessRepository = new AccessRepository(_repository);
             Parameters = new Parameters(this);
             Parameters.Load();
             LoadAuxiliarTables();
@@ -44,6 +48,14 @@ namespace track.composition
         public Core Core { get; }
 
         public IStaticLog Log => AppLog.Log;
+
+        public IAlertRepository AlertRepository { get; }
+
+        public IParkKioskRepository ParkKioskRepository { get; }
+
+        public IParkRepository ParkRepository { get; }
+
+        public IAccessRepository AccessRepository { get; }
 
         public int ExecuteCustom(string query)
         {

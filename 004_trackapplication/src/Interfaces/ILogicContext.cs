@@ -22,6 +22,14 @@ namespace track.application.Interfaces
 
         IStaticLog Log { get; }
 
+        IAlertRepository AlertRepository { get; }
+
+        IParkKioskRepository ParkKioskRepository { get; }
+
+        IParkRepository ParkRepository { get; }
+
+        IAccessRepository AccessRepository { get; }
+
         /// <summary>Runs a SQL batch and returns the rows it affected.</summary>
         int ExecuteCustom(string query);
     }
