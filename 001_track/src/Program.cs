@@ -19,7 +19,8 @@ namespace track
             "  saml-request IDP_LOGIN_URL SP_ENTITY_ID ACS_URL [RELAY_STATE]\n" +
             "  saml-response FILE\n" +
             "  migrate\n" +
-            "  tickets list | create NAME | show NAME | save NAME FILE.json | delete NAME | images | add-image FILE | image NAME OUT";
+            "  tickets list | create NAME | show NAME | save NAME FILE.json | delete NAME | images | add-image FILE | image NAME OUT\n" +
+            "  access employee|visitor DEVICE_ID NUMBER [--date yyyy-MM-ddTHH:mm] [--door N] [--card CARD] | card CARD | last-direction VISITOR_ID | settings";
 
         private sealed class UsageException : Exception
         {
@@ -87,6 +88,8 @@ namespace track
                     return Migrate(settings, output);
                 case "tickets":
                     return Tickets(args, settings, output);
+                case "access":
+                    return Access(args, settings, output);
                 default:
                     throw new UsageException();
             }

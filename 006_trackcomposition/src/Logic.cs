@@ -6,6 +6,7 @@ using track.application.Dtos.Helpers;
 using track.application.Helpers;
 using track.application.Interfaces;
 using track.application.Logic;
+using track.application.Services.Access;
 using track.domain.Entities;
 using track.infrastructure.data.Repositories;
 using track.infrastructure.logging;
@@ -31,6 +32,8 @@ namespace track.composition
             ParkKioskRepository = new ParkKioskRepository(_repository);
             ParkRepository = new ParkRepository(_repository);
             AccessRepository = new AccessRepository(_repository);
+            AccessGrantStore = new AccessGrantStore(CrudService, AccessRepository);
+            AccessGrantService = new AccessGrantService(AccessGrantStore);
             Parameters = new Parameters(this);
             Parameters.Load();
             LoadAuxiliarTables();
@@ -56,6 +59,10 @@ namespace track.composition
         public IParkRepository ParkRepository { get; }
 
         public IAccessRepository AccessRepository { get; }
+
+        public IAccessGrantStore AccessGrantStore { get; }
+
+        public IAccessGrantService AccessGrantService { get; }
 
         public int ExecuteCustom(string query)
         {

@@ -135,7 +135,7 @@ namespace track.application.Services.Access
                 // movements are ignored in the lookup.
                 var from = request.Date.AddMinutes(-settings.TimeBetweenMovs);
                 var to = request.Date.AddMinutes(settings.TimeBetweenMovs);
-                if (_store.HasEmployeeMovementInInterval(employee.IdEmployees, from, to, ignoreAccess: true))
+                if (_store.HasEmployeeMovementInInterval(employee.IdEmployees, from, to, timeOnly: true))
                 {
                     return false;
                 }
@@ -163,7 +163,7 @@ namespace track.application.Services.Access
                 {
                     var from = request.Date.AddMinutes(-settings.TimeBetweenMovs);
                     var to = request.Date.AddMinutes(settings.TimeBetweenMovs);
-                    bool recent = settings.TimeBetweenMovs > 0 && _store.HasEmployeeMovementInInterval(employee.IdEmployees, from, to, ignoreAccess: false);
+                    bool recent = settings.TimeBetweenMovs > 0 && _store.HasEmployeeMovementInInterval(employee.IdEmployees, from, to, timeOnly: false);
 
                     if (!recent && request.AttState == 0)
                     {

@@ -1,0 +1,5 @@
+CREATE TABLE [dbo].[MovimentsType] (
+    [idMovimentsType] uniqueidentifier NOT NULL,
+    [name] nvarchar(max) NULL,
+    CONSTRAINT [PK_MovimentsType] PRIMARY KEY ([idMovimentsType])
+);
