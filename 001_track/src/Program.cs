@@ -21,7 +21,8 @@ namespace track
             "  migrate\n" +
             "  tickets list | create NAME | show NAME | save NAME FILE.json | delete NAME | images | add-image FILE | image NAME OUT\n" +
             "  report general FROM TO [NUMBER ...] [--resume]\n" +
-            "  report KEY FROM TO OUT.html";
+            "  report KEY FROM TO OUT.html\n" +
+            "  access employee|visitor DEVICE_ID NUMBER [--date yyyy-MM-ddTHH:mm] [--door N] [--card CARD] | card CARD | last-direction VISITOR_ID | settings";
 
         private sealed class UsageException : Exception
         {
@@ -91,6 +92,8 @@ namespace track
                     return Tickets(args, settings, output);
                 case "report":
                     return args.Count > 1 && args[1] == "general" ? ReportGeneral(args, settings, output) : Report(args, settings, output);
+                case "access":
+                    return Access(args, settings, output);
                 default:
                     throw new UsageException();
             }

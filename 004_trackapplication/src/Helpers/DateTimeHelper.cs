@@ -5,10 +5,15 @@ namespace track.application.Helpers
 {
     public static class DateTimeHelper
     {
-        /// <summary>"yyyy-MM-dd HH:mm:ss", invariant: read as year, month, day under SET DATEFORMAT ymd.</summary>
-        public static string DateTimeToString(DateTime value)
+        /// <summary>The date as SQL text read as year, month, day under SET DATEFORMAT ymd.</summary>
+        public static string DateTimeToString(DateTime date)
         {
-            return value.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+            return date.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
+        }
+
+        public static string DateTimeNowToString()
+        {
+            return DateTimeToString(DateTime.Now);
         }
 
         /// <summary>A duration as "HH:mm" of whole hours, which may pass 24: 26 h 5 min gives "26:05", -90 min "-01:30".</summary>

@@ -29,6 +29,13 @@ namespace track.application.Interfaces
         IMovementRepository MovementRepository { get; }
 
         IAbsenceRepository AbsenceRepository { get; }
+        IAlertRepository AlertRepository { get; }
+
+        IParkKioskRepository ParkKioskRepository { get; }
+
+        IParkRepository ParkRepository { get; }
+
+        IAccessRepository AccessRepository { get; }
 
         /// <summary>Runs a SQL batch and returns the rows it affected.</summary>
         int ExecuteCustom(string query);
