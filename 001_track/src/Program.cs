@@ -19,7 +19,9 @@ namespace track
             "  saml-request IDP_LOGIN_URL SP_ENTITY_ID ACS_URL [RELAY_STATE]\n" +
             "  saml-response FILE\n" +
             "  migrate\n" +
-            "  tickets list | create NAME | show NAME | save NAME FILE.json | delete NAME | images | add-image FILE | image NAME OUT";
+            "  tickets list | create NAME | show NAME | save NAME FILE.json | delete NAME | images | add-image FILE | image NAME OUT\n" +
+            "  recalc FROM TO [NUMBER ...]\n" +
+            "  jobs";
 
         private sealed class UsageException : Exception
         {
@@ -87,6 +89,11 @@ namespace track
                     return Migrate(settings, output);
                 case "tickets":
                     return Tickets(args, settings, output);
+                case "recalc":
+                    return Recalc(args, settings, output);
+                case "jobs":
+                    Arguments(args, 1, 1);
+                    return Jobs(settings, output);
                 default:
                     throw new UsageException();
             }

@@ -40,7 +40,7 @@ namespace track.application.Helpers
                 ExpireStaleJobs(logic);
 
                 List<ApiBackgroundJobDto> pending = logic.CrudService.GetByFilters<ApiBackgroundJobDto>(
-                    new[] { CrudFilter.Equal("Status", (int)enums.ApiBackgroundJobStatus.pending) },
+                    new[] { CrudFilter.Equal("Status", (int)enums.ApiBackgroundJobStatus.pending), CrudFilter.Equal("DeletedAt", null) },
                     new[] { CrudOrderBy.Ascending("CreatedAt") });
                 // Only the oldest pending job is handled per call. The rest wait for later cycles.
                 ApiBackgroundJobDto job = pending?.FirstOrDefault();

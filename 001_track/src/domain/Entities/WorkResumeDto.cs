@@ -7,6 +7,9 @@ namespace track.domain.Entities
     [Table("WorkResume")]
     public class WorkResumeDto
     {
+        /// <summary>A zero duration or an empty clocking slot (SQL datetime cannot hold DateTime.MinValue).</summary>
+        private static readonly DateTime Empty = new DateTime(2000, 1, 1);
+
         [Key]
         public Guid IdWorkResume { get; set; }
 
@@ -28,17 +31,17 @@ namespace track.domain.Entities
 
         public DateTime EndOfDay { get; set; }
 
-        public DateTime MinWorkHours { get; set; }
+        public DateTime MinWorkHours { get; set; } = Empty;
 
-        public DateTime EfectiveWorkHours { get; set; }
+        public DateTime EfectiveWorkHours { get; set; } = Empty;
 
-        public DateTime FullEfectiveWorkHours { get; set; }
+        public DateTime FullEfectiveWorkHours { get; set; } = Empty;
 
         public bool EfectiveWorkHoursManual { get; set; }
 
-        public DateTime EfectiveWorkHoursManualValue { get; set; }
+        public DateTime EfectiveWorkHoursManualValue { get; set; } = Empty;
 
-        public DateTime NightWork { get; set; }
+        public DateTime NightWork { get; set; } = Empty;
 
         [NotMapped]
         public TimeSpan FullEfectiveWorkHoursTimeSpan => FullEfectiveWorkHours.Year < 2000 ? TimeSpan.Zero : FullEfectiveWorkHours - new DateTime(2000, 1, 1);
@@ -46,9 +49,9 @@ namespace track.domain.Entities
         [NotMapped]
         public TimeSpan NightWorkTimeSpan => NightWork.Year < 2000 ? TimeSpan.Zero : NightWork - new DateTime(2000, 1, 1);
 
-        public DateTime ExtraHours { get; set; }
+        public DateTime ExtraHours { get; set; } = Empty;
 
-        public DateTime ExtraHoursManualValue { get; set; }
+        public DateTime ExtraHoursManualValue { get; set; } = Empty;
 
         public string ExtraHoursToDisplay { get; set; }
 
@@ -56,7 +59,7 @@ namespace track.domain.Entities
 
         public bool Late { get; set; }
 
-        public DateTime LateTime { get; set; }
+        public DateTime LateTime { get; set; } = Empty;
 
         public bool Fault { get; set; }
 
@@ -74,25 +77,25 @@ namespace track.domain.Entities
 
         public float HoursExtra { get; set; }
 
-        public DateTime M1 { get; set; }
+        public DateTime M1 { get; set; } = Empty;
 
-        public DateTime M2 { get; set; }
+        public DateTime M2 { get; set; } = Empty;
 
-        public DateTime M3 { get; set; }
+        public DateTime M3 { get; set; } = Empty;
 
-        public DateTime M4 { get; set; }
+        public DateTime M4 { get; set; } = Empty;
 
-        public DateTime M5 { get; set; }
+        public DateTime M5 { get; set; } = Empty;
 
-        public DateTime M6 { get; set; }
+        public DateTime M6 { get; set; } = Empty;
 
-        public DateTime M7 { get; set; }
+        public DateTime M7 { get; set; } = Empty;
 
-        public DateTime M8 { get; set; }
+        public DateTime M8 { get; set; } = Empty;
 
-        public DateTime M9 { get; set; }
+        public DateTime M9 { get; set; } = Empty;
 
-        public DateTime M10 { get; set; }
+        public DateTime M10 { get; set; } = Empty;
 
         public bool IsOnAbsences { get; set; }
 

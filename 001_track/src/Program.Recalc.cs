@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using track.application.Helpers;
+using track.application.Models;
+using track.domain.Entities;
+
+namespace track
+{
+    public static partial class Program
+    {
+        /// <summary>recalc FROM TO [NUMBER ...]: queues a pending recalculation job, as the API would.</summary>
+        private static int Recalc(IReadOnlyList<string> args, Settings settings, TextWriter output)
+        {
+            if (args.Count < 3
+                || !DateTime.TryParseExact(args[1], "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime from)
+                || !DateTime.TryParseExact(args[2], "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime to))
+                throw new UsageException();
+            var logic = Compose(settings);
+            List<EmployeeDto> employees = logic.AuxiliarTables.Employees;
+            var ids = args.Count == 3 ? employees.Where(e => e.Enable).Select(e => e.IdEmployees).ToList() : new List<Guid>();
+            foreach (string number in args.Skip(3))
+            {
+                EmployeeDto employee = employees.FirstOrDefault(e => e.Number.ToString(CultureInfo.InvariantCulture) == number);
+                if (employee == null)
+                    return Report(false, null, "no employee with number " + number, output);
+                ids.Add(employee.IdEmployees);
+            }
+
+            var job = new ApiBackgroundJobDto
+            {
+                JobType = (int)enums.ApiBackgroundJobType.recalculation,
+                Status = (int)enums.ApiBackgroundJobStatus.pending,
+                EmployeeIds = string.Join(";", ids),
+                StartDate = from,
+                EndDate = to,
+                CreatedAt = DateTime.Now
+            };
+            return Report(logic.CrudService.Add(job), "queued job " + job.IdApiBackgroundJob + " for " + ids.Count + " employee(s)", "not queued", output);
+        }
+
+        /// <summary>jobs: runs the pending jobs one by one through one gate, printing each outcome.</summary>
+        private static int Jobs(Settings settings, TextWriter output)
+        {
+            var logic = Compose(settings);
+            var gate = new RecalcConcurrencyGate(int.TryParse(settings.Get("Recalc:MaxConcurrent"), out int max) ? max : 1);
+            int errors = 0, runs = 0;
+            while (true)
+            {
+                ApiBackgroundJobDto next = logic.CrudService.GetByFilters<ApiBackgroundJobDto>(
+                    new[] { CrudFilter.Equal("Status", (int)enums.ApiBackgroundJobStatus.pending), CrudFilter.Equal("DeletedAt", null) },
+                    CrudOrderBy.Ascending("CreatedAt")).FirstOrDefault();
+                if (next == null)
+                    break;
+                ApiBackgroundJobProcessor.ProcessNext(logic, gate);
+                ApiBackgroundJobDto job = logic.CrudService.Get<ApiBackgroundJobDto>(next.IdApiBackgroundJob);
+                var status = (enums.ApiBackgroundJobStatus)job.Status;
+                if (status == enums.ApiBackgroundJobStatus.pending)
+                    return Report(false, null, "job " + job.IdApiBackgroundJob + ": left pending (no free recalculation slot)", output);
+                runs++;
+                if (status == enums.ApiBackgroundJobStatus.error)
+                    errors++;
+                output.WriteLine("job " + job.IdApiBackgroundJob + " (" + job.StartDate.ToString("yyyy-MM-dd") + " to " + job.EndDate.ToString("yyyy-MM-dd") + "): "
+                    + status + (string.IsNullOrEmpty(job.Error) ? "" : ": " + job.Error));
+            }
+            output.WriteLine(runs == 0 ? "no pending job" : runs + " job(s) run, " + errors + " with error");
+            return errors == 0 ? 0 : 1;
+        }
+    }
+}
