@@ -21,7 +21,8 @@ namespace track
             "  migrate\n" +
             "  tickets list | create NAME | show NAME | save NAME FILE.json | delete NAME | images | add-image FILE | image NAME OUT\n" +
             "  recalc FROM TO [NUMBER ...]\n" +
-            "  jobs";
+            "  jobs\n" +
+            "  demo [--force]";
 
         private sealed class UsageException : Exception
         {
@@ -94,6 +95,8 @@ namespace track
                 case "jobs":
                     Arguments(args, 1, 1);
                     return Jobs(settings, output);
+                case "demo":
+                    return Demo(args, settings, output);
                 default:
                     throw new UsageException();
             }

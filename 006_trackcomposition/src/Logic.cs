@@ -50,6 +50,19 @@ namespace track.composition
             return _repository.ExecuteCustom(query);
         }
 
+        /// <summary>The composed context serves every user alike: the arguments change nothing.</summary>
+        public void LoadEmployeeDetails(string userName, string clientId, Guid idUsers, bool isAdmin)
+        {
+            LoadEmployeeDetails();
+        }
+
+        /// <summary>Always reloads; the arguments change nothing.</summary>
+        public void LoadDetails(bool force, string clientId)
+        {
+            LoadAuxiliarTables();
+            LoadEmployeeDetails();
+        }
+
         /// <summary>The rows of T that are not soft-deleted.</summary>
         private List<T> Active<T>() where T : class
         {

@@ -75,7 +75,7 @@ sealed class TdsConnection
         finally { _session?.Dispose(); }
     }
 
-    void Send(TokenWriter w) => _io.WriteMessage(PacketType.Response, w.Buffer.ToArray());
+    void Send(TokenWriter w) => _io.WriteMessage(PacketType.Response, w.Buffer.ToArray(), w.Breaks);
 
     static byte[]? PreLoginOption(byte[] payload, byte token)
     {
@@ -157,7 +157,7 @@ sealed class TdsConnection
     {
         int start = SkipHeaders(p);
         var sql = Encoding.Unicode.GetString(p, start, p.Length - start);
-        var sink = new TdsSink(_session!, inProc: false);
+        var sink = new TdsSink(_session!, inProc: false, _io.PacketSize - 8);
         Run(sink, () => _session!.ExecuteBatch(sql, null, sink), sql);
         sink.Writer.Done(0xFD, sink.Failed ? 0x02 : 0, 0, 0);
         Send(sink.Writer);
@@ -180,7 +180,7 @@ sealed class TdsConnection
     void HandleRpc(byte[] p)
     {
         var r = new ParamReader(p, SkipHeaders(p));
-        var sink = new TdsSink(_session!, inProc: true);
+        var sink = new TdsSink(_session!, inProc: true, _io.PacketSize - 8);
         while (r.Pos < p.Length && !sink.Failed)
         {
             int nameLen = r.UShort();
@@ -233,7 +233,7 @@ sealed class TdsConnection
         int request = BinaryPrimitives.ReadUInt16LittleEndian(p.AsSpan(pos));
         pos += 2;
         string ReadName() { int n = p[pos++]; var s = Encoding.Unicode.GetString(p, pos, n * 2); pos += n * 2; return s; }
-        var sink = new TdsSink(_session!, inProc: false);
+        var sink = new TdsSink(_session!, inProc: false, _io.PacketSize - 8);
         Run(sink, () =>
         {
             switch (request)
@@ -443,7 +443,7 @@ sealed class TdsSink : IResultSink
     readonly bool _inProc;
     public readonly TokenWriter Writer = new();
     public bool Failed;
-    public TdsSink(SqlSession session, bool inProc) { _session = session; _inProc = inProc; }
+    public TdsSink(SqlSession session, bool inProc, int packetData) { _session = session; _inProc = inProc; Writer.PacketData = packetData; }
 
     public void Columns(IReadOnlyList<(string Name, ColType Type)> columns) => Writer.ColMetadata(columns);
 

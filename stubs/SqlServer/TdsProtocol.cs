@@ -52,13 +52,15 @@ sealed class PacketIo
         return true;
     }
 
-    public void WriteMessage(byte type, ReadOnlySpan<byte> payload)
+    /// <summary>Packets are full but at the breaks, where one ends early.</summary>
+    public void WriteMessage(byte type, ReadOnlySpan<byte> payload, IReadOnlyList<int>? breaks = null)
     {
-        int max = PacketSize - 8, offset = 0;
+        int max = PacketSize - 8, offset = 0, next = 0;
         byte id = 1;
         do
         {
             int n = Math.Min(max, payload.Length - offset);
+            if (breaks != null && next < breaks.Count && breaks[next] < offset + n) n = breaks[next++] - offset;
             var packet = new byte[n + 8];
             packet[0] = type;
             packet[1] = (byte)(offset + n >= payload.Length ? 1 : 0);
@@ -175,6 +177,11 @@ sealed record ColType(SqlKind Kind, int Precision = 0, int Scale = 0, bool Max =
 sealed class TokenWriter
 {
     public readonly MemoryStream Buffer = new();
+    /// <summary>Data bytes per packet (the packet size less its header).</summary>
+    public int PacketData = 4088;
+    /// <summary>Offsets where a packet ends early, so that a PLP chunk starts in the next one.</summary>
+    public readonly List<int> Breaks = new();
+    int Room => PacketData - (int)(Buffer.Length - (Breaks.Count == 0 ? 0 : Breaks[^1])) % PacketData;
     static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
 
     public void Byte(byte b) => Buffer.WriteByte(b);
@@ -316,11 +323,22 @@ sealed class TokenWriter
         }
     }
 
+    /// <summary>
+    /// Each chunk, its length included, stays inside one packet, as SQL Server sends them:
+    /// SqlClient misreads a chunk that crosses packets. A zero length ends the value.
+    /// </summary>
     void Plp(byte[] bytes)
     {
         Long(bytes.Length);
-        if (bytes.Length > 0) { Int(bytes.Length); Bytes(bytes); }
-        Int(0);
+        for (int offset = 0; ; )
+        {
+            if (Room < 5) Breaks.Add((int)Buffer.Length);
+            int n = Math.Min(bytes.Length - offset, Room - 4);
+            Int(n);
+            if (n == 0) break;
+            Bytes(bytes.AsSpan(offset, n));
+            offset += n;
+        }
     }
 
     void Time5(long ticks) { Span<byte> s = stackalloc byte[8]; BinaryPrimitives.WriteInt64LittleEndian(s, ticks); Bytes(s[..5]); }

@@ -28,8 +28,7 @@ internal static class Plans
         Assert.True(logic.CrudService.Add(profile));
         var plan = new MonthScheduleDto();
         for (var day = new DateTime(year, month, 1); day.Month == month; day = day.AddDays(1))
-            if (day.DayOfWeek != DayOfWeek.Saturday && day.DayOfWeek != DayOfWeek.Sunday)
-                typeof(MonthScheduleDto).GetProperty("Day" + day.Day).SetValue(plan, schedule.IdSchedules);
+            typeof(MonthScheduleDto).GetProperty("Day" + day.Day).SetValue(plan, day.DayOfWeek is DayOfWeek.Saturday or DayOfWeek.Sunday ? AppIdentifiers.idSchedules : schedule.IdSchedules);
         Assert.True(logic.CrudService.Add(plan));
         Assert.True(logic.CrudService.Add(new ProfileMonthScheduleDto { IdProfile = profile.IdProfile, IdMonthSchedules = plan.IdMonthSchedules, Year = year, Month = month }));
         return profile.IdProfile;

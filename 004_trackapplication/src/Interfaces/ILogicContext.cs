@@ -1,3 +1,4 @@
+using System;
 using track.application.Dtos.Helpers;
 using track.application.Logic;
 using track.infrastructure.logging;
@@ -24,5 +25,11 @@ namespace track.application.Interfaces
 
         /// <summary>Runs a SQL batch and returns the rows it affected.</summary>
         int ExecuteCustom(string query);
+
+        /// <summary>Builds the session's details (lists, employee rows, trees) for the user.</summary>
+        void LoadEmployeeDetails(string userName, string clientId, Guid idUsers, bool isAdmin);
+
+        /// <summary>Reloads the session's lists and details from the database.</summary>
+        void LoadDetails(bool force, string clientId);
     }
 }

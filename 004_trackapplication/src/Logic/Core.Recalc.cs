@@ -111,7 +111,8 @@ namespace track.application.Logic
             // Status 1 is an approved change.
             List<ScheduleChangeDto> changes = _logic.CrudService.GetByColumns<ScheduleChangeDto>(new Dictionary<string, object> { { "IdEmployee", idEmployee }, { "Status", 1 } });
             var plans = new Dictionary<(Guid, int, int), MonthScheduleDto>();
-            var named = new Dictionary<Guid, ScheduleDto> { { Guid.Empty, null } };
+            // No schedule and the default schedule (AppIdentifiers.idSchedules) mark a day off.
+            var named = new Dictionary<Guid, ScheduleDto> { { Guid.Empty, null }, { AppIdentifiers.idSchedules, null } };
             for (DateTime day = start.Date; day <= end.Date; day = day.AddDays(1))
             {
                 Guid? idProfile = profiles.Where(p => p.DataInit.Date <= day && p.DataEnd.Date >= day).OrderByDescending(p => p.DataInit)
@@ -140,6 +141,16 @@ namespace track.application.Logic
                 result[day] = schedule;
             }
             return result;
+        }
+
+        /// <summary>
+        /// Brings the work-day summaries up to date: RecalcData for the enabled employees from the
+        /// first day of the previous month to today.
+        /// </summary>
+        public void calcStatistics()
+        {
+            List<Guid> employees = _logic.CrudService.GetAll<EmployeeDto>().Where(e => e.Enable && e.DeletedAt == null).Select(e => e.IdEmployees).ToList();
+            RecalcData(employees, new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(-1), DateTime.Today, false);
         }
 
         public bool VerifyHolidays(DateTime date, string idEmployee)

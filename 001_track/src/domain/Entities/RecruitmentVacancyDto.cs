@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
+using track.domain.Enums;
 
 namespace track.domain.Entities
 {
@@ -13,6 +14,8 @@ namespace track.domain.Entities
         public string JobTitle { get; set; }
 
         public Guid IdDepartment { get; set; }
+
+        public RecruitmentVacancyStatus Status { get; set; }
 
         public string Language { get; set; }
 

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
+using track.domain.Enums;
 
 namespace track.domain.Entities
 {
@@ -15,6 +16,8 @@ namespace track.domain.Entities
         public string Description { get; set; }
 
         public string Area { get; set; }
+
+        public TrainingDeliveryType DeliveryType { get; set; }
 
         public bool IsMandatory { get; set; }
 

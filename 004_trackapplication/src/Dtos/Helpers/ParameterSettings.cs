@@ -6,5 +6,7 @@ namespace track.application.Dtos.Helpers
     /// </summary>
     public class ParameterSettings
     {
+        /// <summary>Demo mode: PortalDemoSeeder builds the demonstration data (track.json Portal:UseDemo).</summary>
+        public bool PortalUseDemo { get; set; }
     }
 }

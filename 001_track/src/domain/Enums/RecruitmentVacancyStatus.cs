@@ -1,0 +1,9 @@
+namespace track.domain.Enums
+{
+    /// <summary>RecruitmentVacancy.status.</summary>
+    public enum RecruitmentVacancyStatus
+    {
+        Open,
+        Closed
+    }
+}
