@@ -22,7 +22,10 @@ namespace track
             "  tickets list | create NAME | show NAME | save NAME FILE.json | delete NAME | images | add-image FILE | image NAME OUT\n" +
             "  report general FROM TO [NUMBER ...] [--resume]\n" +
             "  report KEY FROM TO OUT.html\n" +
-            "  access employee|visitor DEVICE_ID NUMBER [--date yyyy-MM-ddTHH:mm] [--door N] [--card CARD] | card CARD | last-direction VISITOR_ID | settings";
+            "  access employee|visitor DEVICE_ID NUMBER [--date yyyy-MM-ddTHH:mm] [--door N] [--card CARD] | card CARD | last-direction VISITOR_ID | settings\n" +
+            "  recalc FROM TO [NUMBER ...]\n" +
+            "  jobs\n" +
+            "  demo [--force]";
 
         private sealed class UsageException : Exception
         {
@@ -94,6 +97,13 @@ namespace track
                     return args.Count > 1 && args[1] == "general" ? ReportGeneral(args, settings, output) : Report(args, settings, output);
                 case "access":
                     return Access(args, settings, output);
+                case "recalc":
+                    return Recalc(args, settings, output);
+                case "jobs":
+                    Arguments(args, 1, 1);
+                    return Jobs(settings, output);
+                case "demo":
+                    return Demo(args, settings, output);
                 default:
                     throw new UsageException();
             }

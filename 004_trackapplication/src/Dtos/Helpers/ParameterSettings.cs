@@ -55,6 +55,7 @@ namespace track.application.Dtos.Helpers
 
         /// <summary>The cap carried into a new year.</summary>
         public int HourPackageYearTransitionMinutes { get; set; }
+
         /// <summary>Minutes around a time punch in which another one drops it.</summary>
         public int TimeBetweenMovs { get; set; } = 1;
 
@@ -72,5 +73,8 @@ namespace track.application.Dtos.Helpers
         public bool AutomaticAnalyseMovs { get; set; }
 
         public bool DoNotDiscountInSameSchedule { get; set; }
+
+        /// <summary>Demo mode: PortalDemoSeeder builds the demonstration data (track.json Portal:UseDemo).</summary>
+        public bool PortalUseDemo { get; set; }
     }
 }
