@@ -4,17 +4,20 @@ namespace track.Tests.Support;
 
 /// <summary>
 /// One in-process SQL Server stand-in (a TDS server over SQLite, see stubs/SqlServer) per test
-/// run, on a free port, with a data folder under the system temp folder cleaned at start.
+/// run, on a free port, with a data folder of its own under the system temp folder.
 /// </summary>
 public static class TestSqlServer
 {
     static readonly Lazy<TdsServer> Server = new(() =>
     {
-        var data = Path.Combine(Path.GetTempPath(), "track-tests-sqlserver");
-        if (Directory.Exists(data)) Directory.Delete(data, recursive: true);
+        var data = Directory.CreateTempSubdirectory("track-tests-sqlserver").FullName;
         var server = new TdsServer(data);
         server.Start();
-        AppDomain.CurrentDomain.ProcessExit += (_, _) => server.Dispose();
+        AppDomain.CurrentDomain.ProcessExit += (_, _) =>
+        {
+            server.Dispose();
+            Directory.Delete(data, recursive: true);
+        };
         return server;
     });
 
