@@ -19,7 +19,9 @@ namespace track
             "  saml-request IDP_LOGIN_URL SP_ENTITY_ID ACS_URL [RELAY_STATE]\n" +
             "  saml-response FILE\n" +
             "  migrate\n" +
-            "  tickets list | create NAME | show NAME | save NAME FILE.json | delete NAME | images | add-image FILE | image NAME OUT";
+            "  tickets list | create NAME | show NAME | save NAME FILE.json | delete NAME | images | add-image FILE | image NAME OUT\n" +
+            "  template toconline|vacations OUT.xlsx\n" +
+            "  import toconline FILE.xlsx [--add] [--update] | import vacations FILE.xlsx";
 
         private sealed class UsageException : Exception
         {
@@ -87,6 +89,10 @@ namespace track
                     return Migrate(settings, output);
                 case "tickets":
                     return Tickets(args, settings, output);
+                case "template":
+                    return Template(args, output);
+                case "import":
+                    return Import(args, settings, output);
                 default:
                     throw new UsageException();
             }

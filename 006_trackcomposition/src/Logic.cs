@@ -6,6 +6,7 @@ using track.application.Dtos.Helpers;
 using track.application.Helpers;
 using track.application.Interfaces;
 using track.application.Logic;
+using track.domain;
 using track.domain.Entities;
 using track.infrastructure.data.Repositories;
 using track.infrastructure.logging;
@@ -95,6 +96,10 @@ namespace track.composition
                     City = tables.Cities.FirstOrDefault(city => city.IdCity == employee.City)
                 }).ToList()
             };
+            // The program works as the service user; its department is its employee's, else the root.
+            EmployeeDetails.User = _crud.Get<UserDto>(AppIdentifiers.idUsers);
+            Guid idDepartment = tables.Employees.FirstOrDefault(employee => employee.IdEmployees == EmployeeDetails.User?.IdEmployees)?.IdDepartment ?? AppIdentifiers.idDepartment;
+            EmployeeDetails.Department = tables.Departments.FirstOrDefault(department => department.IdDepartment == idDepartment);
             RefreshVisibleScheduleAndProfileLists();
             var trees = TreeBuilder.GetDepartmentsEmployeesTree(this);
             EmployeeDetails.TreeDepartmentsList = trees.Item1;

@@ -31,5 +31,10 @@ namespace track.application.Dtos.Helpers
         public List<TreeDto> TreeDepartmentsList { get; set; }
 
         public List<TreeDto> TreeDepartmentsEmployeesList { get; set; }
+
+        /// <summary>The signed-in user (the program's service user) and its department.</summary>
+        public UserDto User { get; set; }
+
+        public DepartmentDto Department { get; set; }
     }
 }

@@ -225,7 +225,8 @@ namespace track.application.Logic.ImportExport
             }
 
             string trimmed = text.Trim();
-            if (double.TryParse(trimmed, NumberStyles.Any, CultureInfo.InvariantCulture, out quantity))
+            // Float takes no group separator, so "0,5" is left to the pt-PT attempt.
+            if (double.TryParse(trimmed, NumberStyles.Float, CultureInfo.InvariantCulture, out quantity))
             {
                 return true;
             }
