@@ -21,7 +21,10 @@ namespace track
             "  migrate\n" +
             "  tickets list | create NAME | show NAME | save NAME FILE.json | delete NAME | images | add-image FILE | image NAME OUT\n" +
             "  template toconline|vacations OUT.xlsx\n" +
-            "  import toconline FILE.xlsx [--add] [--update] | import vacations FILE.xlsx";
+            "  import toconline FILE.xlsx [--add] [--update] | import vacations FILE.xlsx\n" +
+            "  phc check | import employees|tasks|articles|menus|canteen-employees | export extra-hours|absences|vacations|meals|canteen FROM TO [NUMBER ...]\n" +
+            "  kamaegest check | import departments|employees | export FROM TO\n" +
+            "  eticadata check | export FROM TO [NUMBER ...]";
 
         private sealed class UsageException : Exception
         {
@@ -93,6 +96,12 @@ namespace track
                     return Template(args, output);
                 case "import":
                     return Import(args, settings, output);
+                case "phc":
+                    return Phc(args, settings, output);
+                case "kamaegest":
+                    return KamaeGest(args, settings, output);
+                case "eticadata":
+                    return Eticadata(args, settings, output);
                 default:
                     throw new UsageException();
             }

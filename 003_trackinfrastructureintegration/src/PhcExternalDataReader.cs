@@ -346,7 +346,8 @@ VALUES (@stamp, @name, @date, 'Movimentos Variáveis', @number, 3, '0', '', 1, '
                 DataSource = sqlInstance,
                 InitialCatalog = sqlDatabase,
                 UserID = sqlLogin,
-                Password = sqlPassword
+                Password = sqlPassword,
+                TrustServerCertificate = true
             };
 
             _connectionString = builder.ConnectionString;

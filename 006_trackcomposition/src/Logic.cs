@@ -28,6 +28,8 @@ namespace track.composition
             _crud = new CrudService(_repository);
             CrudService = new SessionCacheCrudService(_crud, new SessionCacheSynchronizer(this));
             Core = new Core(this);
+            WorkResumeRepository = new WorkResumeRepository(_crud);
+            AbsenceRepository = new AbsenceRepository(_crud);
             Parameters = new Parameters(this);
             Parameters.Load();
             LoadAuxiliarTables();
@@ -45,6 +47,16 @@ namespace track.composition
         public Core Core { get; }
 
         public IStaticLog Log => AppLog.Log;
+
+        public IWorkResumeRepository WorkResumeRepository { get; }
+
+        public IAbsenceRepository AbsenceRepository { get; }
+
+        public void RefreshEmployeeSessionData()
+        {
+            LoadAuxiliarTables();
+            LoadEmployeeDetails();
+        }
 
         public int ExecuteCustom(string query)
         {

@@ -22,6 +22,13 @@ namespace track.application.Interfaces
 
         IStaticLog Log { get; }
 
+        IWorkResumeRepository WorkResumeRepository { get; }
+
+        IAbsenceRepository AbsenceRepository { get; }
+
+        /// <summary>Reloads the session's lists, employee rows and trees from the database.</summary>
+        void RefreshEmployeeSessionData();
+
         /// <summary>Runs a SQL batch and returns the rows it affected.</summary>
         int ExecuteCustom(string query);
     }

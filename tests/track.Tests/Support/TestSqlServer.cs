@@ -25,6 +25,9 @@ public static class TestSqlServer
 
     public static int Port => Server.Value.Port;
 
+    /// <summary>Runs a T-SQL script file into the database (created when missing), as --init does.</summary>
+    public static void RunScript(string database, string file) => Server.Value.RunScript(database, file);
+
     public static string ConnectionString(string database) =>
         $"Server=127.0.0.1,{Port};Database={database};User Id=sa;Password=x;Encrypt=False;TrustServerCertificate=True";
 }

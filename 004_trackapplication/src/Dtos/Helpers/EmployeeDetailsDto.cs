@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using track.application.Dtos.Aggregates;
 using track.domain.Entities;
 
@@ -27,6 +28,9 @@ namespace track.application.Dtos.Helpers
         public List<ProfileDto> ProfileList { get; set; }
 
         public List<EmployeeAggregateDto> EmployeeList { get; set; }
+
+        /// <summary>The rows of the enabled employees, taken from EmployeeList when read.</summary>
+        public List<EmployeeAggregateDto> EmployeeEnabledList => EmployeeList?.Where(row => row.Employee?.Enable == true).ToList();
 
         public List<TreeDto> TreeDepartmentsList { get; set; }
 

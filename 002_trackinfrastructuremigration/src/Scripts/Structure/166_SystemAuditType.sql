@@ -1,0 +1,5 @@
+CREATE TABLE [dbo].[SystemAuditType] (
+    [idSystemAuditType] uniqueidentifier NOT NULL,
+    [name] nvarchar(max) NULL,
+    CONSTRAINT [PK_SystemAuditType] PRIMARY KEY ([idSystemAuditType])
+);
