@@ -24,7 +24,8 @@ namespace track
             "  import toconline FILE.xlsx [--add] [--update] | import vacations FILE.xlsx\n" +
             "  phc check | import employees|tasks|articles|menus|canteen-employees | export extra-hours|absences|vacations|meals|canteen FROM TO [NUMBER ...]\n" +
             "  kamaegest check | import departments|employees | export FROM TO\n" +
-            "  eticadata check | export FROM TO [NUMBER ...]";
+            "  eticadata check | export FROM TO [NUMBER ...]\n" +
+            "  phc-api check | import employees | export extra-hours|absences|vacations FROM TO [NUMBER ...]";
 
         private sealed class UsageException : Exception
         {
@@ -102,6 +103,8 @@ namespace track
                     return KamaeGest(args, settings, output);
                 case "eticadata":
                     return Eticadata(args, settings, output);
+                case "phc-api":
+                    return PhcApiCommand(args, settings, output);
                 default:
                     throw new UsageException();
             }

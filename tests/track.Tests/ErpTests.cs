@@ -114,7 +114,7 @@ public class ErpTests : IClassFixture<ErpFixture>
     }
 
     /// <summary>Adds the entity, its unset dates (which SQL Server's datetime refuses) put at 2000-01-01.</summary>
-    private static T Add<T>(Logic logic, T entity) where T : class
+    internal static T Add<T>(Logic logic, T entity) where T : class
     {
         foreach (var property in typeof(T).GetProperties().Where(p => p.PropertyType == typeof(DateTime) && p.CanWrite))
             if ((DateTime)property.GetValue(entity)! == DateTime.MinValue)
