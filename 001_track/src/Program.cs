@@ -25,7 +25,13 @@ namespace track
             "  access employee|visitor DEVICE_ID NUMBER [--date yyyy-MM-ddTHH:mm] [--door N] [--card CARD] | card CARD | last-direction VISITOR_ID | settings\n" +
             "  recalc FROM TO [NUMBER ...]\n" +
             "  jobs\n" +
-            "  demo [--force]";
+            "  demo [--force]\n" +
+            "  template toconline|vacations OUT.xlsx\n" +
+            "  import toconline FILE.xlsx [--add] [--update] | import vacations FILE.xlsx\n" +
+            "  phc check | import employees|tasks|articles|menus|canteen-employees | export extra-hours|absences|vacations|meals|canteen FROM TO [NUMBER ...]\n" +
+            "  kamaegest check | import departments|employees | export FROM TO\n" +
+            "  eticadata check | export FROM TO [NUMBER ...]\n" +
+            "  phc-api check | import employees | export extra-hours|absences|vacations FROM TO [NUMBER ...]";
 
         private sealed class UsageException : Exception
         {
@@ -104,6 +110,18 @@ namespace track
                     return Jobs(settings, output);
                 case "demo":
                     return Demo(args, settings, output);
+                case "template":
+                    return Template(args, output);
+                case "import":
+                    return Import(args, settings, output);
+                case "phc":
+                    return Phc(args, settings, output);
+                case "kamaegest":
+                    return KamaeGest(args, settings, output);
+                case "eticadata":
+                    return Eticadata(args, settings, output);
+                case "phc-api":
+                    return PhcApiCommand(args, settings, output);
                 default:
                     throw new UsageException();
             }

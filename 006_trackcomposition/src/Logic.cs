@@ -7,6 +7,7 @@ using track.application.Helpers;
 using track.application.Interfaces;
 using track.application.Logic;
 using track.application.Services.Access;
+using track.domain;
 using track.domain.Entities;
 using track.infrastructure.data.Repositories;
 using track.infrastructure.logging;
@@ -63,6 +64,7 @@ namespace track.composition
         public IMovementRepository MovementRepository { get; }
 
         public IAbsenceRepository AbsenceRepository { get; }
+
         public IAlertRepository AlertRepository { get; }
 
         public IParkKioskRepository ParkKioskRepository { get; }
@@ -74,6 +76,12 @@ namespace track.composition
         public IAccessGrantStore AccessGrantStore { get; }
 
         public IAccessGrantService AccessGrantService { get; }
+
+        public void RefreshEmployeeSessionData()
+        {
+            LoadAuxiliarTables();
+            LoadEmployeeDetails();
+        }
 
         public int ExecuteCustom(string query)
         {
@@ -138,6 +146,10 @@ namespace track.composition
                     City = tables.Cities.FirstOrDefault(city => city.IdCity == employee.City)
                 }).ToList()
             };
+            // The program works as the service user; its department is its employee's, else the root.
+            EmployeeDetails.User = _crud.Get<UserDto>(AppIdentifiers.idUsers);
+            Guid idDepartment = tables.Employees.FirstOrDefault(employee => employee.IdEmployees == EmployeeDetails.User?.IdEmployees)?.IdDepartment ?? AppIdentifiers.idDepartment;
+            EmployeeDetails.Department = tables.Departments.FirstOrDefault(department => department.IdDepartment == idDepartment);
             RefreshVisibleScheduleAndProfileLists();
             var trees = TreeBuilder.GetDepartmentsEmployeesTree(this);
             EmployeeDetails.TreeDepartmentsList = trees.Item1;

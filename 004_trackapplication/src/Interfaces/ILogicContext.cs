@@ -30,6 +30,7 @@ namespace track.application.Interfaces
         IMovementRepository MovementRepository { get; }
 
         IAbsenceRepository AbsenceRepository { get; }
+
         IAlertRepository AlertRepository { get; }
 
         IParkKioskRepository ParkKioskRepository { get; }
@@ -37,6 +38,9 @@ namespace track.application.Interfaces
         IParkRepository ParkRepository { get; }
 
         IAccessRepository AccessRepository { get; }
+
+        /// <summary>Reloads the session's lists, employee rows and trees from the database.</summary>
+        void RefreshEmployeeSessionData();
 
         /// <summary>Runs a SQL batch and returns the rows it affected.</summary>
         int ExecuteCustom(string query);

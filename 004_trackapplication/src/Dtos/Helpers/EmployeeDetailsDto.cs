@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using track.application.Dtos.Aggregates;
 using track.domain.Entities;
 
@@ -28,11 +29,18 @@ namespace track.application.Dtos.Helpers
 
         public List<EmployeeAggregateDto> EmployeeList { get; set; }
 
+        /// <summary>The rows of the enabled employees, taken from EmployeeList when read.</summary>
+        public List<EmployeeAggregateDto> EmployeeEnabledList => EmployeeList?.Where(row => row.Employee?.Enable == true).ToList();
+
         public List<TreeDto> TreeDepartmentsList { get; set; }
 
         public List<TreeDto> TreeDepartmentsEmployeesList { get; set; }
 
         /// <summary>The program's service user has the default role, which sees everything.</summary>
         public RoleDetailsDto Role { get; set; } = new RoleDetailsDto();
+        /// <summary>The signed-in user (the program's service user) and its department.</summary>
+        public UserDto User { get; set; }
+
+        public DepartmentDto Department { get; set; }
     }
 }

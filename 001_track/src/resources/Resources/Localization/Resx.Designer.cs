@@ -40,5 +40,12 @@ namespace track.resources.Resources.Localization
         public static string Saturday3 => ResourceManager.GetString("Saturday3");
         public static string Sunday2 => ResourceManager.GetString("Sunday2");
         public static string Sunday3 => ResourceManager.GetString("Sunday3");
+        public static string Error => ResourceManager.GetString("Error");
+        public static string ImportEmployeesIntegration => ResourceManager.GetString("ImportEmployeesIntegration");
+        public static string ExportExtraHoursIntegration => ResourceManager.GetString("ExportExtraHoursIntegration");
+        public static string ExportAbsencesIntegration => ResourceManager.GetString("ExportAbsencesIntegration");
+        public static string ExportVacationsIntegration => ResourceManager.GetString("ExportVacationsIntegration");
+        public static string ExportMealsIntegration => ResourceManager.GetString("ExportMealsIntegration");
+        public static string ExportCanteenIntegration => ResourceManager.GetString("ExportCanteenIntegration");
     }
 }
