@@ -97,8 +97,7 @@ namespace track.composition
         /// <summary>Always reloads; the arguments change nothing.</summary>
         public void LoadDetails(bool force, string clientId)
         {
-            LoadAuxiliarTables();
-            LoadEmployeeDetails();
+            RefreshEmployeeSessionData();
         }
 
         /// <summary>The rows of T that are not soft-deleted.</summary>
