@@ -1,11 +1,11 @@
 // Stand-in for Microsoft SQL Server: a TDS server over SQLite, used because SQL Server cannot
 // run on these machines. This file tokenizes T-SQL, nests the tokens by parentheses and splits a
-// batch into statements (IF/ELSE, BEGIN...END blocks, TRY/CATCH).
+// batch into statements (IF/ELSE, BEGIN...END blocks).
 using System.Text;
 
 namespace SqlServerStandIn;
 
-enum TK { Word, Quoted, Str, Num, Var, Op, Hex }
+enum TK { Word, Quoted, Str, Num, Var, Op }
 
 sealed class Tok
 {
@@ -24,7 +24,6 @@ sealed class Tok
         TK.Word when Text.StartsWith('#') => "\"" + Text + "\"",
         TK.Str => "'" + Text.Replace("'", "''") + "'",
         TK.Var => "@" + Text.TrimStart('@').ToLowerInvariant(),
-        TK.Hex => "X'" + Text + "'",
         _ => Text,
     };
     public override string ToString() => Render();
@@ -53,8 +52,6 @@ abstract record Stmt;
 sealed record SimpleStmt(List<Tok> Toks) : Stmt;
 sealed record BlockStmt(List<Stmt> Body) : Stmt;
 sealed record IfStmt(List<Tok> Cond, Stmt Then, Stmt? Else) : Stmt;
-sealed record WhileStmt(List<Tok> Cond, Stmt Body) : Stmt;
-sealed record TryStmt(BlockStmt Try, BlockStmt Catch) : Stmt;
 
 static class Sql
 {
@@ -98,22 +95,9 @@ static class Sql
                 list.Add(new Tok(c == '\'' ? TK.Str : TK.Quoted, sb.ToString(), start));
                 continue;
             }
-            if (c == '0' && (At(s, i + 1) == 'x' || At(s, i + 1) == 'X'))
-            {
-                i += 2;
-                while (i < s.Length && Uri.IsHexDigit(s[i])) i++;
-                var hex = s[(start + 2)..i];
-                list.Add(new Tok(TK.Hex, hex.Length % 2 == 1 ? "0" + hex : hex, start));
-                continue;
-            }
             if (char.IsDigit(c) || (c == '.' && char.IsDigit(At(s, i + 1))))
             {
                 while (i < s.Length && (char.IsDigit(s[i]) || s[i] == '.')) i++;
-                if (i < s.Length && (s[i] == 'e' || s[i] == 'E') && (char.IsDigit(At(s, i + 1)) || ((At(s, i + 1) is '+' or '-') && char.IsDigit(At(s, i + 2)))))
-                {
-                    i += 2;
-                    while (i < s.Length && char.IsDigit(s[i])) i++;
-                }
                 list.Add(new Tok(TK.Num, s[start..i], start));
                 continue;
             }
@@ -125,7 +109,7 @@ static class Sql
                 continue;
             }
             string two = i + 1 < s.Length ? s.Substring(i, 2) : "";
-            if (two is "<>" or "!=" or "<=" or ">=" or "!<" or "!>" or "||" or "+=" or "-=" or "*=" or "/=")
+            if (two is "<>" or "!=" or "<=" or ">=")
             {
                 list.Add(new Tok(TK.Op, two, start)); i += 2; continue;
             }
@@ -241,27 +225,15 @@ sealed class StatementParser
         var t = Cur!;
         if (t.Is("BEGIN"))
         {
-            var n = Peek();
-            if (n is not null && (n.Is("TRAN") || n.Is("TRANSACTION") || n.Is("DISTRIBUTED"))) return Simple();
-            if (n?.Is("TRY") == true)
-            {
-                _p += 2;
-                var body = Block("TRY");
-                SkipSemicolons();
-                if (!(Cur?.Is("BEGIN") == true && Peek()?.Is("CATCH") == true)) throw new SqlError(102, "Incorrect syntax: BEGIN CATCH expected.");
-                _p += 2;
-                return new TryStmt(body, Block("CATCH"));
-            }
             _p++;
-            return Block(null);
+            return Block();
         }
-        if (t.Is("IF") || t.Is("WHILE"))
+        if (t.Is("IF"))
         {
             _p++;
             var cond = Condition();
             SkipSemicolons();
             var then = Statement();
-            if (t.Is("WHILE")) return new WhileStmt(cond, then);
             int save = _p;
             SkipSemicolons();
             if (Cur?.Is("ELSE") == true) { _p++; SkipSemicolons(); return new IfStmt(cond, then, Statement()); }
@@ -282,19 +254,19 @@ sealed class StatementParser
         int k = 1;
         if (Peek(k)?.Is("OR") == true) k += 2;
         var w = Peek(k);
-        return w is not null && (w.Is("PROC") || w.Is("PROCEDURE") || w.Is("FUNCTION") || w.Is("TRIGGER") || w.Is("VIEW"));
+        return w is not null && (w.Is("PROC") || w.Is("PROCEDURE"));
     }
 
-    BlockStmt Block(string? kind)
+    BlockStmt Block()
     {
         var body = new List<Stmt>();
         while (true)
         {
             SkipSemicolons();
             if (Cur is null) throw new SqlError(102, "Incorrect syntax: END expected.");
-            if (Cur.Is("END") && (kind is null || Peek()?.Is(kind) == true))
+            if (Cur.Is("END"))
             {
-                _p += kind is null ? 1 : 2;
+                _p++;
                 return new BlockStmt(body);
             }
             body.Add(Statement());

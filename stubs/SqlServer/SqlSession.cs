@@ -1,6 +1,6 @@
 // Stand-in for Microsoft SQL Server: a TDS server over SQLite, used because SQL Server cannot
 // run on these machines. This file runs T-SQL batches for one connection: control flow,
-// variables, transactions, procedures, sequences, USE/CREATE DATABASE, and the SQLite statements
+// parameters, procedures, sequences, USE/CREATE DATABASE, and the SQLite statements
 // the translator produces.
 using System.Globalization;
 using Microsoft.Data.Sqlite;
@@ -14,11 +14,7 @@ sealed class SqlSession : ITranslationContext, IDisposable
     SqliteConnection _conn = null!;
     sqlite3 _db = null!;
     public string Database { get; private set; } = "master";
-    int _tranCount;
-    long _descriptor;
-    static long s_nextDescriptor;
     bool _nocount;
-    long _rowCount;
     readonly HashSet<string> _attached = new(StringComparer.OrdinalIgnoreCase);
     Dictionary<string, Dictionary<string, string>>? _schema;
     int _schemaVersion = -1;
@@ -26,8 +22,6 @@ sealed class SqlSession : ITranslationContext, IDisposable
     string _text = "";
 
     sealed class Variable { public object? Value; public ColType? Type; }
-    sealed class ReturnSignal : Exception { }
-    sealed class LoopSignal : Exception { public bool Break; }
 
     public SqlSession(TdsServer server, string database)
     {
@@ -50,24 +44,17 @@ sealed class SqlSession : ITranslationContext, IDisposable
              "CREATE TABLE IF NOT EXISTS __procedures (name TEXT PRIMARY KEY COLLATE CI, params TEXT, body TEXT);");
     }
 
-    public void Dispose()
-    {
-        try { if (raw.sqlite3_get_autocommit(_db) == 0) Exec("ROLLBACK"); } catch { }
-        _conn.Dispose();
-    }
+    public void Dispose() => _conn.Dispose();
 
-    public void Reset(string loginDatabase, bool keepTransaction)
+    public void Reset(string loginDatabase)
     {
-        if (!keepTransaction && (_tranCount > 0 || raw.sqlite3_get_autocommit(_db) == 0)) { try { Exec("ROLLBACK"); } catch { } _tranCount = 0; }
         _nocount = false;
-        if (_tranCount == 0 && !Database.Equals(loginDatabase, StringComparison.OrdinalIgnoreCase)) { _conn.Dispose(); Open(loginDatabase); }
+        if (!Database.Equals(loginDatabase, StringComparison.OrdinalIgnoreCase)) { _conn.Dispose(); Open(loginDatabase); }
     }
 
     // ------------------------------------------------------------------ ITranslationContext
 
     public IEnumerable<string> DatabaseNames() => _server.DatabaseNames();
-    public long RowCount => _rowCount;
-    public int TranCount => _tranCount;
 
     public string Attach(string database)
     {
@@ -112,7 +99,6 @@ sealed class SqlSession : ITranslationContext, IDisposable
         if (parameters is not null)
             foreach (var (name, p) in parameters) _vars[name] = new Variable { Value = p.Value, Type = p.Type };
         try { RunText(sql, sink); }
-        catch (ReturnSignal) { }
         finally { _vars = saved; }
     }
 
@@ -132,18 +118,6 @@ sealed class SqlSession : ITranslationContext, IDisposable
             case IfStmt i:
                 if (Condition(i.Cond)) Run(i.Then, sink);
                 else if (i.Else is not null) Run(i.Else, sink);
-                break;
-            case WhileStmt w:
-                for (int guard = 0; Condition(w.Cond); guard++)
-                {
-                    if (guard > 1_000_000) throw new SqlError(50000, "WHILE loop ran too long.");
-                    try { Run(w.Body, sink); }
-                    catch (LoopSignal l) { if (l.Break) break; }
-                }
-                break;
-            case TryStmt t:
-                try { Run(t.Try, sink); }
-                catch (SqlError) { Run(t.Catch, sink); }
                 break;
             case SimpleStmt s:
                 try { Simple(s.Toks, sink); }
@@ -188,44 +162,17 @@ sealed class SqlSession : ITranslationContext, IDisposable
         switch (first)
         {
             case "SET":
-                if (t[1].Kind == TK.Var) { SetVariable(t); return; }
                 if (second == "NOCOUNT") _nocount = t[2].Is("ON");
                 return;
-            case "DECLARE": Declare(t); return;
-            case "PRINT": case "GO": return;
             case "USE": Use(t[1].Text, sink); return;
-            case "BEGIN": BeginTransaction(sink); return;
-            case "COMMIT": CommitTransaction(sink); return;
-            case "ROLLBACK":
-                RollbackTransaction(t.Count > 2 && t[2].IsName ? t[2].Text : "", sink); return;
-            case "SAVE": SaveTransaction(t[^1].Text); return;
-            case "RETURN": throw new ReturnSignal();
-            case "BREAK": throw new LoopSignal { Break = true };
-            case "CONTINUE": throw new LoopSignal();
-            case "RAISERROR":
-                throw new SqlError(50000, t.Count > 2 && t[2].Kind == TK.Str ? t[2].Text : Convert.ToString(Evaluate(Args(t, 1)[0]), CultureInfo.InvariantCulture) ?? "");
-            case "THROW":
-                var a = Args(t, 0);
-                throw new SqlError(a.Count > 1 ? (int)TokenWriter.ToLong(Evaluate(a[0]) ?? 50000L) : 50000, a.Count > 1 ? Convert.ToString(Evaluate(a[1]), CultureInfo.InvariantCulture) ?? "" : "Error");
             case "EXEC": case "EXECUTE": Execute(t, sink); return;
             case "CREATE" or "ALTER" when second == "DATABASE":
                 if (first == "CREATE") _server.CreateDatabase(t[2].Text);
                 return;
-            case "DROP" when second == "DATABASE":
-                var db = t[^1].Text;
-                if (t[2].Is("IF") && !_server.DatabaseExists(db)) return;
-                if (db.Equals(Database, StringComparison.OrdinalIgnoreCase)) throw new SqlError(3702, $"Cannot drop database \"{db}\" because it is currently in use.");
-                _server.DropDatabase(db);
-                return;
             case "CREATE" or "ALTER" when IsProcedure(t): CreateProcedure(t); return;
             case "CREATE" when second == "SEQUENCE": CreateSequence(t); return;
-            case "CREATE" when second == "SCHEMA": return;
-            case "DROP" when second is "PROC" or "PROCEDURE" or "SEQUENCE":
-                Exec($"DELETE FROM {(second == "SEQUENCE" ? "__sequences" : "__procedures")} WHERE name = '{t[^1].Text.Replace("'", "''")}' COLLATE CI");
-                return;
-            case "SELECT" when t.Count > 2 && t[1].Kind == TK.Var && t[2].IsOp("="): SelectAssign(t); return;
         }
-        if (first is "CREATE" or "ALTER" or "DROP") _server.SchemaChanged();
+        if (first is "CREATE" or "ALTER") _server.SchemaChanged();
         foreach (var unit in new SqlTranslator(this).Translate(t)) RunUnit(unit, sink, null);
     }
 
@@ -244,34 +191,6 @@ sealed class SqlSession : ITranslationContext, IDisposable
         return result;
     }
 
-    void SetVariable(List<Tok> t)
-    {
-        var name = t[1].Text.TrimStart('@');
-        var op = t[2].Text;
-        var expr = t.Skip(3).ToList();
-        if (op is "+=" or "-=" or "*=" or "/=")
-            expr = new List<Tok> { t[1], new(TK.Op, op[..1]), new(TK.Op, "(") }.Concat(expr).Append(new Tok(TK.Op, ")")).ToList();
-        if (!_vars.TryGetValue(name, out var v)) throw new SqlError(137, $"Must declare the scalar variable \"@{name}\".");
-        v.Value = Coerce(Evaluate(expr), v.Type);
-    }
-
-    void Declare(List<Tok> t)
-    {
-        foreach (var part in Args(t, 0))
-        {
-            var name = part[0].Text.TrimStart('@');
-            int i = 1;
-            if (part[i].Is("AS")) i++;
-            if (part[i].Is("TABLE")) throw new SqlError(50000, "Table variables are not supported by this stand-in.");
-            int eq = part.FindIndex(x => x.IsOp("="));
-            var typeToks = part.Skip(i).Take((eq < 0 ? part.Count : eq) - i).ToList();
-            var type = ColType.FromDeclared(string.Concat(typeToks.Select(x => x.Text)));
-            var v = new Variable { Type = type };
-            _vars[name] = v;
-            if (eq >= 0) v.Value = Coerce(Evaluate(part.Skip(eq + 1).ToList()), type);
-        }
-    }
-
     static object? Coerce(object? value, ColType? type)
     {
         if (value is null || type is null) return value;
@@ -288,79 +207,14 @@ sealed class SqlSession : ITranslationContext, IDisposable
         };
     }
 
-    void SelectAssign(List<Tok> t)
-    {
-        var targets = new List<string>();
-        var select = new List<Tok> { t[0] };
-        int depth = 0, i = 1, itemStart = 1;
-        var stop = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { "FROM", "WHERE", "GROUP", "ORDER", "HAVING", "UNION" };
-        for (; i <= t.Count; i++)
-        {
-            bool end = i == t.Count || (depth == 0 && (t[i].IsOp(",") || (t[i].Kind == TK.Word && stop.Contains(t[i].Text))));
-            if (!end) { if (t[i].IsOp("(")) depth++; if (t[i].IsOp(")")) depth--; continue; }
-            var item = t.GetRange(itemStart, i - itemStart);
-            targets.Add(item[0].Text.TrimStart('@'));
-            if (select.Count > 1) select.Add(new Tok(TK.Op, ","));
-            select.AddRange(item.Skip(2));
-            itemStart = i + 1;
-            if (i == t.Count || !t[i].IsOp(",")) break;
-        }
-        select.AddRange(t.Skip(i));
-        foreach (var unit in new SqlTranslator(this).Translate(select))
-            RunUnit(unit, null, rows =>
-            {
-                if (rows.Count == 0) return;
-                for (int k = 0; k < targets.Count; k++)
-                {
-                    if (!_vars.TryGetValue(targets[k], out var v)) throw new SqlError(137, $"Must declare the scalar variable \"@{targets[k]}\".");
-                    v.Value = Coerce(rows[^1][k], v.Type);
-                }
-            });
-    }
-
     void Use(string name, IResultSink sink)
     {
         if (!_server.DatabaseExists(name)) throw new SqlError(911, $"Database '{name}' does not exist. Make sure that the name is entered correctly.");
-        if (_tranCount > 0) throw new SqlError(50000, "USE inside a transaction is not supported by this stand-in.");
         var old = Database;
         _conn.Dispose();
         Open(name);
         sink.DatabaseChanged(Database, old);
     }
-
-    // ------------------------------------------------------------------ transactions
-
-    static byte[] Descriptor(long d) => BitConverter.GetBytes(d);
-
-    public void BeginTransaction(IResultSink sink)
-    {
-        if (_tranCount++ > 0) return;
-        Exec("BEGIN IMMEDIATE");
-        _descriptor = Interlocked.Increment(ref s_nextDescriptor);
-        sink.EnvChange(8, Descriptor(_descriptor), Array.Empty<byte>());
-    }
-
-    public void CommitTransaction(IResultSink sink)
-    {
-        if (_tranCount == 0) throw new SqlError(3902, "The COMMIT TRANSACTION request has no corresponding BEGIN TRANSACTION.");
-        if (--_tranCount > 0) return;
-        if (raw.sqlite3_get_autocommit(_db) == 0) Exec("COMMIT");
-        sink.EnvChange(9, Array.Empty<byte>(), Descriptor(_descriptor));
-    }
-
-    public void RollbackTransaction(string savepoint, IResultSink sink)
-    {
-        if (_tranCount == 0) throw new SqlError(3903, "The ROLLBACK TRANSACTION request has no corresponding BEGIN TRANSACTION.");
-        if (savepoint.Length > 0 && !savepoint.Equals("TRAN", StringComparison.OrdinalIgnoreCase) && !savepoint.Equals("TRANSACTION", StringComparison.OrdinalIgnoreCase))
-        {
-            try { Exec($"ROLLBACK TO \"{savepoint}\""); return; } catch (SqlError) { }
-        }
-        _tranCount = 0;
-        if (raw.sqlite3_get_autocommit(_db) == 0) Exec("ROLLBACK");
-        sink.EnvChange(10, Array.Empty<byte>(), Descriptor(_descriptor));
-    }
-
-    public void SaveTransaction(string name) => Exec($"SAVEPOINT \"{name}\"");
 
     // ------------------------------------------------------------------ procedures and sequences
 
@@ -396,13 +250,6 @@ sealed class SqlSession : ITranslationContext, IDisposable
     void Execute(List<Tok> t, IResultSink sink)
     {
         int i = 1;
-        if (t[i].IsOp("("))
-        {
-            var sql = Convert.ToString(Evaluate(t.Skip(2).Take(t.Count - 3).ToList()), CultureInfo.InvariantCulture) ?? "";
-            RunText(sql, sink);
-            return;
-        }
-        if (t[i].Kind == TK.Var && At(t, i + 1)?.IsOp("=") == true) i += 2; // EXEC @rc = proc
         int nameEnd = i;
         while (nameEnd + 1 < t.Count && t[nameEnd + 1].IsOp(".")) nameEnd += 2;
         string name = t[nameEnd].Text;
@@ -414,26 +261,9 @@ sealed class SqlSession : ITranslationContext, IDisposable
             if (a.Count > 2 && a[0].Kind == TK.Var && a[1].IsOp("="))
             {
                 var expr = a.Skip(2).ToList();
-                named[a[0].Text.TrimStart('@')] = new RpcParam(a[0].Text, Evaluate(expr), new SqlTranslator(this).ExpressionType(expr), false);
+                named[a[0].Text.TrimStart('@')] = new RpcParam(a[0].Text, Evaluate(expr), new SqlTranslator(this).ExpressionType(expr));
             }
-            else positional.Add(new RpcParam("", Evaluate(a), new SqlTranslator(this).ExpressionType(a), false));
-        }
-        if (name.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase))
-        {
-            var inner = Convert.ToString(positional[0].Value, CultureInfo.InvariantCulture) ?? "";
-            ExecuteBatch(inner, named, sink);
-            return;
-        }
-        if (name.Equals("sp_rename", StringComparison.OrdinalIgnoreCase))
-        {
-            var from = (string)positional[0].Value!;
-            var to = (string)positional[1].Value!;
-            var parts = from.Split('.').Select(p => p.Trim('[', ']')).ToArray();
-            _server.SchemaChanged();
-            Exec(parts.Length >= 2 && positional.Count > 2
-                ? $"ALTER TABLE \"{parts[^2]}\" RENAME COLUMN \"{parts[^1]}\" TO \"{to}\""
-                : $"ALTER TABLE \"{parts[^1]}\" RENAME TO \"{to}\"");
-            return;
+            else positional.Add(new RpcParam("", Evaluate(a), new SqlTranslator(this).ExpressionType(a)));
         }
         if (nameEnd - i == 4 && !t[i].Text.Equals(Database, StringComparison.OrdinalIgnoreCase))
         {
@@ -443,8 +273,6 @@ sealed class SqlSession : ITranslationContext, IDisposable
         }
         ExecuteProcedure(name, named, positional, sink);
     }
-
-    static Tok? At(List<Tok> t, int i) => i < t.Count ? t[i] : null;
 
     public void ExecuteProcedure(string name, Dictionary<string, RpcParam> named, List<RpcParam> positional, IResultSink sink)
     {
@@ -471,7 +299,6 @@ sealed class SqlSession : ITranslationContext, IDisposable
         }
         _vars = vars;
         try { RunText(body, sink); }
-        catch (ReturnSignal) { }
         finally { _vars = saved; }
     }
 
@@ -565,13 +392,8 @@ sealed class SqlSession : ITranslationContext, IDisposable
                         foreach (var row in rows) sink.Row(meta, row);
                         sink.Done(_nocount ? null : dml ? changes : rows.Count, !dml);
                     }
-                    _rowCount = dml ? changes : rows.Count;
                 }
-                else
-                {
-                    if (dml) _rowCount = changes;
-                    if (dml && !unit.Quiet) sink?.Done(_nocount ? null : changes, false);
-                }
+                else if (dml) sink?.Done(_nocount ? null : changes, false);
             }
         }
     }
@@ -607,14 +429,8 @@ sealed class SqlSession : ITranslationContext, IDisposable
         {
             case null: case DBNull: raw.sqlite3_bind_null(stmt, i); break;
             case long l: raw.sqlite3_bind_int64(stmt, i, l); break;
-            case int n: raw.sqlite3_bind_int64(stmt, i, n); break;
-            case bool b: raw.sqlite3_bind_int64(stmt, i, b ? 1 : 0); break;
             case double d: raw.sqlite3_bind_double(stmt, i, d); break;
-            case float f: raw.sqlite3_bind_double(stmt, i, f); break;
-            case decimal m: raw.sqlite3_bind_double(stmt, i, (double)m); break;
             case byte[] bytes: raw.sqlite3_bind_blob(stmt, i, bytes); break;
-            case Guid g: raw.sqlite3_bind_text(stmt, i, g.ToString("D").ToUpperInvariant()); break;
-            case DateTime dt: raw.sqlite3_bind_text(stmt, i, SqlValues.FormatDate(dt)); break;
             default: raw.sqlite3_bind_text(stmt, i, Convert.ToString(value, CultureInfo.InvariantCulture)); break;
         }
     }

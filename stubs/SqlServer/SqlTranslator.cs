@@ -11,8 +11,6 @@ interface ITranslationContext
     string Attach(string database);                 // returns the schema name to use
     ColType? ColumnType(string? table, string column);
     ColType? VariableType(string name);
-    long RowCount { get; }
-    int TranCount { get; }
 }
 
 /// <summary>One SQLite statement produced from a T-SQL statement.</summary>
@@ -21,7 +19,6 @@ sealed class SqlUnit
     public string Sql = "";
     public List<ColumnHint>? Hints;
     public bool IsSelect;
-    public bool Quiet;                 // no DONE token (helper statements)
     public List<string> Sequences = new();
 }
 
@@ -41,12 +38,6 @@ sealed class SqlTranslator
         "ESCAPE", "COLLATE", "UPDATE", "DELETE", "INSERT", "TOP", "OVER", "PARTITION", "WITH", "OUTPUT", "FETCH", "NEXT", "ROWS",
     };
 
-    static readonly HashSet<string> TableHints = new(StringComparer.OrdinalIgnoreCase)
-    {
-        "NOLOCK", "READUNCOMMITTED", "READCOMMITTED", "ROWLOCK", "UPDLOCK", "HOLDLOCK", "PAGLOCK", "TABLOCK", "TABLOCKX",
-        "XLOCK", "READPAST", "SERIALIZABLE", "REPEATABLEREAD", "NOWAIT", "FORCESEEK",
-    };
-
     // ------------------------------------------------------------------ entry points
 
     Scope _scope = new();
@@ -58,12 +49,6 @@ sealed class SqlTranslator
         string first = tree[0].T?.Upper ?? "";
         string second = tree.Count > 1 ? tree[1].T?.Upper ?? "" : "";
         if (first == "CREATE" && second == "TABLE") return CreateTable(tree);
-        if (first == "CREATE" && (second is "INDEX" or "UNIQUE" or "CLUSTERED" or "NONCLUSTERED")) return Unit(CreateIndex(tree));
-        if (first == "ALTER" && second == "TABLE") return AlterTable(tree);
-        if (first == "DROP" && second == "INDEX") return Unit(DropIndex(tree));
-        if (first == "DROP" && second == "TABLE") return DropTable(tree);
-        if (first == "TRUNCATE") return Unit("DELETE FROM " + Sql.Render(Expr(tree.Skip(2).ToList())));
-        if ((first is "CREATE" or "ALTER") && IsView(tree)) return CreateView(tree);
 
         var hints = first is "SELECT" or "WITH" ? InferSelect(tree) : OutputHints(tree);
         var nodes = Expr(tree);
@@ -71,7 +56,7 @@ sealed class SqlTranslator
         nodes = Concat(nodes);
         var unit = new SqlUnit
         {
-            Sql = Sql.Render(nodes), Hints = hints, IsSelect = first is "SELECT" or "WITH" && !nodes[0].Is("INSERT"),
+            Sql = Sql.Render(nodes), Hints = hints, IsSelect = first is "SELECT" or "WITH",
             Sequences = _sequences,
         };
         return new List<SqlUnit> { unit };
@@ -86,8 +71,6 @@ sealed class SqlTranslator
     }
 
     public ColType? ExpressionType(List<Tok> expr) => InferExpr(Sql.Tree(expr), new Scope());
-
-    List<SqlUnit> Unit(string sql) => new() { new SqlUnit { Sql = sql, Sequences = _sequences } };
 
     // ------------------------------------------------------------------ phase A: names, functions, literals
 
@@ -105,37 +88,25 @@ sealed class SqlTranslator
                     output.Add(BitLiteral(t.Text, output) ?? Node.Str(SqlValues.NormaliseLiteral(t.Text) ?? t.Text));
                     continue;
                 case TK.Var:
-                    output.AddRange(Variable(t));
-                    continue;
                 case TK.Op:
                     output.Add(n);
                     continue;
             }
-            if (t.Kind == TK.Word)
+            if (t.Is("NEXT") && At(L, i + 1)?.Is("VALUE") == true && At(L, i + 2)?.Is("FOR") == true)
             {
-                string u = t.Upper;
-                if (u == "NEXT" && At(L, i + 1)?.Is("VALUE") == true && At(L, i + 2)?.Is("FOR") == true)
-                {
-                    int j = i + 3;
-                    var parts = QualifiedName(L, ref j);
-                    _sequences.Add(parts[^1]);
-                    output.Add(Node.Leaf(new Tok(TK.Var, "@__seq" + (_sequences.Count - 1))));
-                    i = j - 1;
-                    continue;
-                }
-                if (u == "CURRENT_TIMESTAMP") { output.Add(Node.Word("getdate")); output.Add(Node.Group(new())); continue; }
-                if (u == "COLLATE") { i++; continue; }
-                if (u == "WITH" && At(L, i + 1) is { IsGroup: true } g && IsHintGroup(g)) { i++; continue; }
-                if (u is "CLUSTERED" or "NONCLUSTERED") continue;
+                int j = i + 3;
+                var parts = QualifiedName(L, ref j);
+                _sequences.Add(parts[^1]);
+                output.Add(Node.Leaf(new Tok(TK.Var, "@__seq" + (_sequences.Count - 1))));
+                i = j - 1;
+                continue;
             }
             if (n.IsName)
             {
                 int j = i;
                 var parts = QualifiedName(L, ref j);
                 i = j - 1;
-                if (parts.Count == 1 && At(L, i + 1) is { IsGroup: true } hint && IsHintGroup(hint)) i++;
-                else if (parts.Count == 1 && t.Kind == TK.Word && At(L, i + 1) is { IsGroup: true } args
-                    && (!Keywords.Contains(t.Text) || t.Upper is "LEFT" or "RIGHT"))
+                if (parts.Count == 1 && t.Kind == TK.Word && At(L, i + 1) is { IsGroup: true } args && !Keywords.Contains(t.Text))
                 {
                     output.AddRange(Function(t.Text, args.Kids!));
                     i++;
@@ -161,8 +132,6 @@ sealed class SqlTranslator
 
     static Node? At(List<Node> L, int i) => i >= 0 && i < L.Count ? L[i] : null;
 
-    static bool IsHintGroup(Node g) => g.Kids!.Count > 0 && g.Kids.All(k => k.IsOp(",") || (k.T?.Kind == TK.Word && TableHints.Contains(k.T.Text)));
-
     /// <summary>Reads a dotted name starting at L[j]; "db..t" gives an empty middle part.</summary>
     static List<string> QualifiedName(List<Node> L, ref int j)
     {
@@ -179,7 +148,6 @@ sealed class SqlTranslator
 
     IEnumerable<Node> ResolveName(List<string> parts, bool quoted)
     {
-        if (parts.Count == 4) parts.RemoveAt(0);
         if (parts.Count >= 2 && IsCatalogSchema(parts[^2]))
         {
             string? db = parts.Count == 3 ? parts[0] : null;
@@ -187,14 +155,12 @@ sealed class SqlTranslator
         }
         if (parts.Count == 3)
         {
-            if (parts[0].Equals("dbo", StringComparison.OrdinalIgnoreCase)) parts = parts.Skip(1).ToList();
-            else if (parts[0].Equals("tempdb", StringComparison.OrdinalIgnoreCase)) parts = new() { parts[2] };
-            else if (parts[0].Equals(_ctx.Database, StringComparison.OrdinalIgnoreCase)) parts = new() { parts[2] };
+            if (parts[0].Equals(_ctx.Database, StringComparison.OrdinalIgnoreCase)) parts = new() { parts[2] };
             else parts = new() { _ctx.Attach(parts[0]), parts[2] };
         }
         else if (parts.Count == 2 && parts[0].Equals("dbo", StringComparison.OrdinalIgnoreCase)) parts = new() { parts[1] };
         if (parts.Count == 1)
-            return new[] { Node.Leaf(new Tok(quoted || parts[0].StartsWith('#') ? TK.Quoted : TK.Word, parts[0])) };
+            return new[] { Node.Leaf(new Tok(quoted ? TK.Quoted : TK.Word, parts[0])) };
         var list = new List<Node>();
         foreach (var p in parts)
         {
@@ -221,36 +187,11 @@ sealed class SqlTranslator
                 "lower(CASE WHEN instr(p.type, '(') > 0 THEN substr(p.type, 1, instr(p.type, '(') - 1) ELSE p.type END) AS DATA_TYPE, " +
                 "CASE WHEN p.\"notnull\" THEN 'NO' ELSE 'YES' END AS IS_NULLABLE, p.dflt_value AS COLUMN_DEFAULT " +
                 $"FROM {master} m JOIN pragma_table_info(m.name, '{schema.Trim('"')}') p WHERE m.type IN ('table', 'view')",
-            "information_schema.routines" => $"SELECT '{dbName}' AS ROUTINE_CATALOG, 'dbo' AS ROUTINE_SCHEMA, name COLLATE CI AS ROUTINE_NAME, 'PROCEDURE' AS ROUTINE_TYPE FROM {schema}.__procedures",
             "databases" => "SELECT 'master' COLLATE CI AS name, 1 AS database_id" + string.Concat(_ctx.DatabaseNames().Select((d, k) =>
                 $" UNION ALL SELECT '{d.Replace("'", "''")}', {k + 5}")),
-            "tables" => $"SELECT name COLLATE CI AS name, rowid AS object_id, 1 AS schema_id, 'U' AS type, 'USER_TABLE' AS type_desc FROM {master} WHERE {userTables}",
-            "views" => $"SELECT name COLLATE CI AS name, rowid AS object_id, 1 AS schema_id, 'V' AS type FROM {master} WHERE type = 'view'",
-            "objects" or "all_objects" =>
-                $"SELECT name COLLATE CI AS name, rowid AS object_id, 1 AS schema_id, CASE type WHEN 'view' THEN 'V' ELSE 'U' END AS type FROM {master} WHERE {userTables} OR type = 'view'" +
-                $" UNION ALL SELECT name, 100000 + rowid, 1, 'P' FROM {schema}.__procedures UNION ALL SELECT name, 200000 + rowid, 1, 'SO' FROM {schema}.__sequences",
-            "procedures" => $"SELECT name COLLATE CI AS name, 100000 + rowid AS object_id, 1 AS schema_id, 'P' AS type FROM {schema}.__procedures",
-            "sequences" => $"SELECT name COLLATE CI AS name, 200000 + rowid AS object_id, 1 AS schema_id, 'SO' AS type, next AS current_value FROM {schema}.__sequences",
-            "schemas" => "SELECT 'dbo' COLLATE CI AS name, 1 AS schema_id",
-            "columns" => $"SELECT m.rowid AS object_id, p.name COLLATE CI AS name, p.cid + 1 AS column_id, p.type AS type_name FROM {master} m JOIN pragma_table_info(m.name, '{schema.Trim('"')}') p WHERE m.type IN ('table', 'view')",
-            "indexes" => $"SELECT name COLLATE CI AS name, (SELECT t.rowid FROM {master} t WHERE t.name = i.tbl_name) AS object_id FROM {master} i WHERE type = 'index'",
             _ => throw new SqlError(208, $"Invalid object name '{view}'."),
         };
         return Node.Group(Sql.Tree(Sql.Tokenize(sql)));
-    }
-
-    IEnumerable<Node> Variable(Tok t)
-    {
-        switch (t.Text.ToUpperInvariant())
-        {
-            case "@@ROWCOUNT": return new[] { Node.Leaf(new Tok(TK.Num, _ctx.RowCount.ToString())) };
-            case "@@TRANCOUNT": return new[] { Node.Leaf(new Tok(TK.Num, _ctx.TranCount.ToString())) };
-            case "@@ERROR": case "@@SPID": case "@@FETCH_STATUS": return new[] { Node.Leaf(new Tok(TK.Num, "0")) };
-            case "@@IDENTITY": return new[] { Node.Word("last_insert_rowid"), Node.Group(new()) };
-            case "@@VERSION": return new[] { Node.Str("Microsoft SQL Server 2022 (stand-in over SQLite)") };
-            case "@@SERVERNAME": return new[] { Node.Str("localhost") };
-            default: return new[] { Node.Leaf(t) };
-        }
     }
 
     IEnumerable<Node> Function(string name, List<Node> kids)
@@ -263,19 +204,16 @@ sealed class SqlTranslator
         switch (name.ToUpperInvariant())
         {
             case "ISNULL": return new[] { Call("ifnull", Arg(0), Arg(1)) };
-            case "CAST": case "TRY_CAST":
+            case "CAST":
             {
                 int asIdx = kids.FindLastIndex(k => k.Is("AS"));
                 if (asIdx < 0) throw new SqlError(102, "Incorrect syntax near 'CAST'.");
-                return new[] { Cast(Expr(kids.Take(asIdx).ToList()), kids.Skip(asIdx + 1).ToList(), null) };
+                return new[] { Cast(Expr(kids.Take(asIdx).ToList()), kids.Skip(asIdx + 1).ToList()) };
             }
-            case "CONVERT": case "TRY_CONVERT":
-                return new[] { Cast(Arg(1), args[0], args.Count > 2 ? Arg(2) : null) };
-            case "DATEADD": case "DATEDIFF": case "DATEDIFF_BIG": case "DATEPART": case "DATENAME": case "DATETRUNC":
+            case "DATEADD":
             {
                 var unit = new List<Node> { Node.Str(args[0][0].T!.Text.ToLowerInvariant()) };
-                var rest = args.Skip(1).Select(a => Expr(a)).Prepend(unit).ToArray();
-                return new[] { Call(name.ToLowerInvariant().Replace("_big", ""), rest) };
+                return new[] { Call("dateadd", unit, Arg(1), Arg(2)) };
             }
             case "OBJECT_ID":
             {
@@ -290,54 +228,21 @@ sealed class SqlTranslator
                     $"UNION ALL SELECT 100000 + rowid, name FROM {schema}.__procedures UNION ALL SELECT 200000 + rowid, name FROM {schema}.__sequences) " +
                     $"WHERE name = '{obj}' COLLATE CI"))) };
             }
-            case "COL_LENGTH":
-            {
-                string table = StrArg(0).Split('.')[^1].Trim('[', ']').Replace("'", "''"), col = StrArg(1).Replace("'", "''");
-                return new[] { Node.Group(Sql.Tree(Sql.Tokenize($"SELECT 1 FROM pragma_table_info('{table}') WHERE name = '{col}' COLLATE CI"))) };
-            }
-            case "IDENT_CURRENT":
-                return new[] { Node.Group(Sql.Tree(Sql.Tokenize($"SELECT seq FROM sqlite_sequence WHERE name = '{StrArg(0).Split('.')[^1].Trim('[', ']').Replace("'", "''")}' COLLATE CI"))) };
-            case "DB_NAME": return new[] { Node.Str(_ctx.Database) };
-            case "DB_ID": return new[] { Node.Leaf(new Tok(TK.Num, "5")) };
-            case "SCOPE_IDENTITY": return new[] { Call("last_insert_rowid") };
-            case "SUSER_SNAME": case "SUSER_NAME": case "USER_NAME": case "SYSTEM_USER": return new[] { Node.Str("sa") };
-            case "HOST_NAME": return new[] { Node.Str("localhost") };
-            case "APP_NAME": return new[] { Node.Str("") };
-            case "STRING_AGG": return new[] { Call("group_concat", Arg(0), Arg(1)) };
-            case "COUNT_BIG": return new[] { Node.Word("count"), Node.Group(Expr(kids)) };
-            case "NEWSEQUENTIALID": return new[] { Call("newid") };
-            case "LEFT": return new[] { Call("tsql_left", Arg(0), Arg(1)) };
-            case "RIGHT": return new[] { Call("tsql_right", Arg(0), Arg(1)) };
-            case "FORMAT": return new[] { Call("tsql_format", args.Select(a => Expr(a)).ToArray()) };
-            case "CEILING": return new[] { Call("tsql_ceiling", Arg(0)) };
-            case "FLOOR": return new[] { Call("tsql_floor", Arg(0)) };
-            case "SQUARE": return new[] { Call("tsql_power", Arg(0), new List<Node> { Node.Leaf(new Tok(TK.Num, "2")) }) };
-            case "POWER": return new[] { Call("tsql_power", Arg(0), Arg(1)) };
             default: return new[] { Node.Word(name), Node.Group(Expr(kids)) };
         }
     }
 
-    Node Cast(List<Node> expr, List<Node> type, List<Node>? style)
+    Node Cast(List<Node> expr, List<Node> type)
     {
         string t = type[0].T!.Text.ToLowerInvariant();
         var targs = type.Count > 1 && type[1].IsGroup ? Sql.SplitCommas(type[1].Kids!).Select(a => a[0].T!.Text).ToList() : new List<string>();
         Node Call(string fn, params List<Node>[] a) => Node.Group(new List<Node> { Node.Word(fn), Node.Group(Sql.JoinCommas(a)) }, false);
-        Node SqliteCast(string to) => Node.Group(new List<Node> { Node.Word("CAST"), Node.Group(expr.Append(Node.Word("AS")).Append(Node.Word(to)).ToList()) }, false);
         switch (t)
         {
-            case "int": case "bigint": case "smallint": case "tinyint": return Call("tsql_int", expr);
-            case "decimal": case "numeric": case "money": case "smallmoney":
-                int scale = t.Contains("money") ? 4 : targs.Count > 1 ? int.Parse(targs[1]) : 0;
-                return Call("round", new List<Node> { SqliteCast("REAL") }, new List<Node> { Node.Leaf(new Tok(TK.Num, scale.ToString())) });
-            case "float": case "real": return SqliteCast("REAL");
-            case "bit": return Call("tsql_bit", expr);
             case "date": return Call("tsql_date", expr);
-            case "datetime": case "datetime2": case "smalldatetime": case "datetimeoffset": return Call("tsql_datetime", expr);
-            case "time": return Call("tsql_time", expr);
-            case "uniqueidentifier": return Call("upper", new List<Node> { Call("tsql_str", expr) });
-            case "binary": case "varbinary": case "image": return SqliteCast("BLOB");
-            case "char": case "varchar": case "nchar": case "nvarchar": case "text": case "ntext": case "sysname":
-                var str = style is not null ? Call("tsql_convert_style", expr, style) : Call("tsql_str", expr);
+            case "datetime": return Call("tsql_datetime", expr);
+            case "char": case "varchar": case "nchar": case "nvarchar":
+                var str = Call("tsql_str", expr);
                 return targs.Count == 1 && int.TryParse(targs[0], out var len)
                     ? Call("substr", new List<Node> { str }, new List<Node> { Node.Leaf(new Tok(TK.Num, "1")) }, new List<Node> { Node.Leaf(new Tok(TK.Num, len.ToString())) })
                     : str;
@@ -349,58 +254,28 @@ sealed class SqlTranslator
 
     List<Node> Structure(List<Node> L)
     {
-        TopAndOffset(L);
+        Top(L);
         if (L.Count == 0) return L;
         if (L[0].Is("UPDATE")) return Update(L);
         if (L[0].Is("DELETE")) return Delete(L);
         if (L[0].Is("INSERT")) return Insert(L);
-        if (L[0].Is("SELECT") && Sql.IndexOfWord(L, "INTO") is var into and > 0 && Sql.IndexOfWord(L, "FROM") is var from && (from < 0 || into < from))
-        {
-            var target = L[into + 1];
-            var select = L.Take(into).Concat(L.Skip(into + 2)).ToList();
-            return new List<Node> { Node.Word("CREATE"), Node.Word(target.T!.Text.StartsWith('#') ? "TEMP TABLE" : "TABLE"), target, Node.Word("AS") }.Concat(select).ToList();
-        }
         return L;
     }
 
-    void TopAndOffset(List<Node> L)
+    void Top(List<Node> L)
     {
-        foreach (var n in L) if (n.Kids is not null) TopAndOffset(n.Kids);
+        foreach (var n in L) if (n.Kids is not null) Top(n.Kids);
         for (int i = 0; i < L.Count; i++)
         {
             if (!L[i].Is("SELECT")) continue;
             int k = i + 1;
-            if (At(L, k)?.Is("DISTINCT") == true || At(L, k)?.Is("ALL") == true) k++;
             if (At(L, k)?.Is("TOP") != true) continue;
             var arg = L[k + 1];
-            int remove = 2;
-            if (At(L, k + 2)?.Is("PERCENT") == true) remove++;
-            if (At(L, k + remove)?.Is("WITH") == true && At(L, k + remove + 1)?.Is("TIES") == true) remove += 2;
-            L.RemoveRange(k, remove);
+            L.RemoveRange(k, 2);
             // LIMIT goes at the end of this query: before a closing UNION part is not attempted.
             L.Add(Node.Word("LIMIT"));
             L.Add(arg);
         }
-        int off = Sql.IndexOfWord(L, "OFFSET");
-        if (off >= 0 && At(L, off + 2) is { } rows && (rows.Is("ROWS") || rows.Is("ROW")))
-        {
-            var offset = L[off + 1];
-            Node limit = Node.Leaf(new Tok(TK.Num, "-1"));
-            int end = off + 3;
-            if (At(L, end)?.Is("FETCH") == true)
-            {
-                limit = L[end + 2];
-                end += 5; // FETCH NEXT n ROWS ONLY
-            }
-            L.RemoveRange(off, end - off);
-            L.InsertRange(off, new[] { Node.Word("LIMIT"), limit, Node.Word("OFFSET"), offset });
-        }
-    }
-
-    (Node? Top, int Next) TakeTop(List<Node> L, int i)
-    {
-        if (At(L, i)?.Is("TOP") != true) return (null, i);
-        return (L[i + 1], i + 2);
     }
 
     static int FindWord(List<Node> L, int from, params string[] words)
@@ -416,7 +291,6 @@ sealed class SqlTranslator
         for (int i = 0; i < items.Count; i++)
         {
             if (items[i].T?.Text.ToUpperInvariant() is "INSERTED" or "DELETED" && At(items, i + 1)?.IsOp(".") == true) { i++; continue; }
-            if (items[i].Is("INTO")) throw new SqlError(50000, "OUTPUT ... INTO is not supported by this stand-in.");
             result.Add(items[i]);
         }
         return result;
@@ -496,7 +370,7 @@ sealed class SqlTranslator
 
     List<Node> Update(List<Node> L)
     {
-        var (top, i) = TakeTop(L, 1);
+        int i = 1;
         int set = FindWord(L, i, "SET");
         var target = L.GetRange(i, set - i);
         int output = FindWord(L, set, "OUTPUT"), from = FindWord(L, set, "FROM"), where = FindWord(L, set, "WHERE");
@@ -531,14 +405,6 @@ sealed class SqlTranslator
             fromNodes = RenderFrom(items);
         }
         if (whereNodes.Count > 0) conds.Add(whereNodes);
-        if (top is not null)
-        {
-            var sub = new List<Node> { Node.Word("SELECT"), Node.Word("rowid"), Node.Word("FROM") };
-            sub.AddRange(target);
-            if (conds.Count > 0) { sub.Add(Node.Word("WHERE")); sub.AddRange(AndAll(conds)); }
-            sub.Add(Node.Word("LIMIT")); sub.Add(top);
-            conds = new() { new List<Node> { Node.Word("rowid"), Node.Word("IN"), Node.Group(sub) } };
-        }
         var result = new List<Node> { Node.Word("UPDATE") };
         result.AddRange(target);
         result.Add(Node.Word("SET"));
@@ -551,7 +417,7 @@ sealed class SqlTranslator
 
     List<Node> Delete(List<Node> L)
     {
-        var (top, i) = TakeTop(L, 1);
+        int i = 1;
         if (At(L, i)?.Is("FROM") == true) i++;
         int output = FindWord(L, i, "OUTPUT"), from = FindWord(L, i, "FROM"), where = FindWord(L, i, "WHERE");
         int targetEnd = new[] { output, from, where }.Min();
@@ -569,22 +435,13 @@ sealed class SqlTranslator
             var sub = new List<Node> { Node.Word("SELECT"), Node.Name(targetName), Node.Op("."), Node.Word("rowid"), Node.Word("FROM") };
             sub.AddRange(fromNodes);
             if (whereNodes is not null) { sub.Add(Node.Word("WHERE")); sub.AddRange(whereNodes); }
-            if (top is not null) { sub.Add(Node.Word("LIMIT")); sub.Add(top); }
             result.AddRange(table);
             result.AddRange(new[] { Node.Word("WHERE"), Node.Word("rowid"), Node.Word("IN"), Node.Group(sub) });
         }
         else
         {
             result.AddRange(target);
-            if (top is not null)
-            {
-                var sub = new List<Node> { Node.Word("SELECT"), Node.Word("rowid"), Node.Word("FROM") };
-                sub.AddRange(target);
-                if (whereNodes is not null) { sub.Add(Node.Word("WHERE")); sub.AddRange(whereNodes); }
-                sub.Add(Node.Word("LIMIT")); sub.Add(top);
-                result.AddRange(new[] { Node.Word("WHERE"), Node.Word("rowid"), Node.Word("IN"), Node.Group(sub) });
-            }
-            else if (whereNodes is not null) { result.Add(Node.Word("WHERE")); result.AddRange(whereNodes); }
+            if (whereNodes is not null) { result.Add(Node.Word("WHERE")); result.AddRange(whereNodes); }
         }
         if (returning is not null) result.AddRange(returning);
         return result;
@@ -661,69 +518,14 @@ sealed class SqlTranslator
 
     // ------------------------------------------------------------------ DDL
 
-    static bool IsView(List<Node> L) => L.Skip(1).Take(3).Any(n => n.Is("VIEW"));
-
-    List<SqlUnit> CreateView(List<Node> L)
-    {
-        int v = Sql.IndexOfWord(L, "VIEW");
-        int asIdx = Sql.IndexOfWord(L, "AS", v);
-        int j = v + 1;
-        var name = QualifiedName(L, ref j)[^1];
-        var select = Concat(Structure(Expr(L.Skip(asIdx + 1).ToList())));
-        return new List<SqlUnit>
-        {
-            new() { Sql = $"DROP VIEW IF EXISTS \"{name}\"" },
-            new() { Sql = $"CREATE VIEW \"{name}\" AS {Sql.Render(select)}", Sequences = _sequences },
-        };
-    }
-
-    List<SqlUnit> DropTable(List<Node> L)
-    {
-        int i = 2;
-        bool ifExists = L[i].Is("IF");
-        if (ifExists) i += 2;
-        var names = Sql.SplitCommas(L.Skip(i).ToList());
-        return names.Select(n => new SqlUnit { Sql = $"DROP TABLE {(ifExists ? "IF EXISTS " : "")}{Sql.Render(Expr(n))}" }).ToList();
-    }
-
-    string CreateIndex(List<Node> L)
-    {
-        bool unique = L.Any(n => n.Is("UNIQUE"));
-        int idx = Sql.IndexOfWord(L, "INDEX");
-        string name = L[idx + 1].T!.Text;
-        int on = Sql.IndexOfWord(L, "ON", idx);
-        int j = on + 1;
-        var table = QualifiedName(L, ref j)[^1];
-        var cols = L[j];
-        int where = Sql.IndexOfWord(L, "WHERE", j);
-        string whereSql = "";
-        if (where >= 0)
-        {
-            int end = FindWord(L, where, "WITH", "ON");
-            whereSql = " WHERE " + Sql.Render(Expr(L.GetRange(where + 1, end - where - 1)));
-        }
-        return $"CREATE {(unique ? "UNIQUE " : "")}INDEX IF NOT EXISTS \"{table}__{name}\" ON \"{table}\" {Sql.Render(Expr(new List<Node> { cols }))}{whereSql}";
-    }
-
-    string DropIndex(List<Node> L)
-    {
-        int i = 2;
-        if (L[i].Is("IF")) i += 2;
-        int j = i;
-        var parts = QualifiedName(L, ref j);
-        if (At(L, j)?.Is("ON") == true) { j++; var t = QualifiedName(L, ref j); return $"DROP INDEX IF EXISTS \"{t[^1]}__{parts[^1]}\""; }
-        return $"DROP INDEX IF EXISTS \"{parts[^2]}__{parts[^1]}\"";
-    }
-
     static readonly HashSet<string> TextTypes = new(StringComparer.OrdinalIgnoreCase)
-        { "char", "varchar", "nchar", "nvarchar", "text", "ntext", "sysname", "uniqueidentifier", "xml" };
+        { "char", "varchar", "nchar", "nvarchar", "uniqueidentifier" };
 
     List<SqlUnit> CreateTable(List<Node> L)
     {
         int j = 2;
         var parts = QualifiedName(L, ref j);
         string name = parts[^1];
-        if (parts.Count == 3 && !parts[0].Equals(_ctx.Database, StringComparison.OrdinalIgnoreCase)) name = _ctx.Attach(parts[0]) + "\".\"" + name;
         var body = L[j].Kids!;
         var elements = Sql.SplitCommas(body);
         var pkCols = new List<string>();
@@ -747,12 +549,6 @@ sealed class SqlTranslator
                 constraints.Add("PRIMARY KEY (" + string.Join(", ", pkCols.Select(c => $"\"{c}\"")) + ")");
                 continue;
             }
-            if (head.Is("UNIQUE"))
-            {
-                constraints.Add("UNIQUE " + Sql.Render(new List<Node> { e.First(n => n.IsGroup) }).Replace(" ASC", "").Replace(" DESC", ""));
-                continue;
-            }
-            if (head.Is("FOREIGN") || head.Is("CHECK") || head.Is("INDEX")) continue;
             var (def, isIdentity) = ColumnDefinition(e, pkCols);
             if (isIdentity) identity.Add(e[0].T!.Text);
             columns.Add(def);
@@ -760,93 +556,35 @@ sealed class SqlTranslator
         // A table-level primary key on the identity column folds into the column definition.
         if (pkCols.Count == 1 && identity.Any(c => c.Equals(pkCols[0], StringComparison.OrdinalIgnoreCase)))
             constraints.RemoveAll(c => c.StartsWith("PRIMARY KEY"));
-        bool temp = name.StartsWith('#');
-        var units = new List<SqlUnit> { new() { Sql = $"CREATE {(temp ? "TEMP " : "")}TABLE \"{name}\" ({string.Join(", ", columns.Concat(constraints))})" } };
-        return units;
+        return new List<SqlUnit> { new() { Sql = $"CREATE TABLE \"{name}\" ({string.Join(", ", columns.Concat(constraints))})" } };
     }
 
     /// <summary>Returns the SQLite column definition, keeping the T-SQL type text for the result metadata.</summary>
     (string Def, bool Identity) ColumnDefinition(List<Node> e, List<string> pkCols)
     {
         string col = e[0].T!.Text;
-        if (At(e, 1)?.Is("AS") == true)
-            return ($"\"{col}\" GENERATED ALWAYS AS ({Sql.Render(Concat(Expr(e.Skip(2).TakeWhile(n => !n.Is("PERSISTED")).ToList())))}) VIRTUAL", false);
         int i = 1;
         string type = e[i].T!.Text.ToLowerInvariant();
         i++;
         if (At(e, i)?.IsGroup == true) { type += "(" + string.Join(",", Sql.SplitCommas(e[i].Kids!).Select(a => a[0].T!.Text.ToLowerInvariant())) + ")"; i++; }
-        bool identity = false, notNull = false, pk = false, unique = false;
-        string? dflt = null;
+        bool identity = false, notNull = false, pk = false;
         for (; i < e.Count; i++)
         {
             var n = e[i];
             if (n.Is("IDENTITY")) { identity = true; if (At(e, i + 1)?.IsGroup == true) i++; }
             else if (n.Is("NOT") && At(e, i + 1)?.Is("NULL") == true) { notNull = true; i++; }
             else if (n.Is("PRIMARY")) { pk = true; i++; }
-            else if (n.Is("UNIQUE")) unique = true;
-            else if (n.Is("DEFAULT"))
-            {
-                var expr = new List<Node>();
-                for (i++; i < e.Count && !(e[i].T?.Kind == TK.Word && e[i].T!.Upper is "NOT" or "NULL" or "CONSTRAINT" or "PRIMARY" or "UNIQUE" or "CHECK" or "REFERENCES" or "IDENTITY"); i++) expr.Add(e[i]);
-                i--;
-                dflt = Sql.Render(Concat(Expr(expr)));
-            }
-            else if (n.Is("REFERENCES")) { i++; while (At(e, i + 1)?.IsGroup == true || At(e, i + 1)?.IsOp(".") == true || At(e, i)?.IsOp(".") == true) i++; }
-            else if (n.Is("CHECK")) i++;
         }
         if (pkCols.Count == 1 && pkCols[0].Equals(col, StringComparison.OrdinalIgnoreCase)) pk = pk || identity;
         if (identity && pk) return ($"\"{col}\" INTEGER PRIMARY KEY AUTOINCREMENT", true);
         var def = $"\"{col}\" {SqliteType(type)}";
         if (pk) def += " PRIMARY KEY";
         if (notNull && !identity) def += " NOT NULL";
-        if (unique) def += " UNIQUE";
-        if (dflt is not null) def += $" DEFAULT ({dflt})";
         if (TextTypes.Contains(type.Split('(')[0])) def += " COLLATE CI";
         return (def, false);
     }
 
     static string SqliteType(string type) => type.Replace("(max)", "(-1)");
-
-    List<SqlUnit> AlterTable(List<Node> L)
-    {
-        int j = 2;
-        var table = QualifiedName(L, ref j)[^1];
-        var units = new List<SqlUnit>();
-        var rest = L.Skip(j).ToList();
-        if (rest.Count > 0 && rest[0].Is("WITH")) rest.RemoveAt(0);
-        if (rest.Count == 0) return units;
-        if (rest[0].Is("ADD"))
-        {
-            foreach (var e in Sql.SplitCommas(rest.Skip(1).ToList()))
-            {
-                if (e[0].T?.Upper is "CONSTRAINT" or "PRIMARY" or "FOREIGN" or "UNIQUE" or "CHECK" or "DEFAULT" or "INDEX") continue;
-                var (def, _) = ColumnDefinition(e, new List<string>());
-                // SQLite refuses NOT NULL without a default and non-constant defaults on ADD COLUMN.
-                string? dflt = null;
-                int d = def.IndexOf(" DEFAULT (", StringComparison.Ordinal);
-                if (d >= 0)
-                {
-                    int end = def.LastIndexOf(')');
-                    dflt = def[(d + 10)..end];
-                    if (System.Text.RegularExpressions.Regex.IsMatch(dflt, @"[A-Za-z_]\s*\(")) def = def[..d] + def[(end + 1)..]; else dflt = null;
-                }
-                if (!def.Contains(" DEFAULT (")) def = def.Replace(" NOT NULL", "");
-                units.Add(new SqlUnit { Sql = $"ALTER TABLE \"{table}\" ADD COLUMN {def}" });
-                if (dflt is not null) units.Add(new SqlUnit { Sql = $"UPDATE \"{table}\" SET \"{e[0].T!.Text}\" = {dflt}", Quiet = true });
-            }
-            return units;
-        }
-        if (rest[0].Is("DROP") && At(rest, 1)?.Is("COLUMN") == true)
-        {
-            int k = 2;
-            if (At(rest, k)?.Is("IF") == true) k += 2;
-            foreach (var c in Sql.SplitCommas(rest.Skip(k).ToList()))
-                units.Add(new SqlUnit { Sql = $"ALTER TABLE \"{table}\" DROP COLUMN \"{c[0].T!.Text}\"" });
-            return units;
-        }
-        // ALTER COLUMN, DROP CONSTRAINT, CHECK/NOCHECK CONSTRAINT: SQLite keeps loose types and no named constraints.
-        return units;
-    }
 
     // ------------------------------------------------------------------ result types
 
@@ -894,9 +632,7 @@ sealed class SqlTranslator
         int s = Sql.IndexOfWord(L, "SELECT");
         if (s < 0) return null;
         int i = s + 1;
-        if (At(L, i)?.Is("DISTINCT") == true || At(L, i)?.Is("ALL") == true) i++;
         if (At(L, i)?.Is("TOP") == true) i += 2;
-        if (At(L, i)?.Is("PERCENT") == true) i++;
         int end = FindWord(L, i, "FROM", "INTO", "WHERE", "GROUP", "ORDER", "UNION", "EXCEPT", "INTERSECT", "HAVING");
         var scope = TablesOf(L);
         var hints = new List<ColumnHint>();
@@ -906,11 +642,8 @@ sealed class SqlTranslator
             if (item[^1].IsOp("*")) { hints.Add(new ColumnHint(null, true, false)); continue; }
             var expr = item;
             bool named = false;
-            if (item.Count > 2 && item[1].IsOp("=") && item[0].T?.Kind is TK.Word or TK.Quoted or TK.Str) { expr = item.Skip(2).ToList(); named = true; }
-            else if (item.Count > 2 && item[^2].Is("AS")) { expr = item.Take(item.Count - 2).ToList(); named = true; }
-            else if (item.Count >= 2 && item[^1].T?.Kind is TK.Word or TK.Quoted or TK.Str && !item[^1].Is("END") && !item[^1].Is("NULL")
-                     && !item[^2].IsOp(".") && item[^2].T?.Kind is not TK.Op) { expr = item.Take(item.Count - 1).ToList(); named = true; }
-            bool columnRef = expr.Count == 1 && expr[0].IsName || expr.Count == 3 && expr[1].IsOp(".") || expr.Count == 5 && expr[3].IsOp(".");
+            if (item.Count > 2 && item[^2].Is("AS")) { expr = item.Take(item.Count - 2).ToList(); named = true; }
+            bool columnRef = expr.Count == 1 && expr[0].IsName || expr.Count == 3 && expr[1].IsOp(".");
             hints.Add(new ColumnHint(InferExpr(expr, scope), false, !named && !columnRef));
         }
         return hints;
@@ -928,17 +661,9 @@ sealed class SqlTranslator
             switch (t.Kind)
             {
                 case TK.Num:
-                    if (t.Text.Contains('e') || t.Text.Contains('E')) return ColType.Float;
-                    if (t.Text.Contains('.')) return new ColType(SqlKind.Decimal, Math.Max(t.Text.Length - 1, 1), t.Text.Length - t.Text.IndexOf('.') - 1);
                     return long.TryParse(t.Text, out var v) && v <= int.MaxValue ? ColType.Int : new ColType(SqlKind.Decimal, t.Text.Length, 0);
                 case TK.Str: return new ColType(SqlKind.NVarChar, Math.Clamp(t.Text.Length, 1, 4000));
-                case TK.Var:
-                    return t.Text.ToUpperInvariant() switch
-                    {
-                        "@@ROWCOUNT" or "@@TRANCOUNT" or "@@ERROR" or "@@SPID" => ColType.Int,
-                        "@@IDENTITY" => new ColType(SqlKind.Decimal, 38, 0),
-                        _ => _ctx.VariableType(t.Text.TrimStart('@')),
-                    };
+                case TK.Var: return _ctx.VariableType(t.Text.TrimStart('@'));
                 case TK.Word or TK.Quoted:
                     if (t.Is("NULL")) return null;
                     return Column(null, t.Text, scope);
@@ -946,17 +671,8 @@ sealed class SqlTranslator
             return null;
         }
         if (e.Count == 3 && e[1].IsOp(".") && e[0].IsName && e[2].IsName) return Column(e[0].T!.Text, e[2].T!.Text, scope);
-        if (e.Count == 5 && e[1].IsOp(".") && e[3].IsOp(".")) return Column(e[2].T!.Text, e[4].T!.Text, scope);
         if (e.Count == 2 && e[0].T?.Kind == TK.Word && e[1].IsGroup) return InferFunction(e[0].T!.Upper, e[1].Kids!, scope);
         if (e[0].Is("NEXT") && e.Count >= 4) return ColType.BigInt;
-        if (e[0].Is("CASE"))
-        {
-            int then = Sql.IndexOfWord(e, "THEN");
-            if (then < 0) return null;
-            int stop = FindWord(e, then + 1, "WHEN", "ELSE", "END");
-            return InferExpr(e.GetRange(then + 1, stop - then - 1), scope);
-        }
-        if (e[0].IsOp("-") || e[0].IsOp("+")) return InferExpr(e.Skip(1).ToList(), scope);
         // Arithmetic: the widest operand type wins.
         var operands = new List<List<Node>> { new() };
         foreach (var n in e)
@@ -990,35 +706,17 @@ sealed class SqlTranslator
         ColType? Arg(int k) => k < args.Count ? InferExpr(args[k], scope) : null;
         switch (name)
         {
-            case "COUNT": return ColType.Int;
-            case "COUNT_BIG": case "ROW_NUMBER": case "RANK": case "DENSE_RANK": case "NTILE": case "DATEDIFF_BIG": return ColType.BigInt;
-            case "SUM":
-            case "AVG":
-                var a = InferExpr(kids.Where(k => !k.Is("DISTINCT")).ToList(), scope);
-                return a?.Kind switch
-                {
-                    SqlKind.Int1 or SqlKind.Int2 or SqlKind.Int4 or SqlKind.Bit => ColType.Int,
-                    SqlKind.Decimal => new ColType(SqlKind.Decimal, 38, name == "AVG" ? Math.Max(a.Scale, 6) : a.Scale),
-                    _ => a,
-                };
-            case "MIN": case "MAX": case "ABS": case "ROUND": case "FLOOR": case "CEILING": return Arg(0);
-            case "ISNULL": case "COALESCE": case "NULLIF": return args.Select((_, k) => Arg(k)).FirstOrDefault(t => t is not null);
-            case "IIF": return Arg(1) ?? Arg(2);
-            case "CAST": case "TRY_CAST":
+            case "MIN": case "MAX": return Arg(0);
+            case "ISNULL": case "COALESCE": return args.Select((_, k) => Arg(k)).FirstOrDefault(t => t is not null);
+            case "CAST":
             {
                 int asIdx = kids.FindLastIndex(k => k.Is("AS"));
                 return asIdx < 0 ? null : TypeOf(kids.Skip(asIdx + 1).ToList());
             }
-            case "CONVERT": case "TRY_CONVERT": return TypeOf(args[0]);
-            case "GETDATE": case "GETUTCDATE": return ColType.DateTime;
-            case "SYSDATETIME": case "SYSUTCDATETIME": return new ColType(SqlKind.DateTime2);
-            case "DATEADD": return Arg(2) is { Kind: SqlKind.Date or SqlKind.DateTime2 } d ? d : ColType.DateTime;
-            case "EOMONTH": case "DATEFROMPARTS": return new ColType(SqlKind.Date);
-            case "DATEDIFF": case "DATEPART": case "YEAR": case "MONTH": case "DAY": case "LEN": case "CHARINDEX": case "DATALENGTH":
-            case "OBJECT_ID": case "DB_ID": case "COL_LENGTH": case "PATINDEX": case "ASCII": case "UNICODE": case "ISNUMERIC":
-                return ColType.Int;
-            case "NEWID": case "NEWSEQUENTIALID": return new ColType(SqlKind.Guid);
-            case "SCOPE_IDENTITY": case "IDENT_CURRENT": return new ColType(SqlKind.Decimal, 38, 0);
+            case "GETDATE": return ColType.DateTime;
+            case "DATEADD": return Arg(2) is { Kind: SqlKind.Date } d ? d : ColType.DateTime;
+            case "COUNT": case "OBJECT_ID": return ColType.Int;
+            case "NEWID": return new ColType(SqlKind.Guid);
             default: return null;
         }
     }

@@ -1,6 +1,6 @@
 // Stand-in for Microsoft SQL Server: a TDS server over SQLite, used because SQL Server cannot
 // run on these machines. This file handles one client connection: PRELOGIN (with TLS), LOGIN7,
-// SQL batches, RPC calls and transaction manager requests.
+// SQL batches and sp_executesql calls.
 using System.Buffers.Binary;
 using System.Net.Security;
 using System.Net.Sockets;
@@ -59,12 +59,11 @@ sealed class TdsConnection
 
             while (_io.ReadMessage() is { } msg)
             {
-                if ((msg.Status & 0x18) != 0) _session!.Reset(_loginDatabase, keepTransaction: (msg.Status & 0x10) != 0);
+                if ((msg.Status & 0x18) != 0) _session!.Reset(_loginDatabase);
                 switch (msg.Type)
                 {
                     case PacketType.SqlBatch: HandleBatch(msg.Payload); break;
                     case PacketType.Rpc: HandleRpc(msg.Payload); break;
-                    case PacketType.TransactionManager: HandleTransaction(msg.Payload); break;
                     case PacketType.Attention:
                         var w = new TokenWriter(); w.Done(0xFD, 0x20, 0, 0); Send(w); break;
                     default:
@@ -184,10 +183,7 @@ sealed class TdsConnection
         while (r.Pos < p.Length && !sink.Failed)
         {
             int nameLen = r.UShort();
-            string name = nameLen == 0xFFFF ? r.UShort() switch
-            {
-                10 => "sp_executesql", 13 => "sp_prepexec", 15 => "sp_unprepare", 12 => "sp_execute", 11 => "sp_prepare", var id => "proc#" + id,
-            } : r.Text(nameLen);
+            string name = nameLen == 0xFFFF ? r.UShort() switch { 10 => "sp_executesql", var id => "proc#" + id } : r.Text(nameLen);
             r.UShort(); // option flags
             var args = new List<RpcParam>();
             while (r.Pos < p.Length && p[r.Pos] is not (0xFF or 0x80 or 0xFE)) args.Add(r.Param());
@@ -202,62 +198,18 @@ sealed class TdsConnection
 
     void ExecuteRpc(string name, List<RpcParam> args, TdsSink sink)
     {
-        var proc = name.Split('.').Last().Trim('[', ']');
-        int handleParams = 0;
-        switch (proc.ToLowerInvariant())
-        {
-            case "sp_executesql": handleParams = 2; break;
-            case "sp_prepexec": handleParams = 3; break;   // @handle OUTPUT, @params, @stmt
-            case "sp_unprepare": return;
-            default:
-                var named = args.Where(a => a.Name.Length > 0).ToDictionary(a => a.Name.TrimStart('@'), a => a, StringComparer.OrdinalIgnoreCase);
-                var parts = name.Split('.').Select(p => p.Trim('[', ']')).ToArray();
-                if (parts.Length >= 3 && !parts[^3].Equals(_session!.Database, StringComparison.OrdinalIgnoreCase))
-                {
-                    using var other = new SqlSession(_server, parts[^3]);
-                    other.ExecuteProcedure(proc, named, args, sink);
-                }
-                else _session!.ExecuteProcedure(proc, named, args, sink);
-                return;
-        }
-        string sql = proc.Equals("sp_prepexec", StringComparison.OrdinalIgnoreCase) ? (string)args[2].Value! : (string)args[0].Value!;
+        if (!name.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase))
+            throw new SqlError(50000, $"RPC {name} is not supported by this stand-in.");
+        string sql = (string)args[0].Value!;
         var parameters = new Dictionary<string, RpcParam>(StringComparer.OrdinalIgnoreCase);
-        foreach (var a in args.Skip(handleParams))
+        foreach (var a in args.Skip(2))
             parameters[a.Name.TrimStart('@')] = a;
         _session!.ExecuteBatch(sql, parameters, sink);
-    }
-
-    void HandleTransaction(byte[] p)
-    {
-        int pos = SkipHeaders(p);
-        int request = BinaryPrimitives.ReadUInt16LittleEndian(p.AsSpan(pos));
-        pos += 2;
-        string ReadName() { int n = p[pos++]; var s = Encoding.Unicode.GetString(p, pos, n * 2); pos += n * 2; return s; }
-        var sink = new TdsSink(_session!, inProc: false, _io.PacketSize - 8);
-        Run(sink, () =>
-        {
-            switch (request)
-            {
-                case 5: pos++; ReadName(); _session!.BeginTransaction(sink); break;
-                case 7:
-                case 8:
-                    var savepoint = ReadName();
-                    bool beginNew = pos < p.Length && (p[pos++] & 1) != 0;
-                    if (request == 7) _session!.CommitTransaction(sink);
-                    else _session!.RollbackTransaction(savepoint, sink);
-                    if (beginNew) _session!.BeginTransaction(sink);
-                    break;
-                case 9: _session!.SaveTransaction(ReadName()); break;
-                default: throw new SqlError(50000, $"Transaction manager request {request} is not supported.");
-            }
-        }, "transaction manager request " + request);
-        sink.Writer.Done(0xFD, sink.Failed ? 0x02 : 0, 0, 0);
-        Send(sink.Writer);
     }
 }
 
 /// <summary>One RPC parameter: its name, value (as bound to SQLite) and SQL type.</summary>
-sealed record RpcParam(string Name, object? Value, ColType? Type, bool Output);
+sealed record RpcParam(string Name, object? Value, ColType? Type);
 
 /// <summary>Reads RPC parameters (name, status, TYPE_INFO, value) and turns values into SQLite values.</summary>
 sealed class ParamReader
@@ -275,9 +227,9 @@ sealed class ParamReader
     public RpcParam Param()
     {
         string name = Text(Byte());
-        byte status = Byte();
+        Byte(); // status
         var (value, type) = TypedValue();
-        return new RpcParam(name, value, type, (status & 1) != 0);
+        return new RpcParam(name, value, type);
     }
 
     (object? Value, ColType? Type) TypedValue()
@@ -285,26 +237,16 @@ sealed class ParamReader
         byte t = Byte();
         switch (t)
         {
-            case 0x30: return (Int64(Take(1)), new(SqlKind.Int1));
-            case 0x34: return (Int64(Take(2)), new(SqlKind.Int2));
-            case 0x38: return (Int64(Take(4)), ColType.Int);
-            case 0x7F: return (Int64(Take(8)), ColType.BigInt);
-            case 0x32: return ((long)Byte(), new(SqlKind.Bit));
-            case 0x3B: return ((double)BitConverter.ToSingle(Take(4)), ColType.Float);
-            case 0x3E: return (BitConverter.ToDouble(Take(8)), ColType.Float);
-            case 0x3D: return (DateTime(Take(8)), ColType.DateTime);
-            case 0x3C: return (Money(Take(8)), new(SqlKind.Decimal, 19, 4));
-            case 0x26: case 0x68: case 0x6D: case 0x6E: case 0x6F: case 0x24:
+            case 0x26: case 0x68: case 0x6D: case 0x6F: case 0x24:
             {
                 int max = Byte();
                 int len = Byte();
                 var b = Take(len);
                 ColType type = t switch
                 {
-                    0x26 => max switch { 1 => new(SqlKind.Int1), 2 => new(SqlKind.Int2), 4 => ColType.Int, _ => ColType.BigInt },
+                    0x26 => max <= 4 ? ColType.Int : ColType.BigInt,
                     0x68 => new(SqlKind.Bit),
                     0x6D => ColType.Float,
-                    0x6E => new(SqlKind.Decimal, 19, 4),
                     0x6F => ColType.DateTime,
                     _ => new(SqlKind.Guid),
                 };
@@ -313,7 +255,6 @@ sealed class ParamReader
                 {
                     0x26 or 0x68 => Int64(b),
                     0x6D => len == 4 ? BitConverter.ToSingle(b) : BitConverter.ToDouble(b),
-                    0x6E => Money(b),
                     0x6F => DateTime(b),
                     _ => new Guid(b).ToString("D").ToUpperInvariant(),
                 };
@@ -330,39 +271,19 @@ sealed class ParamReader
                 double v = (double)mantissa / Math.Pow(10, scale);
                 return (positive ? v : -v, type);
             }
-            case 0x28:
-            {
-                int len = Byte();
-                var type = new ColType(SqlKind.Date);
-                return len == 0 ? (null, type) : (SqlValues.FormatDate(System.DateTime.MinValue.AddDays(Int64(Take(3)))), type);
-            }
-            case 0x29: case 0x2A: case 0x2B:
-            {
-                int scale = Byte();
-                int len = Byte();
-                ColType type = t == 0x29 ? new(SqlKind.Time) : t == 0x2A ? new(SqlKind.DateTime2) : ColType.Text;
-                if (len == 0) return (null, type);
-                int timeLen = t == 0x29 ? len : t == 0x2A ? len - 3 : len - 5;
-                long ticks = Int64(Take(timeLen)) * (long)Math.Pow(10, 7 - scale);
-                if (t == 0x29) return (new TimeSpan(ticks).ToString(@"hh\:mm\:ss\.fff"), type);
-                var dt = System.DateTime.MinValue.AddDays(Int64(Take(3))).AddTicks(ticks);
-                if (t == 0x2B) dt = dt.AddMinutes((short)Int64(Take(2)));
-                return (SqlValues.FormatDate(dt), type);
-            }
-            case 0xA5: case 0xAD:
+            case 0xA5:
             {
                 int max = UShort();
                 var b = max == 0xFFFF ? Plp() : Short();
                 return (b, ColType.Binary);
             }
-            case 0xA7: case 0xAF: case 0xE7: case 0xEF:
+            case 0xE7:
             {
                 int max = UShort();
                 Take(5);
                 var b = max == 0xFFFF ? Plp() : Short();
-                bool unicode = t is 0xE7 or 0xEF;
-                ColType type = unicode && max != 0xFFFF && max <= 8000 ? new(SqlKind.NVarChar, Math.Max(1, max / 2)) : ColType.Text;
-                return (b is null ? null : unicode ? Encoding.Unicode.GetString(b) : Encoding.Latin1.GetString(b), type);
+                ColType type = max != 0xFFFF && max <= 8000 ? new(SqlKind.NVarChar, Math.Max(1, max / 2)) : ColType.Text;
+                return (b is null ? null : Encoding.Unicode.GetString(b), type);
             }
             case 0x23: case 0x63: case 0x22:
             {
@@ -403,10 +324,6 @@ sealed class ParamReader
         return b.Length switch { 2 => (short)v, 4 => (int)v, _ => v };
     }
 
-    static double Money(byte[] b) => b.Length == 4
-        ? BitConverter.ToInt32(b) / 10000.0
-        : (((long)BitConverter.ToInt32(b, 0) << 32) | BitConverter.ToUInt32(b, 4)) / 10000.0;
-
     static string DateTime(byte[] b)
     {
         var baseDate = new System.DateTime(1900, 1, 1);
@@ -422,7 +339,6 @@ interface IResultSink
     void Columns(IReadOnlyList<(string Name, ColType Type)> columns);
     void Row(IReadOnlyList<(string Name, ColType Type)> columns, object?[] values);
     void Done(long? count, bool select);
-    void EnvChange(byte type, byte[] newValue, byte[] oldValue);
     void DatabaseChanged(string newName, string oldName);
 }
 
@@ -432,7 +348,6 @@ sealed class NullSink : IResultSink
     public void Columns(IReadOnlyList<(string Name, ColType Type)> columns) { }
     public void Row(IReadOnlyList<(string Name, ColType Type)> columns, object?[] values) { }
     public void Done(long? count, bool select) { }
-    public void EnvChange(byte type, byte[] newValue, byte[] oldValue) { }
     public void DatabaseChanged(string newName, string oldName) { }
 }
 
@@ -464,8 +379,6 @@ sealed class TdsSink : IResultSink
 
     public void Done(long? count, bool select) =>
         Writer.Done(_inProc ? (byte)0xFF : (byte)0xFD, 0x01 | (count is null ? 0 : 0x10), select ? 0xC1 : 0xC3, count ?? 0);
-
-    public void EnvChange(byte type, byte[] newValue, byte[] oldValue) => Writer.EnvChange(type, newValue, oldValue, byteValues: true);
 
     public void DatabaseChanged(string newName, string oldName) => Writer.EnvChangeText(1, newName, oldName);
 

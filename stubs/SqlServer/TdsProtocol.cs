@@ -10,8 +10,7 @@ namespace SqlServerStandIn;
 
 static class PacketType
 {
-    public const byte SqlBatch = 0x01, Rpc = 0x03, Response = 0x04, Attention = 0x06,
-        TransactionManager = 0x0E, Login7 = 0x10, PreLogin = 0x12;
+    public const byte SqlBatch = 0x01, Rpc = 0x03, Response = 0x04, Attention = 0x06, Login7 = 0x10, PreLogin = 0x12;
 }
 
 /// <summary>Reads whole TDS messages and writes responses split into packets.</summary>

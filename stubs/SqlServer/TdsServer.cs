@@ -111,13 +111,6 @@ public sealed class TdsServer : IDisposable
         }
     }
 
-    internal void DropDatabase(string name)
-    {
-        var path = DatabasePath(name) ?? throw new SqlError(3701, $"Cannot drop the database '{name}', because it does not exist.");
-        SqliteConnection.ClearAllPools();
-        foreach (var f in new[] { path, path + "-wal", path + "-shm" }) if (File.Exists(f)) File.Delete(f);
-    }
-
     internal static SqliteConnection OpenSqlite(string? path)
     {
         var cs = new SqliteConnectionStringBuilder
