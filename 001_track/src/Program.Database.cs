@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using Microsoft.Data.SqlClient;
 using track.composition;
+using track.domain.Entities;
 using track.infrastructure.migration;
 
 namespace track
@@ -14,6 +17,27 @@ namespace track
 
         /// <summary>The logic context composed on the portal's database.</summary>
         private static Logic Compose(Settings settings) => new Logic(PortalConnectionString(settings));
+
+        /// <summary>
+        /// The employees with these numbers, in the order given; null when one is unknown, which
+        /// unknown then names.
+        /// </summary>
+        private static List<EmployeeDto> EmployeesByNumber(IEnumerable<EmployeeDto> employees, IEnumerable<string> numbers, out string unknown)
+        {
+            var found = new List<EmployeeDto>();
+            unknown = null;
+            foreach (string number in numbers)
+            {
+                EmployeeDto employee = employees.FirstOrDefault(item => item.Number.ToString(CultureInfo.InvariantCulture) == number);
+                if (employee == null)
+                {
+                    unknown = number;
+                    return null;
+                }
+                found.Add(employee);
+            }
+            return found;
+        }
 
         /// <summary>migrate: creates, structures and seeds the portal's database as needed.</summary>
         private static int Migrate(Settings settings, TextWriter output)

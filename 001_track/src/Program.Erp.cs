@@ -224,18 +224,13 @@ namespace track
             DateTime from = DateTime.ParseExact(args[first], "yyyy-MM-dd", CultureInfo.InvariantCulture);
             DateTime to = AppConstants.GetEndDay(DateTime.ParseExact(args[first + 1], "yyyy-MM-dd", CultureInfo.InvariantCulture));
             var employees = logic.EmployeeDetails.EmployeeList.Select(row => row.Employee).ToList();
-            var ids = new List<Guid>();
-            foreach (string text in args.Skip(first + 2))
+            List<EmployeeDto> chosen = EmployeesByNumber(employees, args.Skip(first + 2), out string unknown);
+            if (chosen == null)
             {
-                EmployeeDto employee = employees.FirstOrDefault(item => item.Number.ToString(CultureInfo.InvariantCulture) == text);
-                if (employee == null)
-                {
-                    output.WriteLine("no employee number " + text);
-                    return (null, from, to);
-                }
-                ids.Add(employee.IdEmployees);
+                output.WriteLine("no employee number " + unknown);
+                return (null, from, to);
             }
-            return (ids.Count > 0 ? ids : employees.Select(item => item.IdEmployees).ToList(), from, to);
+            return ((chosen.Count > 0 ? chosen : employees).Select(item => item.IdEmployees).ToList(), from, to);
         }
 
         /// <summary>The employees' canteen reservations of the period that were not cancelled, as PHC's canteen takes them.</summary>

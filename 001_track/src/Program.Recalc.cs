@@ -20,14 +20,10 @@ namespace track
                 throw new UsageException();
             var logic = Compose(settings);
             List<EmployeeDto> employees = logic.AuxiliarTables.Employees;
-            var ids = args.Count == 3 ? employees.Where(e => e.Enable).Select(e => e.IdEmployees).ToList() : new List<Guid>();
-            foreach (string number in args.Skip(3))
-            {
-                EmployeeDto employee = employees.FirstOrDefault(e => e.Number.ToString(CultureInfo.InvariantCulture) == number);
-                if (employee == null)
-                    return Report(false, null, "no employee with number " + number, output);
-                ids.Add(employee.IdEmployees);
-            }
+            List<EmployeeDto> chosen = EmployeesByNumber(employees, args.Skip(3), out string unknown);
+            if (chosen == null)
+                return Report(false, null, "no employee with number " + unknown, output);
+            var ids = (args.Count == 3 ? employees.Where(e => e.Enable) : chosen).Select(e => e.IdEmployees).ToList();
 
             var job = new ApiBackgroundJobDto
             {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using track.application.Helpers;
 using track.application.Models;
 using track.domain;
 using track.domain.Entities;
@@ -64,7 +65,7 @@ namespace track.application.Logic
             int workingDays = 0;
             for (DateTime day = start.Date; day <= end.Date; day = day.AddDays(1))
             {
-                if (day.DayOfWeek != DayOfWeek.Saturday && day.DayOfWeek != DayOfWeek.Sunday && !VerifyHolidays(day, idEmployee))
+                if (!BusinessCalendarHelper.IsWeekend(day) && !VerifyHolidays(day, idEmployee))
                     workingDays++;
             }
             if (workingDays == 0)
