@@ -19,7 +19,7 @@ namespace track
         {
             "number", "name", "depName", "dateStr", "weekDayName", "movEntry1", "movExit1", "movEntry2", "movExit2", "movEntry3", "movExit3",
             "movEntry4", "movExit4", "movEntry5", "movExit5", "expectedHours", "efectiveHours", "extraHours", "late", "nightWork",
-            "packageHoursBalanceDay", "packageHoursBalanceMonthAccumulated", "extraInfo", "absenceInfo", "hasErrors", "textColor", "backColor"
+            "packageHoursBalanceDay", "packageHoursBalanceMonthAccumulated", "extraInfo", "absenceInfo", "hasErrors", "textColor", "backColor", "scheduleInfo", "isDayOff"
         };
 
         /// <summary>report general FROM TO [NUMBER ...] [--resume]: the general report's day rows (and totals) as CSV.</summary>

@@ -161,7 +161,8 @@ public class RecalcTests : IClassFixture<DatabaseFixture>
         Plans.Clock(_logic, employee, March(3, 8, 10), March(3, 12), March(3, 13), March(3, 17, 30));
         Plans.Clock(_logic, employee, March(4, 8), March(4, 12), March(4, 13));
         Plans.Clock(_logic, employee, March(8, 9), March(8, 11));
-        var reason = new ReasonDto { Name = "Doença" };
+        Plans.Clock(_logic, employee, March(7, 8), March(7, 10));
+        var reason = new ReasonDto { Name = "Doença", DiscountMealAllowance = true };
         Assert.True(_logic.CrudService.Add(reason));
         Assert.True(_logic.CrudService.Add(new VacationDto { IdEmployees = employee.IdEmployees, StartDate = March(6), EndDate = March(6), DateOfProccess = March(1), Approved = true }));
         Assert.True(_logic.CrudService.Add(new AbsenceDto { IdEmployees = employee.IdEmployees, StartDate = March(7), EndDate = March(7), DateOfProccess = March(1), Reason = reason.IdReasons, Approved = true }));
@@ -182,10 +183,13 @@ public class RecalcTests : IClassFixture<DatabaseFixture>
         Assert.True(r[March(6)].IsOnVacancies && !r[March(6)].Fault);
         Assert.True(r[March(7)].IsOnAbsences && !r[March(7)].Fault);
         Assert.Equal("Doença", r[March(7)].AbsenceDescription);
+        // A worked day earns a meal, unless an approved absence's reason discounts it.
+        Assert.Equal((1, 0, 0, 1), (normal.Meal, r[March(5)].Meal, r[March(7)].Meal, r[March(8)].Meal));
+        Assert.Equal(Plans.At(0), normal.NightWork);
         Assert.True(r[March(12)].Fault && !r[March(12)].IsOnAbsences);
         Assert.Equal((Plans.At(0), false), (r[March(10)].MinWorkHours, r[March(10)].Fault));
         // Saturday is a day off in the month plan: its clockings are extra hours.
-        Assert.Equal((Guid.Empty, Plans.At(2), false), (r[March(8)].IdSchedule, r[March(8)].ExtraHours, r[March(9)].Fault));
+        Assert.Equal((AppIdentifiers.idSchedules, Plans.At(2), false), (r[March(8)].IdSchedule, r[March(8)].ExtraHours, r[March(9)].Fault));
         Assert.Equal(("fechado", false), (r[March(11)].Comments, r[March(11)].Fault));
         Assert.True(_logic.Core.VerifyHolidays(March(10), employee.IdEmployees.ToString()));
         Assert.True(_logic.Core.IsEmployeeOnVacations(employee.IdEmployees.ToString(), March(6, 15), out VacationDto vacation) && vacation.Approved);
@@ -202,6 +206,8 @@ public class RecalcTests : IClassFixture<DatabaseFixture>
     public void SchedulesFollowProfilePeriodsMonthPlansChangesAndNightWindows()
     {
         ScheduleDto day = Plans.Schedule(_logic, 8, 17, 8), night = Plans.Schedule(_logic, 22, 6, 8), other = Plans.Schedule(_logic, 10, 18, 7);
+        night.CountAsNightHours = true;
+        Assert.True(_logic.CrudService.Update(night));
         Guid dayProfile = Plans.Profile(_logic, day, 2025, 4), nightProfile = Plans.Profile(_logic, night, 2025, 4);
         var employee = Plans.Employee(_logic, 702, dayProfile);
         Assert.True(_logic.CrudService.Add(new EmployeeProfileDto { IdEmployee = employee.IdEmployees, IdProfile = nightProfile, DataInit = new DateTime(2025, 4, 10), DataEnd = new DateTime(2025, 4, 30) }));
@@ -220,7 +226,7 @@ public class RecalcTests : IClassFixture<DatabaseFixture>
         Plans.Clock(_logic, employee, new DateTime(2025, 4, 11, 22, 5, 0), new DateTime(2025, 4, 12, 6, 35, 0));
         _logic.Core.RecalcData(new List<Guid> { employee.IdEmployees }, new DateTime(2025, 4, 11), new DateTime(2025, 4, 12), true);
         var r = Plans.Resumes(_logic, employee);
-        Assert.Equal((Plans.At(8, 30), Plans.At(0, 5)), (r[new DateTime(2025, 4, 11)].EfectiveWorkHours, r[new DateTime(2025, 4, 11)].LateTime));
+        Assert.Equal((Plans.At(8, 30), Plans.At(0, 5), Plans.At(8, 30)), (r[new DateTime(2025, 4, 11)].EfectiveWorkHours, r[new DateTime(2025, 4, 11)].LateTime, r[new DateTime(2025, 4, 11)].NightWork));
         Assert.Equal(new DateTime(2000, 1, 1), r[new DateTime(2025, 4, 12)].M1);
     }
 }

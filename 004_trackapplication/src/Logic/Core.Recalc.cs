@@ -70,12 +70,16 @@ namespace track.application.Logic
                     TimeSpan extra = effective > expected ? effective - expected : TimeSpan.Zero;
                     List<string> dayAbsences = absences.Where(a => a.StartDate.Date <= day && a.EndDate.Date >= day)
                         .Select(a => reasons.TryGetValue(a.Reason, out ReasonDto reason) ? reason.Name : string.Empty).ToList();
+                    bool mealDiscounted = absences.Any(a => a.StartDate.Date <= day && a.EndDate.Date >= day && reasons.TryGetValue(a.Reason, out ReasonDto reason) && reason.DiscountMealAllowance);
 
-                    resume.IdSchedule = schedule.IdSchedules;
+                    // A day off is stored under the default day-off schedule, as the report reads it.
+                    resume.IdSchedule = schedule.EmployeeHasSchedule ? schedule.IdSchedules : AppIdentifiers.idSchedules;
                     resume.StartOfDay = schedule.StartOfDay;
                     resume.EndOfDay = schedule.EndOfDay;
                     resume.MinWorkHours = Zero + expected;
                     resume.EfectiveWorkHours = resume.FullEfectiveWorkHours = Zero + effective;
+                    resume.NightWork = Zero + (schedule.CountAsNightHours ? effective : TimeSpan.Zero);
+                    resume.Meal = effective > TimeSpan.Zero && !mealDiscounted ? 1 : 0;
                     resume.Late = late > TimeSpan.Zero;
                     resume.LateTime = Zero + late;
                     resume.ExtraHours = Zero + extra;
