@@ -59,9 +59,8 @@ public class ExcelImportTests : IClassFixture<DatabaseFixture>
 
         string template = Path.GetTempFileName() + ".xlsx";
         Assert.Equal(0, Run("template", "toconline", template).Code);
-        var columns = IntegrationTOConlinePortalImport.LoadPreview(template).Columns;
-        Assert.Equal(35, columns.Count);
-        Assert.Equal("Departamento", columns[34].ColumnName);
+        var preview = IntegrationTOConlinePortalImport.LoadPreview(template);
+        Assert.Equal((35, "AI", "Departamento"), (preview.Columns.Count, preview.Columns[34].ColumnName, preview.Rows[0][34]));
 
         string file = Fill(template, Wide(501, "Ana Nova", "Braga", "Vendas"), Wide(502, "Bruno Carvalho", "", ""), Wide("12.0", "Doze", "", ""), Wide(503, "", "", ""));
         var updated = Run("import", "toconline", file, "--update");
@@ -79,6 +78,16 @@ public class ExcelImportTests : IClassFixture<DatabaseFixture>
 
         Assert.Contains("employees imported: 2", Run("import", "toconline", file).Output);
         Assert.Single(logic.CrudService.GetByColumn<EmployeeDto>(502, "Number"));
+
+        // A sheet without a header: its first row is an employee too.
+        using (var workbook = new XLWorkbook())
+        {
+            var sheet = workbook.AddWorksheet("Folha1");
+            (sheet.Cell(1, 1).Value, sheet.Cell(1, 2).Value, sheet.Cell(2, 1).Value, sheet.Cell(2, 2).Value) = (506, "Sem Cabeçalho", 507, "Segunda Linha");
+            workbook.SaveAs(file);
+        }
+        var headless = Run("import", "toconline", file, "--add");
+        Assert.True(headless.Output.Contains("2 rows read") && headless.Output.Contains("employees imported: 2"), headless.Output);
     }
 
     [Fact]
@@ -108,13 +117,14 @@ public class ExcelImportTests : IClassFixture<DatabaseFixture>
         Assert.Equal(1, code);
         Assert.Contains("vacations imported: 4", output);
         Assert.Contains("Férias — Excel", output);
-        Assert.Contains("funcionário não encontrado (nº linha): 5", output);
-        Assert.Contains("data inválida (nº linha): 6", output);
-        Assert.Contains("quantidade inválida — use 1 ou 0,5 (nº linha): 7", output);
-        Assert.Contains("período inválido — use M, T ou vazio para meio dia (nº linha): 8", output);
-        Assert.Contains("9: Já existem férias marcadas de 04/03/2030", output);
-        Assert.Contains("10: O período não tem dias úteis", output);
+        // Refused rows are listed under their sheet row numbers (the header is row 1).
+        Assert.Contains("funcionário não encontrado (nº linha): 6", output);
+        Assert.Contains("data inválida (nº linha): 7", output);
+        Assert.Contains("quantidade inválida — use 1 ou 0,5 (nº linha): 8", output);
+        Assert.Contains("período inválido — use M, T ou vazio para meio dia (nº linha): 9", output);
+        Assert.Contains("10: Já existem férias marcadas de 04/03/2030", output);
         Assert.Contains("11: O período não tem dias úteis", output);
+        Assert.Contains("12: O período não tem dias úteis", output);
 
         var types = logic.CrudService.GetByColumn<VacationDto>(employee.IdEmployees, "IdEmployees").OrderBy(v => v.StartDate).Select(v => v.IdVacationsType);
         Assert.Equal(new[] { AppIdentifiers.idVacationsDay, AppIdentifiers.idVacationsMorning, AppIdentifiers.idVacationsAfternoon, AppIdentifiers.idVacationsMorning }, types);

@@ -6,9 +6,10 @@ using ClosedXML.Excel;
 namespace track.application.Logic.ImportExport
 {
     /// <summary>
-    /// Lê a primeira folha de um ficheiro Excel para uma DataTable: a primeira linha dá os nomes das
-    /// colunas, as seguintes as linhas (texto na cultura atual). As colunas começam sempre em A, para
-    /// que os índices das colunas correspondam às letras da folha.
+    /// Lê a primeira folha de um ficheiro Excel para uma DataTable: cada linha usada, desde a linha 1
+    /// (o cabeçalho incluído), é uma linha da tabela, com o texto na cultura atual; a linha i da tabela
+    /// é a linha i + 1 da folha. As colunas começam sempre em A e têm o nome da sua letra, para que os
+    /// índices das colunas correspondam às letras da folha.
     /// </summary>
     public static class IntegrationExcelDataTableLoader
     {
@@ -24,21 +25,14 @@ namespace track.application.Logic.ImportExport
                     return table;
                 }
 
-                int headerRow = used.FirstRow().RowNumber();
                 int lastRow = used.LastRow().RowNumber();
                 int lastColumn = used.LastColumn().ColumnNumber();
                 for (int column = 1; column <= lastColumn; column++)
                 {
-                    string name = CellText(sheet.Cell(headerRow, column)).Trim();
-                    // Blank or repeated headers get the column letter, as a DataTable needs unique names.
-                    if (name.Length == 0 || table.Columns.Contains(name))
-                    {
-                        name = XLHelper.GetColumnLetterFromNumber(column);
-                    }
-                    table.Columns.Add(name, typeof(string));
+                    table.Columns.Add(XLHelper.GetColumnLetterFromNumber(column), typeof(string));
                 }
 
-                for (int row = headerRow + 1; row <= lastRow; row++)
+                for (int row = 1; row <= lastRow; row++)
                 {
                     DataRow dataRow = table.NewRow();
                     for (int column = 1; column <= lastColumn; column++)
