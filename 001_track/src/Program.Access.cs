@@ -22,13 +22,16 @@ namespace track
                 {
                     AccessGrantRequest request = AccessRequest(args);
                     Logic logic = Compose(settings);
-                    bool granted = logic.AccessGrantService.HasEmployeeAccess(request);
                     EmployeeDto employee = logic.AccessGrantStore.FindEmployee(request.Number);
-                    MovementDto movement = employee == null ? null : logic.CrudService.GetByColumns<MovementDto>(new Dictionary<string, object>
+                    List<MovementDto> Movements() => employee == null ? new List<MovementDto>() : logic.CrudService.GetByColumns<MovementDto>(new Dictionary<string, object>
                     {
                         { "IdEmployee", employee.IdEmployees },
                         { "Date", request.Date }
-                    }).OrderByDescending(row => row.CreatedAt).FirstOrDefault();
+                    });
+                    // Only a movement this decision stored carries its reason.
+                    HashSet<Guid> before = Movements().Select(row => row.IdMoviments).ToHashSet();
+                    bool granted = logic.AccessGrantService.HasEmployeeAccess(request);
+                    MovementDto movement = Movements().FirstOrDefault(row => !before.Contains(row.IdMoviments));
                     output.WriteLine((granted ? "granted" : "denied") + (movement == null ? string.Empty : ": " + movement.InfoString));
                     return granted ? 0 : 1;
                 }

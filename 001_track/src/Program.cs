@@ -54,11 +54,11 @@ namespace track
             if (arguments.Count == 0)
                 return PrintUsage();
 
-            var settings = Settings.Load(settingsPath);
             string command = string.Join(" ", arguments);
             AppLog.Log.Info("Command started: " + command);
             try
             {
+                var settings = Settings.Load(settingsPath);
                 int code = Run(arguments, settings, Console.Out);
                 AppLog.Log.Info("Command ended (" + code + "): " + command);
                 return code;

@@ -296,7 +296,10 @@ public class AccessGrantTests : IClassFixture<DatabaseFixture>
 
         string device = _reader.IdDevices.ToString(), clock = _clock.IdDevices.ToString();
         Assert.Equal((1, "denied: " + AccessGrantMessages.EmployeeDeniedAtThisTime), Run("access", "employee", device, employee.Number.ToString(), "--date", "2024-06-12T10:00"));
-        Assert.Equal((0, "granted: " + AccessGrantMessages.AccessAllowed), Run("access", "employee", clock, employee.Number.ToString(), "--door", "1"));
+        string at = DateTime.Today.AddHours(10).ToString("yyyy-MM-ddTHH:mm");
+        Assert.Equal((0, "granted: " + AccessGrantMessages.AccessAllowed), Run("access", "employee", clock, employee.Number.ToString(), "--door", "1", "--date", at));
+        // A punch too soon after it stores no movement: the earlier grant's text is not its reason.
+        Assert.Equal((1, "denied"), Run("access", "employee", clock, employee.Number.ToString(), "--door", "1", "--date", at));
         Assert.Equal((1, "-6"), Run("access", "visitor", device, visitor.Number.ToString(), "--card", "V" + visitor.Number));
         Assert.Equal((1, "none today"), Run("access", "last-direction", Guid.NewGuid().ToString()));
         Assert.Equal((0, AppIdentifiers.idMovimentsDirectionEntryExit.ToString()), Run("access", "last-direction", visitor.IdVisitors.ToString()));

@@ -56,6 +56,8 @@ public class PortalReportTests : IClassFixture<DatabaseFixture>, IDisposable
         Assert.Null(unknown.Html);
         Assert.Contains("portal.vacations\n", unknown.Output.Replace("\r", ""));
         Assert.Contains("portal.canteen-menu-reservation-plates-check-in", unknown.Output);
+        // A date that is not yyyy-MM-dd is bad usage, not a failure.
+        Assert.Equal("UsageException", Assert.ThrowsAny<Exception>(() => Report("portal.audit", "2025-13-01", "2025-03-31")).GetType().Name);
     }
 
     [Fact]
