@@ -79,10 +79,8 @@ namespace track
                 return 1;
             }
 
-            if (!DateTime.TryParseExact(args[2], "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime from)
-                || !DateTime.TryParseExact(args[3], "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime until))
-                throw new UsageException();
-            until = until.AddDays(1);
+            DateTime from = DateArgument(args[2]);
+            DateTime until = DateArgument(args[3]).AddDays(1);
             string label = from.ToString("dd-MM-yyyy", CultureInfo.InvariantCulture) + " - " + until.AddDays(-1).ToString("dd-MM-yyyy", CultureInfo.InvariantCulture);
             var logic = Compose(settings);
             PortalReportLayout.ContentRoot = settings.Path("ContentRoot");

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using track.application.Helpers;
@@ -14,10 +13,9 @@ namespace track
         /// <summary>recalc FROM TO [NUMBER ...]: queues a pending recalculation job, as the API would.</summary>
         private static int Recalc(IReadOnlyList<string> args, Settings settings, TextWriter output)
         {
-            if (args.Count < 3
-                || !DateTime.TryParseExact(args[1], "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime from)
-                || !DateTime.TryParseExact(args[2], "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime to))
+            if (args.Count < 3)
                 throw new UsageException();
+            DateTime from = DateArgument(args[1]), to = DateArgument(args[2]);
             var logic = Compose(settings);
             List<EmployeeDto> employees = logic.AuxiliarTables.Employees;
             List<EmployeeDto> chosen = EmployeesByNumber(employees, args.Skip(3), out string unknown);

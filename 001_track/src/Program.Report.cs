@@ -27,11 +27,9 @@ namespace track
         {
             var arguments = args.ToList();
             bool resume = arguments.Remove("--resume");
-            if (arguments.Count < 4 || arguments[1] != "general"
-                || !DateTime.TryParseExact(arguments[2], "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime from)
-                || !DateTime.TryParseExact(arguments[3], "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime to)
-                || arguments.Skip(4).Any(number => !int.TryParse(number, out _)))
+            if (arguments.Count < 4 || arguments[1] != "general" || arguments.Skip(4).Any(number => !int.TryParse(number, out _)))
                 throw new UsageException();
+            DateTime from = DateArgument(arguments[2]), to = DateArgument(arguments[3]);
 
             Logic logic = Compose(settings);
             List<int> numbers = arguments.Skip(4).Select(int.Parse).ToList();

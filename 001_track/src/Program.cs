@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
@@ -125,6 +126,12 @@ namespace track
                 default:
                     throw new UsageException();
             }
+        }
+
+        /// <summary>A date argument in the form yyyy-MM-dd; another form is bad usage.</summary>
+        private static DateTime DateArgument(string text)
+        {
+            return DateTime.TryParseExact(text, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime date) ? date : throw new UsageException();
         }
 
         /// <summary>Checks the argument count (command included) and returns the arguments.</summary>

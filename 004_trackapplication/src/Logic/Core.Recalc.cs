@@ -68,9 +68,10 @@ namespace track.application.Logic
                     TimeSpan late = workDay && clockings.Count > 0 ? clockings[0] - (day + schedule.EntryHour.TimeOfDay) : TimeSpan.Zero;
                     if (late < TimeSpan.Zero) late = TimeSpan.Zero;
                     TimeSpan extra = effective > expected ? effective - expected : TimeSpan.Zero;
-                    List<string> dayAbsences = absences.Where(a => a.StartDate.Date <= day && a.EndDate.Date >= day)
-                        .Select(a => reasons.TryGetValue(a.Reason, out ReasonDto reason) ? reason.Name : string.Empty).ToList();
-                    bool mealDiscounted = absences.Any(a => a.StartDate.Date <= day && a.EndDate.Date >= day && reasons.TryGetValue(a.Reason, out ReasonDto reason) && reason.DiscountMealAllowance);
+                    List<ReasonDto> dayReasons = absences.Where(a => a.StartDate.Date <= day && a.EndDate.Date >= day)
+                        .Select(a => reasons.TryGetValue(a.Reason, out ReasonDto reason) ? reason : null).ToList();
+                    List<string> dayAbsences = dayReasons.Select(reason => reason?.Name ?? string.Empty).ToList();
+                    bool mealDiscounted = dayReasons.Any(reason => reason != null && reason.DiscountMealAllowance);
 
                     // A day off is stored under the default day-off schedule, as the report reads it.
                     resume.IdSchedule = schedule.EmployeeHasSchedule ? schedule.IdSchedules : AppIdentifiers.idSchedules;
