@@ -221,8 +221,8 @@ namespace track
         private static (List<Guid> Ids, DateTime From, DateTime To) Period(IReadOnlyList<string> args, Logic logic, TextWriter output)
         {
             int first = args[0] == "kamaegest" || args[0] == "eticadata" ? 2 : 3;
-            DateTime from = DateTime.ParseExact(args[first], "yyyy-MM-dd", CultureInfo.InvariantCulture);
-            DateTime to = AppConstants.GetEndDay(DateTime.ParseExact(args[first + 1], "yyyy-MM-dd", CultureInfo.InvariantCulture));
+            DateTime from = DateArgument(args[first]);
+            DateTime to = AppConstants.GetEndDay(DateArgument(args[first + 1]));
             var employees = logic.EmployeeDetails.EmployeeList.Select(row => row.Employee).ToList();
             List<EmployeeDto> chosen = EmployeesByNumber(employees, args.Skip(first + 2), out string unknown);
             if (chosen == null)

@@ -195,6 +195,7 @@ public class ErpTests : IClassFixture<ErpFixture>
     {
         foreach (string erp in new[] { "phc", "kamaegest", "eticadata" })
             Assert.Contains("connected", Run(erp, "check"));
+        Assert.Equal("UsageException", Assert.ThrowsAny<Exception>(() => Run("eticadata", "export", "2030-13-01", "2030-03-31")).GetType().Name);
         var down = SettingsFile(_db.Portal, "127.0.0.1,1", "phc", "kamae", "etica");
         Parallel.ForEach(new[] { new[] { "phc", "check" }, new[] { "kamaegest", "import", "employees" }, new[] { "eticadata", "export", "2030-03-01", "2030-03-31" } }, args =>
         {
