@@ -9,6 +9,7 @@ using track.domain.Constants;
 using track.domain.Entities;
 using track.Tests.Support;
 using Xunit;
+using static track.Tests.Plans;
 
 namespace track.Tests;
 
@@ -38,18 +39,9 @@ public class ReportGeneralTests : IClassFixture<DatabaseFixture>
         return t;
     }
 
-    private static DateTime At(int h, int m = 0) => new DateTime(2000, 1, 1, h, m, 0);
-
     private static string[] Col(DataTable table, string column) => table.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[column])).ToArray();
 
-    /// <summary>Adds the row, its unset times on the 2000-01-01 marker (SQL Server's datetime starts in 1753).</summary>
-    private T Add<T>(T entity) where T : class
-    {
-        foreach (var property in typeof(T).GetProperties().Where(p => p.PropertyType == typeof(DateTime) && p.CanWrite && (DateTime)p.GetValue(entity)! == default))
-            property.SetValue(entity, At(0));
-        Assert.True(_logic.CrudService.Add(entity));
-        return entity;
-    }
+    private T Add<T>(T entity) where T : class => ErpTests.Add(_logic, entity);
 
     private void AddMissing<T>(Guid id, T entity) where T : class
     {
