@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Text;
@@ -12,7 +13,7 @@ namespace track.infrastructure.integration
             // SAML IDs must not start with a digit, and a GUID can, so the underscore prefix keeps
             // the ID valid.
             string id = "_" + Guid.NewGuid().ToString("N");
-            string issueInstant = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ");
+            string issueInstant = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture);
             string xml =
                 "<samlp:AuthnRequest xmlns:samlp=\"urn:oasis:names:tc:SAML:2.0:protocol\" xmlns:saml=\"urn:oasis:names:tc:SAML:2.0:assertion\" " +
                 "ID=\"" + id + "\" Version=\"2.0\" IssueInstant=\"" + issueInstant + "\" Destination=\"" + idpLoginUrl + "\" " +

@@ -11,7 +11,7 @@ namespace track.infrastructure.integration
     {
         private readonly track.application.Interfaces.ILogicContext _logic;
         private readonly string _url;
-        private static HttpClient client;
+        private readonly HttpClient client;
         private readonly HttpMessageHandler handler = new HttpClientHandler();
 
         public PhcApi(track.application.Interfaces.ILogicContext logic, string url, string login, string password)
@@ -90,7 +90,10 @@ namespace track.infrastructure.integration
                 var resp = await rawMessage.Content.ReadAsStringAsync().ConfigureAwait(false);
                 return rawMessage.IsSuccessStatusCode;
             }
-            catch { }
+            catch (Exception ex)
+            {
+                _logic.Log.Error("Error sending to the PHC API.", ex);
+            }
 
             return false;
         }
@@ -118,7 +121,10 @@ namespace track.infrastructure.integration
                 var resp = await rawMessage.Content.ReadAsStringAsync().ConfigureAwait(false);
                 return rawMessage.IsSuccessStatusCode;
             }
-            catch { }
+            catch (Exception ex)
+            {
+                _logic.Log.Error("Error sending to the PHC API.", ex);
+            }
 
             return false;
         }
@@ -156,7 +162,10 @@ namespace track.infrastructure.integration
                 var resp = await rawMessage.Content.ReadAsStringAsync().ConfigureAwait(false);
                 return rawMessage.IsSuccessStatusCode;
             }
-            catch { }
+            catch (Exception ex)
+            {
+                _logic.Log.Error("Error sending to the PHC API.", ex);
+            }
 
             return false;
         }
@@ -183,7 +192,10 @@ namespace track.infrastructure.integration
                 var resp = await rawMessage.Content.ReadAsStringAsync().ConfigureAwait(false);
                 return rawMessage.IsSuccessStatusCode;
             }
-            catch { }
+            catch (Exception ex)
+            {
+                _logic.Log.Error("Error sending to the PHC API.", ex);
+            }
 
             return false;
         }
@@ -230,7 +242,10 @@ namespace track.infrastructure.integration
                 var resp = await rawMessage.Content.ReadAsStringAsync().ConfigureAwait(false);
                 return rawMessage.IsSuccessStatusCode;
             }
-            catch { }
+            catch (Exception ex)
+            {
+                _logic.Log.Error("Error sending to the PHC API.", ex);
+            }
 
             return false;
         }
@@ -266,7 +281,10 @@ namespace track.infrastructure.integration
                 var resp = await rawMessage.Content.ReadAsStringAsync().ConfigureAwait(false);
                 return rawMessage.IsSuccessStatusCode;
             }
-            catch { }
+            catch (Exception ex)
+            {
+                _logic.Log.Error("Error sending to the PHC API.", ex);
+            }
 
             return false;
         }

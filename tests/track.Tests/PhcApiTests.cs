@@ -5,6 +5,7 @@ using PhcApiStandIn;
 using track.composition;
 using track.domain;
 using track.domain.Entities;
+using track.infrastructure.integration;
 using track.Tests.Support;
 using Xunit;
 
@@ -89,5 +90,9 @@ public class PhcApiTests : IClassFixture<DatabaseFixture>, IDisposable
 
         Assert.Equal((1, "cannot connect\n"), Run("wrong", "phc-api", "check"));
         Assert.Equal((0, "connected\n"), Run("secret", "phc-api", "check"));
+        // Each instance keeps its own credentials when another is built.
+        var api = new PhcApi(logic, $"http://127.0.0.1:{_server.Port}", "track", "secret");
+        _ = new PhcApi(logic, $"http://127.0.0.1:{_server.Port}", "track", "wrong");
+        Assert.True(api.TestConnectionAsync().Result);
     }
 }
