@@ -40,12 +40,16 @@ public class DemoTests : IClassFixture<DatabaseFixture>
         var logic = new Logic(_connectionString);
         Assert.Equal(string.Empty, PortalDemoSeeder.ReadWindowDate(logic));
         Assert.Equal(0, DemoRows(logic)["employees"]);
+        // An employee of the portal whose picture is stored but not named in the Photo column.
+        var own = ErpTests.Add(logic, new EmployeeDto { Number = 77, Name = "Zé", Enable = true });
+        ErpTests.Add(logic, new EmployeePictureDto { IdEmployee = own.IdEmployees, ImageName = "ze.jpg", ImageBytes = new byte[] { 1, 2 } });
 
         string today = DateTime.Today.ToString("yyyy-MM-dd");
         var seeded = Run("true", "demo");
         Assert.Equal((0, "failures: 0\nwindow date: " + today), (seeded.Code, seeded.Output.Trim().ReplaceLineEndings("\n")));
         var counts = DemoRows(logic);
         Assert.Equal(30, counts["employees"]);
+        Assert.Equal("ze.jpg", Assert.Single(logic.CrudService.GetByColumn<EmployeePictureDto>(own.IdEmployees, "IdEmployee")).ImageName);
 
         // A row the seed rebuilds stays away until the seed is forced.
         Assert.True(logic.CrudService.Delete<HolidayDto>(PortalDemoIds.Id(15, 1)));

@@ -280,12 +280,13 @@ public class ReportCalendarAndAbsenceRuleTests
     public void BusinessDaysWeeksMonthsAndWeekdays()
     {
         DateTime monday = new DateTime(2025, 3, 3);
-        Assert.Equal(new[] { 5, 6, 2, 0, 4 }, new[] {
+        Assert.Equal(new[] { 5, 6, 2, 0, 4, 4 }, new[] {
             BusinessCalendarHelper.BusinessDaysUntil(monday, monday.AddDays(4), Array.Empty<DateTime>()),
             BusinessCalendarHelper.BusinessDaysUntil(monday, monday.AddDays(7), Array.Empty<DateTime>()),
             BusinessCalendarHelper.BusinessDaysUntil(monday.AddDays(4), monday.AddDays(7), Array.Empty<DateTime>()),
             BusinessCalendarHelper.BusinessDaysUntil(monday.AddDays(5), monday.AddDays(6), Array.Empty<DateTime>()),
-            BusinessCalendarHelper.BusinessDaysUntil(monday, monday.AddDays(4).AddHours(20), new[] { monday.AddDays(1).AddHours(12), monday.AddDays(30) }) });
+            BusinessCalendarHelper.BusinessDaysUntil(monday, monday.AddDays(4).AddHours(20), new[] { monday.AddDays(1).AddHours(12), monday.AddDays(30) }),
+            BusinessCalendarHelper.BusinessDaysUntil(monday, monday.AddDays(6), new[] { monday.AddDays(2), monday.AddDays(2), monday.AddDays(5) }) });
         Assert.Throws<ArgumentException>(() => BusinessCalendarHelper.BusinessDaysUntil(monday, monday.AddDays(-1), Array.Empty<DateTime>()));
         Assert.Equal(new[] { 53, 10 }, new[] { BusinessCalendarHelper.GetWeekCalc(new DateTime(2021, 1, 1)), BusinessCalendarHelper.GetWeekCalc(monday) });
         Assert.Equal(new[] { "Março", "Dezembro", "" }, new[] { BusinessCalendarHelper.GetMonthText(3), BusinessCalendarHelper.GetMonthText(12), BusinessCalendarHelper.GetMonthText(13) });

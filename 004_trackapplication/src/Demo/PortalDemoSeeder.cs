@@ -308,10 +308,10 @@ namespace track.application.Demo
             for (int offset = 0; offset < 2; offset++)
             {
                 DateTime month = previous.AddMonths(offset);
-                // Profile 1 gets month identifiers 11 and 12 and assignments 111 and 112. Profile
-                // 2 gets 21, 22, 121 and 122.
-                Guid monthId = PortalDemoIds.Id(21, profileIndex * 10 + offset + 1);
-                Guid assignmentId = PortalDemoIds.Id(21, 100 + profileIndex * 10 + offset + 1);
+                // The identifiers follow the year and month as in the loop below, so a month's rows
+                // are the same whichever loop or run writes them.
+                Guid monthId = PortalDemoIds.Id(21, month.Year * 1000 + 300 + profileIndex * 20 + month.Month);
+                Guid assignmentId = PortalDemoIds.Id(21, month.Year * 1000 + 400 + profileIndex * 20 + month.Month);
                 MonthScheduleDto row = new MonthScheduleDto { IdMonthSchedules = monthId };
                 ApplyWeekdaySchedule(row, month.Year, month.Month, scheduleId);
                 InsertIfMissing(monthId, row);
@@ -336,10 +336,10 @@ namespace track.application.Demo
 
                 int year = DateTime.Today.Year;
                 // Profile 1 uses 321 to 332 and assignments 421 to 432; profile 2 uses 341 to 352
-                // and 441 to 452. The stride of 20 keeps the two profiles apart and above the
-                // range used above.
-                Guid monthId = PortalDemoIds.Id(21, 300 + profileIndex * 20 + month);
-                Guid assignmentId = PortalDemoIds.Id(21, 400 + profileIndex * 20 + month);
+                // and 441 to 452. The stride of 20 keeps the two profiles apart, and the year in
+                // the thousands gives each year rows of its own (2026321 for January 2026).
+                Guid monthId = PortalDemoIds.Id(21, year * 1000 + 300 + profileIndex * 20 + month);
+                Guid assignmentId = PortalDemoIds.Id(21, year * 1000 + 400 + profileIndex * 20 + month);
                 MonthScheduleDto row = new MonthScheduleDto { IdMonthSchedules = monthId };
                 ApplyWeekdaySchedule(row, year, month, scheduleId);
                 InsertIfMissing(monthId, row);
@@ -1771,9 +1771,10 @@ namespace track.application.Demo
 
         private bool ShouldAssignDemoPhoto(EmployeeDto employee)
         {
-            // Empty, placeholder or already-demo Photo values qualify at once. Demo photos are
-            // therefore rewritten on every run, with the same choice each time.
-            if (IsPlaceholderPhoto(employee.Photo) || IsDemoPhotoFile(employee.Photo)) return true;
+            // Already-demo Photo values qualify at once. Demo photos are therefore rewritten on
+            // every run, with the same choice each time. Other values, empty or placeholder ones
+            // too, qualify by the stored pictures below.
+            if (IsDemoPhotoFile(employee.Photo)) return true;
             try
             {
                 List<EmployeePictureDto> pictures = _logic.CrudService.GetByColumn<EmployeePictureDto>(employee.IdEmployees, nameof(EmployeePictureDto.IdEmployee));

@@ -150,10 +150,15 @@ namespace track.application.Helpers
         {
             // Numbers are formatted culture-invariant; error text is quote-escaped.
             var escapedError = (error ?? string.Empty).Replace("'", "''");
-            // The text is cut to 2000 characters after quotes are doubled.
+            // The text is cut to 2000 characters after quotes are doubled; a cut through a doubled
+            // quote drops its first half too, so no quote is left alone to end the text.
             if (escapedError.Length > 2000)
             {
                 escapedError = escapedError.Substring(0, 2000);
+                if ((escapedError.Length - escapedError.TrimEnd('\'').Length) % 2 == 1)
+                {
+                    escapedError = escapedError.Substring(0, 1999);
+                }
             }
             // Requiring status running means a job expired meanwhile by ExpireStaleJobs keeps its
             // error and is not overwritten as done.

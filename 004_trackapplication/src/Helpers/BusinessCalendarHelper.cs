@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using track.resources.Resources.Localization;
 
 namespace track.application.Helpers
@@ -61,12 +62,12 @@ namespace track.application.Helpers
                 }
             }
             businessDays -= weeks + weeks;
-            // Every in-range entry subtracts one day, with no check for weekends or repeated
-            // dates. A null array throws.
-            foreach (DateTime bankHoliday in bankHolidays)
+            // Each in-range date subtracts one day, once however often it is listed, and only on
+            // a weekday, as weekends are already out. A null array throws.
+            foreach (DateTime bankHoliday in bankHolidays.Select(day => day.Date).Distinct())
             {
                 DateTime bh = bankHoliday.Date;
-                if (firstDay <= bh && bh <= lastDay)
+                if (firstDay <= bh && bh <= lastDay && !IsWeekend(bh))
                 {
                     businessDays--;
                 }

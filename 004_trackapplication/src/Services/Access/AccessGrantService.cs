@@ -1058,7 +1058,8 @@ namespace track.application.Services.Access
 
         /// <summary>
         /// Balances are stored as text; they are parsed with the invariant culture
-        /// first, then with the Portuguese one.
+        /// first, then with the Portuguese one. The first takes no group separator, so "5,5" is
+        /// left to the second.
         /// </summary>
         private static bool TryBalance(string text, out double value)
         {
@@ -1070,7 +1071,7 @@ namespace track.application.Services.Access
                 return false;
             }
 
-            return double.TryParse(text, NumberStyles.Any, CultureInfo.InvariantCulture, out value)
+            return double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value)
                 || double.TryParse(text, NumberStyles.Any, CultureInfo.GetCultureInfo("pt-PT"), out value);
         }
     }
