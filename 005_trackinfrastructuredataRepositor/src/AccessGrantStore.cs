@@ -768,7 +768,8 @@ namespace track.infrastructure.data.Repositories
 
         /// <summary>
         /// Invariant culture is tried first, and pt-PT is used only when that parse fails. "12.5"
-        /// gives 12.5 from the first attempt. Blank text returns false with value 0, and callers
+        /// gives 12.5 from the first attempt, which takes no group separator, so "12,5" gives 12.5
+        /// from the second. Blank text returns false with value 0, and callers
         /// then fall back to their own default.
         /// </summary>
         private static bool TryBalance(string text, out double value)
@@ -776,7 +777,7 @@ namespace track.infrastructure.data.Repositories
             value = 0.0;
             if (string.IsNullOrWhiteSpace(text))
                 return false;
-            return double.TryParse(text, NumberStyles.Any, CultureInfo.InvariantCulture, out value)
+            return double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value)
                 || double.TryParse(text, NumberStyles.Any, CultureInfo.GetCultureInfo("pt-PT"), out value);
         }
     }

@@ -265,17 +265,20 @@ public class AccessGrantTests : IClassFixture<DatabaseFixture>
         var profile = Add(new CardProfileDto { UnitPrice = "2" });
         var group = Guid.NewGuid();
         Add(new GroupAccessScheduleDto { IdGroups = group, IdAccessSchedules = schedule.IdAccessSchedules, Date = At10.Date, Day = 12, Month = 6, Year = 2024, Enable = true });
-        VisitorCardRequisitionDto Card(string balance)
+        VisitorCardRequisitionDto Card(string balance, CardProfileDto? cardProfile = null)
         {
             var visitor = Visitor();
             Add(new GroupVisitorDto { IdGroups = group, IdVisitors = visitor.IdVisitors });
-            return Add(new VisitorCardRequisitionDto { IdVisitor = visitor.IdVisitors, CardNumber = "C" + visitor.Number, Balance = balance, IdCardProfile = profile.IdCardProfile, ExpiringDate = DateTime.Today.AddYears(1) });
+            return Add(new VisitorCardRequisitionDto { IdVisitor = visitor.IdVisitors, CardNumber = "C" + visitor.Number, Balance = balance, IdCardProfile = (cardProfile ?? profile).IdCardProfile, ExpiringDate = DateTime.Today.AddYears(1) });
         }
         var rich = Card("5");
         var poor = Card("0");
         int Charge(VisitorCardRequisitionDto card) => Access(_logic.CrudService.Get<VisitorDto>(card.IdVisitor), At10, r => { r.HasCardControlActive = true; r.CardNumber = card.CardNumber; });
         Assert.Equal((4, -21), (Charge(rich), Charge(poor)));
         Assert.Equal(("3", "0"), (_logic.CrudService.Get<VisitorCardRequisitionDto>(rich.IdVisitorCardRequisition).Balance, _logic.CrudService.Get<VisitorCardRequisitionDto>(poor.IdVisitorCardRequisition).Balance));
+        // A balance and a price written with a decimal comma.
+        var comma = Card("5,5", Add(new CardProfileDto { UnitPrice = "1,5" }));
+        Assert.Equal((4, "4"), (Charge(comma), _logic.CrudService.Get<VisitorCardRequisitionDto>(comma.IdVisitorCardRequisition).Balance));
     }
 
     [Fact]
