@@ -214,7 +214,7 @@ namespace track.infrastructure.migration
                 .WithExecutionTimeout(MigrationExecutionTimeout)
                 .WithScriptsEmbeddedInAssembly(_assembly, scriptName =>
                     scriptName.Contains(".Scripts.Seed.Seed_Country_") &&
-                    scriptName.Contains($"Seed_Country_{_countryCode}"))
+                    scriptName.Contains($"Seed_Country_{_countryCode}."))
                 .LogToConsole()
                 .Build();
 
