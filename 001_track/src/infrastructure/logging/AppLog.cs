@@ -64,7 +64,8 @@ public static class AppLog
         get
         {
             EnsureConfigured();
-            return _log!;
+            // Reconfigure may clear the slot after the check above; reading again configures anew.
+            return _log ?? Log;
         }
     }
 
@@ -74,7 +75,8 @@ public static class AppLog
         get
         {
             EnsureConfigured();
-            return _serviceLog!;
+            // Reconfigure may clear the slot after the check above; reading again configures anew.
+            return _serviceLog ?? ServiceLog;
         }
     }
 
