@@ -308,10 +308,8 @@ namespace track.application.Demo
             for (int offset = 0; offset < 2; offset++)
             {
                 DateTime month = previous.AddMonths(offset);
-                // The identifiers follow the year and month as in the loop below, so a month's rows
-                // are the same whichever loop or run writes them.
-                Guid monthId = PortalDemoIds.Id(21, month.Year * 1000 + 300 + profileIndex * 20 + month.Month);
-                Guid assignmentId = PortalDemoIds.Id(21, month.Year * 1000 + 400 + profileIndex * 20 + month.Month);
+                Guid monthId = MonthPlanId(300, profileIndex, month.Year, month.Month);
+                Guid assignmentId = MonthPlanId(400, profileIndex, month.Year, month.Month);
                 MonthScheduleDto row = new MonthScheduleDto { IdMonthSchedules = monthId };
                 ApplyWeekdaySchedule(row, month.Year, month.Month, scheduleId);
                 InsertIfMissing(monthId, row);
@@ -335,11 +333,8 @@ namespace track.application.Demo
                 if (current.Year == DateTime.Today.Year && month == current.Month) continue;
 
                 int year = DateTime.Today.Year;
-                // Profile 1 uses 321 to 332 and assignments 421 to 432; profile 2 uses 341 to 352
-                // and 441 to 452. The stride of 20 keeps the two profiles apart, and the year in
-                // the thousands gives each year rows of its own (2026321 for January 2026).
-                Guid monthId = PortalDemoIds.Id(21, year * 1000 + 300 + profileIndex * 20 + month);
-                Guid assignmentId = PortalDemoIds.Id(21, year * 1000 + 400 + profileIndex * 20 + month);
+                Guid monthId = MonthPlanId(300, profileIndex, year, month);
+                Guid assignmentId = MonthPlanId(400, profileIndex, year, month);
                 MonthScheduleDto row = new MonthScheduleDto { IdMonthSchedules = monthId };
                 ApplyWeekdaySchedule(row, year, month, scheduleId);
                 InsertIfMissing(monthId, row);
@@ -352,6 +347,17 @@ namespace track.application.Demo
                     IdMonthSchedules = monthId
                 });
             }
+        }
+
+        /// <summary>
+        /// The slot 21 identifier of a month's plan row: the year in the thousands, then the range
+        /// (300 month schedules, 400 assignments), 20 per profile and the month, so a month's rows
+        /// are the same whichever loop or run writes them. Profile 1's month schedule of January
+        /// 2026 is 2026321, profile 2's assignment of that month 2026441.
+        /// </summary>
+        private static Guid MonthPlanId(int range, int profileIndex, int year, int month)
+        {
+            return PortalDemoIds.Id(21, year * 1000 + range + profileIndex * 20 + month);
         }
 
         private void SeedEmployees()
@@ -1813,16 +1819,6 @@ namespace track.application.Demo
                 _failures++;
                 _logic.Log.Error(string.Format("Portal demo could not store the photo of employee {0}.", employeeId), ex);
             }
-        }
-
-        private static bool IsPlaceholderPhoto(string photo)
-        {
-            if (string.IsNullOrWhiteSpace(photo)) return true;
-            string fileName = System.IO.Path.GetFileName(photo.Trim());
-            // Comparisons ignore case and any folder part of the stored value.
-            return fileName.Equals("Imagem_default.svg", StringComparison.OrdinalIgnoreCase)
-                || fileName.Equals("defaultMen.gif", StringComparison.OrdinalIgnoreCase)
-                || fileName.Equals("defaultWomen.gif", StringComparison.OrdinalIgnoreCase);
         }
 
         private static bool IsDemoPhotoFile(string photo)

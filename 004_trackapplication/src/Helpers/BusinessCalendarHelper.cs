@@ -64,9 +64,8 @@ namespace track.application.Helpers
             businessDays -= weeks + weeks;
             // Each in-range date subtracts one day, once however often it is listed, and only on
             // a weekday, as weekends are already out. A null array throws.
-            foreach (DateTime bankHoliday in bankHolidays.Select(day => day.Date).Distinct())
+            foreach (DateTime bh in bankHolidays.Select(day => day.Date).Distinct())
             {
-                DateTime bh = bankHoliday.Date;
                 if (firstDay <= bh && bh <= lastDay && !IsWeekend(bh))
                 {
                     businessDays--;
