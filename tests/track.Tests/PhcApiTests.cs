@@ -63,7 +63,7 @@ public class PhcApiTests : IClassFixture<DatabaseFixture>, IDisposable
     }
 
     [Fact]
-    public void ExportsPostThenPutTheSameStampsAndWrongCredentialsFail()
+    public async Task ExportsPostThenPutTheSameStampsAndWrongCredentialsFail()
     {
         var logic = new Logic(_portal);
         var employee = ErpTests.Add(logic, new EmployeeDto { Number = 700, Name = "Nuno", RhEmployeeNumber = "700", Enable = true, IdDepartment = AppIdentifiers.idDepartment });
@@ -93,6 +93,6 @@ public class PhcApiTests : IClassFixture<DatabaseFixture>, IDisposable
         // Each instance keeps its own credentials when another is built.
         var api = new PhcApi(logic, $"http://127.0.0.1:{_server.Port}", "track", "secret");
         _ = new PhcApi(logic, $"http://127.0.0.1:{_server.Port}", "track", "wrong");
-        Assert.True(api.TestConnectionAsync().Result);
+        Assert.True(await api.TestConnectionAsync());
     }
 }
