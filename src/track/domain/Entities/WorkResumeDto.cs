@@ -44,10 +44,10 @@ namespace track.domain.Entities
         public DateTime NightWork { get; set; } = Empty;
 
         [NotMapped]
-        public TimeSpan FullEfectiveWorkHoursTimeSpan => FullEfectiveWorkHours.Year < 2000 ? TimeSpan.Zero : FullEfectiveWorkHours - new DateTime(2000, 1, 1);
+        public TimeSpan FullEfectiveWorkHoursTimeSpan => FullEfectiveWorkHours.Year < 2000 ? TimeSpan.Zero : FullEfectiveWorkHours - Empty;
 
         [NotMapped]
-        public TimeSpan NightWorkTimeSpan => NightWork.Year < 2000 ? TimeSpan.Zero : NightWork - new DateTime(2000, 1, 1);
+        public TimeSpan NightWorkTimeSpan => NightWork.Year < 2000 ? TimeSpan.Zero : NightWork - Empty;
 
         public DateTime ExtraHours { get; set; } = Empty;
 

@@ -67,7 +67,7 @@ namespace track
         };
 
         /// <summary>report KEY FROM TO OUT.html: the key's report over the days FROM to TO (yyyy-MM-dd), as HTML.</summary>
-        private static int Report(IReadOnlyList<string> args, Settings settings, TextWriter output)
+        private static int PortalReport(IReadOnlyList<string> args, Settings settings, TextWriter output)
         {
             Arguments(args, 5, 5);
             string key = args[1];

@@ -101,7 +101,7 @@ namespace track
                 case "tickets":
                     return Tickets(args, settings, output);
                 case "report":
-                    return args.Count > 1 && args[1] == "general" ? ReportGeneral(args, settings, output) : Report(args, settings, output);
+                    return args.Count > 1 && args[1] == "general" ? ReportGeneral(args, settings, output) : PortalReport(args, settings, output);
                 case "access":
                     return Access(args, settings, output);
                 case "recalc":

@@ -921,8 +921,8 @@ internal sealed class SizeRollingFileSink : ILogEventSink, IDisposable
 
             if (File.Exists(_path))
             {
-                var arqivoPath = BuildArchivePath(dir, fileNameWithoutExt, ext, 1);
-                TryMove(_path, arqivoPath);
+                var archivePath = BuildArchivePath(dir, fileNameWithoutExt, ext, 1);
+                TryMove(_path, archivePath);
             }
         }
         catch
