@@ -39,7 +39,7 @@ namespace track.infrastructure.integration
             HttpResponseMessage response = await client.GetAsync("api/AbsenceType");
             if (response.IsSuccessStatusCode)
             {
-                var r = await response.Content.ReadAsStringAsync();
+                await response.Content.ReadAsStringAsync();
             }
 
             return response.IsSuccessStatusCode;
@@ -87,7 +87,7 @@ namespace track.infrastructure.integration
                 + $@"""hsstamp"": {JsonText(id)}}}";
                 var httpContent = new StringContent(json, Encoding.UTF8, "application/json");
                 var rawMessage = await client.PostAsync("api/OverTime", httpContent).ConfigureAwait(false);
-                var resp = await rawMessage.Content.ReadAsStringAsync().ConfigureAwait(false);
+                await rawMessage.Content.ReadAsStringAsync().ConfigureAwait(false);
                 return rawMessage.IsSuccessStatusCode;
             }
             catch (Exception ex)
@@ -118,7 +118,7 @@ namespace track.infrastructure.integration
                 + $@"""hsstamp"": {JsonText(id)}}}";
                 var httpContent = new StringContent(json, Encoding.UTF8, "application/json");
                 var rawMessage = await client.PutAsync("api/OverTime", httpContent).ConfigureAwait(false);
-                var resp = await rawMessage.Content.ReadAsStringAsync().ConfigureAwait(false);
+                await rawMessage.Content.ReadAsStringAsync().ConfigureAwait(false);
                 return rawMessage.IsSuccessStatusCode;
             }
             catch (Exception ex)
@@ -159,7 +159,7 @@ namespace track.infrastructure.integration
            + $@"""fpstamp"": {JsonText(id)}}}";
                 var httpContent = new StringContent(json, Encoding.UTF8, "application/json");
                 var rawMessage = await client.PostAsync("api/Vacations", httpContent).ConfigureAwait(false);
-                var resp = await rawMessage.Content.ReadAsStringAsync().ConfigureAwait(false);
+                await rawMessage.Content.ReadAsStringAsync().ConfigureAwait(false);
                 return rawMessage.IsSuccessStatusCode;
             }
             catch (Exception ex)
@@ -189,7 +189,7 @@ namespace track.infrastructure.integration
                 + $@"""fpstamp"": {JsonText(id)}}}";
                 var httpContent = new StringContent(json, Encoding.UTF8, "application/json");
                 var rawMessage = await client.PutAsync("api/Vacations", httpContent).ConfigureAwait(false);
-                var resp = await rawMessage.Content.ReadAsStringAsync().ConfigureAwait(false);
+                await rawMessage.Content.ReadAsStringAsync().ConfigureAwait(false);
                 return rawMessage.IsSuccessStatusCode;
             }
             catch (Exception ex)
@@ -239,7 +239,7 @@ namespace track.infrastructure.integration
                      + $@"""hsstamp"": {JsonText(id)}}}";
                 var httpContent = new StringContent(json, Encoding.UTF8, "application/json");
                 var rawMessage = await client.PostAsync("api/Absence", httpContent).ConfigureAwait(false);
-                var resp = await rawMessage.Content.ReadAsStringAsync().ConfigureAwait(false);
+                await rawMessage.Content.ReadAsStringAsync().ConfigureAwait(false);
                 return rawMessage.IsSuccessStatusCode;
             }
             catch (Exception ex)
@@ -278,7 +278,7 @@ namespace track.infrastructure.integration
                      + $@"""hsstamp"": {JsonText(id)}}}";
                 var httpContent = new StringContent(json, Encoding.UTF8, "application/json");
                 var rawMessage = await client.PutAsync("api/Absence", httpContent).ConfigureAwait(false);
-                var resp = await rawMessage.Content.ReadAsStringAsync().ConfigureAwait(false);
+                await rawMessage.Content.ReadAsStringAsync().ConfigureAwait(false);
                 return rawMessage.IsSuccessStatusCode;
             }
             catch (Exception ex)
@@ -297,7 +297,7 @@ namespace track.infrastructure.integration
         private static string JsonNumber(string value)
         {
             var text = (value ?? string.Empty).Trim();
-            if (!double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out double parsed))
+            if (!double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out _))
             {
                 throw new FormatException("Invalid numeric value.");
             }

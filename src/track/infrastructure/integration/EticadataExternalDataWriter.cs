@@ -22,13 +22,13 @@ namespace track.infrastructure.integration
 
         public EticadataExternalDataWriter(string sqlInstance, string sqlDatabase, string sqlLogin, string sqlPassword)
         {
-            SqlConnectionStringBuilder stringBuilder = new SqlConnectionStringBuilder();
-            stringBuilder.DataSource = sqlInstance;
-            stringBuilder.InitialCatalog = sqlDatabase;
-            stringBuilder.UserID = sqlLogin;
-            stringBuilder.Password = sqlPassword;
-            stringBuilder.TrustServerCertificate = true;
-            _connectionString = stringBuilder.ConnectionString;
+            SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder();
+            builder.DataSource = sqlInstance;
+            builder.InitialCatalog = sqlDatabase;
+            builder.UserID = sqlLogin;
+            builder.Password = sqlPassword;
+            builder.TrustServerCertificate = true;
+            _connectionString = builder.ConnectionString;
         }
 
         public bool VerifyConnection()
