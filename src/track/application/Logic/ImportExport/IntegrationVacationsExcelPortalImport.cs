@@ -254,8 +254,8 @@ namespace track.application.Logic.ImportExport
 
             if (Math.Abs(quantity - 0.5) < 0.0001)
             {
-                string pt = (periodToken ?? string.Empty).Trim();
-                if (pt.Length == 0)
+                string period = (periodToken ?? string.Empty).Trim();
+                if (period.Length == 0)
                 {
                     // Meio dia sem período indicado: manhã.
                     idTypeVac = AppIdentifiers.idVacationsMorning;
@@ -264,14 +264,14 @@ namespace track.application.Logic.ImportExport
 
                 // Tokens are trimmed and compared case-insensitively, so " m " is morning and "t"
                 // is afternoon.
-                string u = pt.ToUpperInvariant();
-                if (u == "M")
+                string upperPeriod = period.ToUpperInvariant();
+                if (upperPeriod == "M")
                 {
                     idTypeVac = AppIdentifiers.idVacationsMorning;
                     return true;
                 }
 
-                if (u == "T")
+                if (upperPeriod == "T")
                 {
                     idTypeVac = AppIdentifiers.idVacationsAfternoon;
                     return true;

@@ -23,7 +23,7 @@ namespace track.application.Services.Access
         /// <summary>
         /// Returns the current parameter settings.
         /// </summary>
-        track.application.Dtos.Helpers.ParameterSettings CurrentSettings();
+        ParameterSettings CurrentSettings();
 
         /// <summary>
         /// Resolves a card number to the matching entity.

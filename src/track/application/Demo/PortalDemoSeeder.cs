@@ -201,27 +201,19 @@ namespace track.application.Demo
         {
             for (int index = 1; index <= 3; index++)
             {
-                Guid cityId = PortalDemoIds.Id(3, index);
-                InsertIfMissing(cityId, new CityDto { IdCity = PortalDemoIds.Id(3, index), Name = index == 1 ? "Lisboa" : (index == 2 ? "Porto" : "Coimbra") });
-                Guid nationalityId = PortalDemoIds.Id(11, index);
-                InsertIfMissing(nationalityId, new NationalityDto { IdNationality = PortalDemoIds.Id(11, index), Name = index == 1 ? "Portuguesa" : (index == 2 ? "Brasileira" : "Espanhola") });
+                InsertIfMissing(PortalDemoIds.Id(3, index), new CityDto { IdCity = PortalDemoIds.Id(3, index), Name = index == 1 ? "Lisboa" : (index == 2 ? "Porto" : "Coimbra") });
+                InsertIfMissing(PortalDemoIds.Id(11, index), new NationalityDto { IdNationality = PortalDemoIds.Id(11, index), Name = index == 1 ? "Portuguesa" : (index == 2 ? "Brasileira" : "Espanhola") });
                 InsertIfMissing(PortalDemoIds.Id(5, index), new CostCenterDto { IdCostCenter = PortalDemoIds.Id(5, index), Name = "Centro " + index, Code = "CC" + index, Description = "Centro de custo demo" });
-                Guid contractId = PortalDemoIds.Id(7, index);
-                InsertIfMissing(contractId, new ContractDto { IdContract = PortalDemoIds.Id(7, index), Name = index == 1 ? "Sem termo" : (index == 2 ? "Termo certo" : "Estágio"), ContractType = "Demo" });
-                Guid documentTypeId = PortalDemoIds.Id(8, index);
-                InsertIfMissing(documentTypeId, new DocumentTypeDto { Id = PortalDemoIds.Id(8, index), Name = index == 1 ? "Cartão de cidadão" : (index == 2 ? "Passaporte" : "Carta de condução") });
-                Guid leaveTypeId = PortalDemoIds.Id(9, index);
-                InsertIfMissing(leaveTypeId, new LeaveTypeDto { IdLeaveType = PortalDemoIds.Id(9, index), Name = index == 1 ? "Doença" : (index == 2 ? "Assuntos pessoais" : "Formação"), Category = "Demo" });
-                Guid requestOptionId = PortalDemoIds.Id(10, index);
-                InsertIfMissing(requestOptionId, new MaterialRequestOptionDto { Id = PortalDemoIds.Id(10, index), Name = index == 1 ? "Farda" : (index == 2 ? "Calçado" : "Capacete"), Enable = true });
+                InsertIfMissing(PortalDemoIds.Id(7, index), new ContractDto { IdContract = PortalDemoIds.Id(7, index), Name = index == 1 ? "Sem termo" : (index == 2 ? "Termo certo" : "Estágio"), ContractType = "Demo" });
+                InsertIfMissing(PortalDemoIds.Id(8, index), new DocumentTypeDto { Id = PortalDemoIds.Id(8, index), Name = index == 1 ? "Cartão de cidadão" : (index == 2 ? "Passaporte" : "Carta de condução") });
+                InsertIfMissing(PortalDemoIds.Id(9, index), new LeaveTypeDto { IdLeaveType = PortalDemoIds.Id(9, index), Name = index == 1 ? "Doença" : (index == 2 ? "Assuntos pessoais" : "Formação"), Category = "Demo" });
+                InsertIfMissing(PortalDemoIds.Id(10, index), new MaterialRequestOptionDto { Id = PortalDemoIds.Id(10, index), Name = index == 1 ? "Farda" : (index == 2 ? "Calçado" : "Capacete"), Enable = true });
             }
 
             for (int index = 1; index <= 4; index++)
             {
-                Guid benefitId = PortalDemoIds.Id(4, index);
-                InsertIfMissing(benefitId, new BenefitDto { IdBenefit = PortalDemoIds.Id(4, index), Name = index == 1 ? "Seguro de saúde" : (index == 2 ? "Subsídio de refeição" : (index == 3 ? "Telemóvel" : "Viatura")), IsActive = true });
-                Guid skillId = PortalDemoIds.Id(6, index);
-                InsertIfMissing(skillId, new SkillDto { IdSkill = PortalDemoIds.Id(6, index), Name = index == 1 ? "Empilhador" : (index == 2 ? "Primeiros socorros" : (index == 3 ? "Inglês" : "Soldadura")) });
+                InsertIfMissing(PortalDemoIds.Id(4, index), new BenefitDto { IdBenefit = PortalDemoIds.Id(4, index), Name = index == 1 ? "Seguro de saúde" : (index == 2 ? "Subsídio de refeição" : (index == 3 ? "Telemóvel" : "Viatura")), IsActive = true });
+                InsertIfMissing(PortalDemoIds.Id(6, index), new SkillDto { IdSkill = PortalDemoIds.Id(6, index), Name = index == 1 ? "Empilhador" : (index == 2 ? "Primeiros socorros" : (index == 3 ? "Inglês" : "Soldadura")) });
             }
 
             InsertIfMissing(PortalDemoIds.Id(12, 1), new BreakTypeDto { IdBreakType = PortalDemoIds.Id(12, 1), Name = "Almoço", Description = "Pausa de almoço", DefaultDuration = Clock(1, 0) });
@@ -364,7 +356,7 @@ namespace track.application.Demo
         {
             // Employee 3 is the superior of every other demo employee and the employee behind
             // demo.gestor.
-            Guid employeeId = PortalDemoIds.Id(2, 3);
+            Guid superiorId = PortalDemoIds.Id(2, 3);
             for (int index = 1; index <= 30; index++)
             {
                 Guid id = PortalDemoIds.Id(2, index);
@@ -406,7 +398,7 @@ namespace track.application.Demo
                 // Employee 3 gets no superior link to itself.
                 if (index != 3)
                 {
-                    InsertIfMissing(PortalDemoIds.Id(51, index), new EmployeeSuperiorDto { IdEmployeeSuperior = PortalDemoIds.Id(51, index), IdEmployees = id, IdEmployeesSuperior = employeeId, Level = 1, TypeOfLevel = "0123" });
+                    InsertIfMissing(PortalDemoIds.Id(51, index), new EmployeeSuperiorDto { IdEmployeeSuperior = PortalDemoIds.Id(51, index), IdEmployees = id, IdEmployeesSuperior = superiorId, Level = 1, TypeOfLevel = "0123" });
                 }
                 // Employees 29 and 30 get no profile assignment, and SeedClockings gives them no
                 // clockings either.
@@ -440,8 +432,7 @@ namespace track.application.Demo
             // Two unapproved data changes, for employees 4 and 5.
             InsertIfMissing(PortalDemoIds.Id(55, 1), new EmployeeDataChangedDto { IdEmployeesDataChanged = PortalDemoIds.Id(55, 1), IdEmployees = PortalDemoIds.Id(2, 4), Name = "Address", OldValue = "Rua Antiga 1", Value = "Rua Nova 10", Approved = false, IdUsers = AppIdentifiers.idUsers });
             InsertIfMissing(PortalDemoIds.Id(55, 2), new EmployeeDataChangedDto { IdEmployeesDataChanged = PortalDemoIds.Id(55, 2), IdEmployees = PortalDemoIds.Id(2, 5), Name = "PersonalMobilePhone", OldValue = "910000000", Value = "920000000", Approved = false, IdUsers = AppIdentifiers.idUsers });
-            Guid approvedProofOfLifeId = PortalDemoIds.Id(54, 1);
-            InsertIfMissing(approvedProofOfLifeId, new EmployeeProofOfLifeDto
+            InsertIfMissing(PortalDemoIds.Id(54, 1), new EmployeeProofOfLifeDto
             {
                 Id = PortalDemoIds.Id(54, 1),
                 IdEmployees = PortalDemoIds.Id(2, 25),
@@ -451,8 +442,7 @@ namespace track.application.Demo
                 Notes = "Prova de vida em dia",
                 Valid = true
             });
-            Guid pendingProofOfLifeId = PortalDemoIds.Id(54, 2);
-            InsertIfMissing(pendingProofOfLifeId, new EmployeeProofOfLifeDto
+            InsertIfMissing(PortalDemoIds.Id(54, 2), new EmployeeProofOfLifeDto
             {
                 Id = PortalDemoIds.Id(54, 2),
                 IdEmployees = PortalDemoIds.Id(2, 26),
@@ -962,7 +952,7 @@ namespace track.application.Demo
                 }
             }
 
-            string stationEmployees = string.Join(",", new[] { 4, 5, 15 }.Select(index => "'" + PortalDemoIds.Id(2, index) + "'"));
+            string driveEmployees = string.Join(",", new[] { 4, 5, 15 }.Select(index => "'" + PortalDemoIds.Id(2, index) + "'"));
             try
             {
                 // Forces every demo employee's WorkResume row from 21 days ago onward into the
@@ -972,7 +962,7 @@ namespace track.application.Demo
                     "SET DATEFORMAT ymd; " +
                     "UPDATE [WorkResume] SET [closed] = 1, [closedToEmployees] = 1, [validatedForExport] = 1, " +
                     "[startOfDay] = CAST(CAST([date] AS date) AS datetime), [endOfDay] = DATEADD(second, -1, DATEADD(day, 1, CAST(CAST([date] AS date) AS datetime))), " +
-                    "[driveHour] = CASE WHEN CAST([idEmployee] AS varchar(36)) IN (" + stationEmployees + ") THEN 1 ELSE [driveHour] END, " +
+                    "[driveHour] = CASE WHEN CAST([idEmployee] AS varchar(36)) IN (" + driveEmployees + ") THEN 1 ELSE [driveHour] END, " +
                     "[late] = 1, [lateTime] = '2000-01-01 00:35:00', [extraHours] = '2000-01-01 01:15:00', [extraHoursToDisplay] = '01:15', [extraHoursAproved] = 1 " +
                     "WHERE [deletedAt] IS NULL AND CAST([idEmployee] AS varchar(36)) LIKE '" + PortalDemoIds.Prefix(2) + "%' AND [date] >= '" + start.ToString("yyyy-MM-dd") + "'");
             }
@@ -1338,24 +1328,24 @@ namespace track.application.Demo
                 // Sundays are skipped, so within the loop "weekend" means Saturday.
                 if (weekend && day.DayOfWeek != DayOfWeek.Saturday) continue;
                 if (day.Date == holiday.Date) continue;
-                for (int offset = 1; offset <= 30; offset++)
+                for (int employeeIndex = 1; employeeIndex <= 30; employeeIndex++)
                 {
                     // Employees 27 to 30 never clock: 27 and 28 are disabled, and 29 and 30 have
                     // no profile.
-                    if (offset >= 27) continue;
+                    if (employeeIndex >= 27) continue;
                     // Only the two overtime Saturdays count, and only for employees 1 to 4, from
                     // 08:02 to 13:00.
                     if (weekend && !overtime) continue;
-                    if (weekend && offset > 4) continue;
-                    bool night = offset >= 21 && offset <= 24;
+                    if (weekend && employeeIndex > 4) continue;
+                    bool night = employeeIndex >= 21 && employeeIndex <= 24;
                     // The late employees are 7 and 14 (21 works nights and 28 is skipped); they
                     // enter at 09:12 instead of 08:02.
-                    bool late = !night && !weekend && offset % 7 == 0;
+                    bool late = !night && !weekend && employeeIndex % 7 == 0;
                     // Employees 11 and 22 have no exit on days of the month divisible by 5.
-                    bool missingExit = !weekend && offset % 11 == 0 && day.Day % 5 == 0;
+                    bool missingExit = !weekend && employeeIndex % 11 == 0 && day.Day % 5 == 0;
                     // Employees 9 and 18 have yesterday's clockings left unapproved.
-                    bool pending = !weekend && offset % 9 == 0 && day.Date == today.AddDays(-1);
-                    Guid employeeId = PortalDemoIds.Id(2, offset);
+                    bool pending = !weekend && employeeIndex % 9 == 0 && day.Date == today.AddDays(-1);
+                    Guid employeeId = PortalDemoIds.Id(2, employeeIndex);
                     DateTime entry = night ? At(day, 22, 5) : At(day, late ? 9 : 8, late ? 12 : 2);
                     // Night shifts run from 22:05 to 06:30 the next day, and day shifts end at
                     // 17:32. Tonight's exit would fall after today, so it is left out.
@@ -1400,11 +1390,11 @@ namespace track.application.Demo
             foreach (DateTime day in EachDay(start, today))
             {
                 if (day.DayOfWeek == DayOfWeek.Saturday || day.DayOfWeek == DayOfWeek.Sunday) continue;
-                for (int offset = 1; offset <= 12; offset++)
+                for (int employeeIndex = 1; employeeIndex <= 12; employeeIndex++)
                 {
-                    Guid employeeId = PortalDemoIds.Id(2, offset);
+                    Guid employeeId = PortalDemoIds.Id(2, employeeIndex);
                     // Employee 1 has no exit today, so one person is still inside.
-                    bool missingExit = offset == 1 && day.Date == today.Date;
+                    bool missingExit = employeeIndex == 1 && day.Date == today.Date;
                     AddAccessMovement(employeeId, At(day, 8, 1), true);
                     if (!missingExit) AddAccessMovement(employeeId, At(day, 17, 40), false);
                 }
@@ -1459,7 +1449,7 @@ namespace track.application.Demo
             DateTime endDate = startDate.AddDays(4);
             if (endDate > today) endDate = today;
             Insert(new VacationDto { IdVacations = PortalDemoIds.Id(29, 1), IdEmployees = PortalDemoIds.Id(2, 9), StartDate = startDate, EndDate = endDate, DateOfProccess = startDate, NumberDays = 5, Observations = "Férias aprovadas", Approved = true, ApprovedByAdmin = true, ApprovedBySuperior = true, TypeVacation = AppIdentifiers.idVacationsDay, IdVacationsType = AppIdentifiers.idVacationsDay });
-            Insert(new VacationDto { IdVacations = PortalDemoIds.Id(29, 2), IdEmployees = PortalDemoIds.Id(2, 10), StartDate = FindWeekday(today.AddDays(3)) > today ? FindWeekday(today.AddDays(-3)) : FindWeekday(today.AddDays(-3)), EndDate = FindWeekday(today.AddDays(-3)), DateOfProccess = today.AddDays(-3), NumberDays = 1, Observations = "Pedido por validar", Approved = false, ApprovedByAdmin = false, ApprovedBySuperior = false, TypeVacation = AppIdentifiers.idVacationsDay, IdVacationsType = AppIdentifiers.idVacationsDay });
+            Insert(new VacationDto { IdVacations = PortalDemoIds.Id(29, 2), IdEmployees = PortalDemoIds.Id(2, 10), StartDate = FindWeekday(today.AddDays(-3)), EndDate = FindWeekday(today.AddDays(-3)), DateOfProccess = today.AddDays(-3), NumberDays = 1, Observations = "Pedido por validar", Approved = false, ApprovedByAdmin = false, ApprovedBySuperior = false, TypeVacation = AppIdentifiers.idVacationsDay, IdVacationsType = AppIdentifiers.idVacationsDay });
             // Employee 11's request from last year has Old set and is approved by the superior but
             // not by the admin.
             Insert(new VacationDto { IdVacations = PortalDemoIds.Id(29, 3), IdEmployees = PortalDemoIds.Id(2, 11), StartDate = new DateTime(today.Year - 1, 8, 10), EndDate = new DateTime(today.Year - 1, 8, 14), DateOfProccess = new DateTime(today.Year - 1, 7, 1), NumberDays = 5, Observations = "Pedido do ano anterior", Old = true, Approved = false, ApprovedByAdmin = false, ApprovedBySuperior = true, TypeVacation = AppIdentifiers.idVacationsDay, IdVacationsType = AppIdentifiers.idVacationsDay });
@@ -1570,8 +1560,7 @@ namespace track.application.Demo
         {
             for (int index = 1; index <= 3; index++)
             {
-                Guid id = PortalDemoIds.Id(30, index);
-                InsertIfMissing(id, new ExpenseTypeDto { Id = PortalDemoIds.Id(30, index), Name = index == 1 ? "Deslocação" : (index == 2 ? "Refeição" : "Estadia") });
+                InsertIfMissing(PortalDemoIds.Id(30, index), new ExpenseTypeDto { Id = PortalDemoIds.Id(30, index), Name = index == 1 ? "Deslocação" : (index == 2 ? "Refeição" : "Estadia") });
             }
             DateTime today = DateTime.Today;
             Insert(new ExpenseDto { Id = PortalDemoIds.Id(31, 1), IdEmployees = PortalDemoIds.Id(2, 4), IdExpenseTypes = PortalDemoIds.Id(30, 1), Description = "Deslocação a cliente", RequestedValue = 42.50m, ApprovedValue = 0, Status = 0, Paid = false, RequestDate = today.AddDays(-3) });
@@ -1744,14 +1733,14 @@ namespace track.application.Demo
             // Stable order keeps each profile photo persistent across daily re-seeds.
             candidates.Sort((left, right) =>
             {
-                int number = left.Number.CompareTo(right.Number);
-                return number != 0 ? number : left.IdEmployees.CompareTo(right.IdEmployees);
+                int byNumber = left.Number.CompareTo(right.Number);
+                return byNumber != 0 ? byNumber : left.IdEmployees.CompareTo(right.IdEmployees);
             });
             // Holds the last index used per gender. An employee whose stable index equals the
             // previous one in the same bucket moves on by one, so neighbours in sort order never
             // share a photo when more than one exists. Example: with three photos, indexes 2 and 2
             // become 2 and 0.
-            Dictionary<int, int> nextPhotoByGenderBucket = new Dictionary<int, int>();
+            Dictionary<int, int> lastPhotoByGenderBucket = new Dictionary<int, int>();
             foreach (EmployeeDto employee in candidates)
             {
                 bool female = employee.Gender == 1;
@@ -1762,14 +1751,14 @@ namespace track.application.Demo
 
                 int genderBucket = female ? 1 : 0;
                 int photoIndex = StableIndex(employee.IdEmployees, sameGenderPhotos.Count);
-                if (nextPhotoByGenderBucket.TryGetValue(genderBucket, out int previousPhotoIndex)
+                if (lastPhotoByGenderBucket.TryGetValue(genderBucket, out int previousPhotoIndex)
                     && previousPhotoIndex == photoIndex
                     && sameGenderPhotos.Count > 1)
                 {
                     photoIndex = (photoIndex + 1) % sameGenderPhotos.Count;
                 }
 
-                nextPhotoByGenderBucket[genderBucket] = photoIndex;
+                lastPhotoByGenderBucket[genderBucket] = photoIndex;
                 DemoPhoto selection = sameGenderPhotos[photoIndex];
                 ReplaceEmployeePhoto(employee.IdEmployees, selection.FileName, selection.Bytes);
             }
@@ -1899,7 +1888,7 @@ namespace track.application.Demo
                 // Only the identifier is checked. An existing row is left exactly as it is, so
                 // changed values here reach only rows not yet seeded. Values that must follow
                 // today are re-anchored by explicit UPDATE statements elsewhere.
-                if (_logic.CrudService.Get<T>((object)id) != null) return;
+                if (_logic.CrudService.Get<T>(id) != null) return;
                 Insert(entity);
             }
             catch (Exception ex)

@@ -309,16 +309,16 @@ namespace track.application.Logic.ImportExport
                     continue;
                 }
 
-                CanteenMenuPlateDto link2 = new CanteenMenuPlateDto
+                CanteenMenuPlateDto newLink = new CanteenMenuPlateDto
                 {
                     IdCanteenMenu = menu.Id,
                     IdCanteenPlates = plate.Id,
                     Date = row.Date.Date,
                     SubmenuNumber = links.Count(existing => existing.Date.Date == row.Date.Date) + 1
                 };
-                if (logic.CrudService.Add(link2))
+                if (logic.CrudService.Add(newLink))
                 {
-                    links.Add(link2);
+                    links.Add(newLink);
                     count++;
                 }
             }

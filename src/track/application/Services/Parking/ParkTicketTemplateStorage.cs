@@ -207,9 +207,7 @@ public sealed class ParkTicketTemplateStorage : IParkTicketTemplateStorage
             return;
         }
 
-        // Same name as ParkTicketTemplatePathResolver.DefaultFileName, which is used below for the
-        // write.
-        var defaultPath = Path.Combine(_directory, "Default.json");
+        var defaultPath = Path.Combine(_directory, ParkTicketTemplatePathResolver.DefaultFileName);
         if (File.Exists(defaultPath))
         {
             return;

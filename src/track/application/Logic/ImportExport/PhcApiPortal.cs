@@ -86,7 +86,7 @@ namespace track.application.Logic.ImportExport
                 {
                     // New people get an exit date of 31/12/2100. Existing people keep theirs
                     // because the update branch never sets it. HoursPackage is 0 only when
-                    // UseHourPackage is explicitly false.
+                    // UseHourPackage is false.
                     var employee = new EmployeeDto
                     {
                         Number = newEmployeeNumber++,
@@ -105,7 +105,7 @@ namespace track.application.Logic.ImportExport
                         Enable = enabled,
                         RhEmployeeNumber = rhNumber,
                         DeviceName = deviceName,
-                        HoursPackage = logic.Parameters.ParametersDto.UseHourPackage != false ? 1 : 0,
+                        HoursPackage = logic.Parameters.ParametersDto.UseHourPackage ? 1 : 0,
                         IgnoreHolidays = logic.Parameters.ParametersDto.IgnoreHolidays,
                         IgnoreExtraHours = logic.Parameters.ParametersDto.IgnoreExtraHours
                     };

@@ -202,7 +202,7 @@ namespace track.application.Logic.ImportExport
                         RhEmployeeNumber = employeeNr,
                         DeviceName = deviceName,
                         Enable = true,
-                        HoursPackage = logic.Parameters.ParametersDto.UseHourPackage != false ? 1 : 0,
+                        HoursPackage = logic.Parameters.ParametersDto.UseHourPackage ? 1 : 0,
                         IgnoreHolidays = logic.Parameters.ParametersDto.IgnoreHolidays,
                         IgnoreExtraHours = logic.Parameters.ParametersDto.IgnoreExtraHours
                     };

@@ -102,7 +102,7 @@ namespace track.application.Services.Access
 
             if (!employee.Enable)
             {
-                SaveEmployee(request, employee.IdEmployees, kind, AppIdentifiers.idMovimentsTypeAccessDenied, kind.DoorMovementType, "O funcionário encontra-se inativo!", true);
+                SaveEmployee(request, employee.IdEmployees, kind, AppIdentifiers.idMovimentsTypeAccessDenied, kind.DoorMovementType, AccessGrantMessages.InactiveEmployee, true);
                 return false;
             }
 
@@ -115,15 +115,14 @@ namespace track.application.Services.Access
             if (kind.TimeAndAccessDefinedInDevice)
             {
                 // AttState values other than 0, 1 and 2 fall through to the general checks below.
-                if (request.AttState == 0) return SaveEmployee(request, employee.IdEmployees, TimeOnly(kind, entry: true), AppIdentifiers.idMovimentsTypeEntryWork, AppIdentifiers.idMovimentsDirectionEntry, "Acesso Permitido", true);
-                if (request.AttState == 1) return SaveEmployee(request, employee.IdEmployees, TimeOnly(kind, entry: false), AppIdentifiers.idMovimentsTypeExitWork, AppIdentifiers.idMovimentsDirectionExit, "Acesso Permitido", true);
+                if (request.AttState == 0) return SaveEmployee(request, employee.IdEmployees, TimeOnly(kind, entry: true), AppIdentifiers.idMovimentsTypeEntryWork, AppIdentifiers.idMovimentsDirectionEntry, AccessGrantMessages.AccessAllowed, true);
+                if (request.AttState == 1) return SaveEmployee(request, employee.IdEmployees, TimeOnly(kind, entry: false), AppIdentifiers.idMovimentsTypeExitWork, AppIdentifiers.idMovimentsDirectionExit, AccessGrantMessages.AccessAllowed, true);
                 if (request.AttState == 2)
                 {
-                    var granted = kind;
-                    granted.IsTimeMovement = false;
-                    granted.IsAccessMovement = true;
-                    granted.DoorMovementType = AppIdentifiers.idDoorMovimentTypeEntryExit;
-                    return SaveEmployee(request, employee.IdEmployees, granted, AppIdentifiers.idMovimentsTypeAccessGranted, AppIdentifiers.idMovimentsDirectionEntryExit, "Acesso Permitido", true);
+                    kind.IsTimeMovement = false;
+                    kind.IsAccessMovement = true;
+                    kind.DoorMovementType = AppIdentifiers.idDoorMovimentTypeEntryExit;
+                    return SaveEmployee(request, employee.IdEmployees, kind, AppIdentifiers.idMovimentsTypeAccessGranted, AppIdentifiers.idMovimentsDirectionEntryExit, AccessGrantMessages.AccessAllowed, true);
                 }
             }
 
@@ -143,12 +142,12 @@ namespace track.application.Services.Access
 
             if (kind.IsTimeMovement && kind.EntryOrExit == 0)
             {
-                return SaveEmployee(request, employee.IdEmployees, kind, AppIdentifiers.idMovimentsTypeEntryWork, AppIdentifiers.idMovimentsDirectionEntry, "Acesso Permitido", true);
+                return SaveEmployee(request, employee.IdEmployees, kind, AppIdentifiers.idMovimentsTypeEntryWork, AppIdentifiers.idMovimentsDirectionEntry, AccessGrantMessages.AccessAllowed, true);
             }
 
             if (kind.IsTimeMovement && kind.EntryOrExit == 1)
             {
-                return SaveEmployee(request, employee.IdEmployees, kind, AppIdentifiers.idMovimentsTypeExitWork, AppIdentifiers.idMovimentsDirectionExit, "Acesso Permitido", true);
+                return SaveEmployee(request, employee.IdEmployees, kind, AppIdentifiers.idMovimentsTypeExitWork, AppIdentifiers.idMovimentsDirectionExit, AccessGrantMessages.AccessAllowed, true);
             }
 
             // Inbio/C3 hybrid terminals: an entry door also marks the arrival.
@@ -167,12 +166,12 @@ namespace track.application.Services.Access
 
                     if (!recent && request.AttState == 0)
                     {
-                        return SaveEmployee(request, employee.IdEmployees, kind, AppIdentifiers.idMovimentsTypeEntryWork, AppIdentifiers.idMovimentsDirectionEntry, "Acesso Permitido", true);
+                        return SaveEmployee(request, employee.IdEmployees, kind, AppIdentifiers.idMovimentsTypeEntryWork, AppIdentifiers.idMovimentsDirectionEntry, AccessGrantMessages.AccessAllowed, true);
                     }
 
                     if (!recent && request.AttState == 1)
                     {
-                        return SaveEmployee(request, employee.IdEmployees, kind, AppIdentifiers.idMovimentsTypeExitWork, AppIdentifiers.idMovimentsDirectionExit, "Acesso Permitido", true);
+                        return SaveEmployee(request, employee.IdEmployees, kind, AppIdentifiers.idMovimentsTypeExitWork, AppIdentifiers.idMovimentsDirectionExit, AccessGrantMessages.AccessAllowed, true);
                     }
                 }
             }
@@ -192,13 +191,13 @@ namespace track.application.Services.Access
             {
                 if (!_store.EmployeeAssignedToDoor(employee.IdEmployees, request.DoorId))
                 {
-                    SaveEmployee(request, employee.IdEmployees, kind, AppIdentifiers.idMovimentsTypeAccessDenied, kind.DoorMovementType, "O funcionário não se encontra associado à porta pelo access.track", false);
+                    SaveEmployee(request, employee.IdEmployees, kind, AppIdentifiers.idMovimentsTypeAccessDenied, kind.DoorMovementType, AccessGrantMessages.UnassociatedEmployeeWithDoor, false);
                     return false;
                 }
             }
             else if (!_store.EmployeeAssignedToDevice(employee.IdEmployees, request.DeviceId))
             {
-                SaveEmployee(request, employee.IdEmployees, kind, AppIdentifiers.idMovimentsTypeAccessDenied, kind.DoorMovementType, "O funcionário não se encontra associado ao terminal pelo access.track", false);
+                SaveEmployee(request, employee.IdEmployees, kind, AppIdentifiers.idMovimentsTypeAccessDenied, kind.DoorMovementType, AccessGrantMessages.UnassociatedEmployeeWithDevice, false);
                 return false;
             }
 
@@ -206,7 +205,7 @@ namespace track.application.Services.Access
             // capacity are skipped as well.
             if (!request.MustCheckAccessSchedules)
             {
-                return SaveEmployee(request, employee.IdEmployees, kind, AppIdentifiers.idMovimentsTypeAccessGranted, AccessDeviceClassifier.DirectionFromDoor(kind.DoorMovementType), "Acesso Permitido", true);
+                return SaveEmployee(request, employee.IdEmployees, kind, AppIdentifiers.idMovimentsTypeAccessGranted, AccessDeviceClassifier.DirectionFromDoor(kind.DoorMovementType), AccessGrantMessages.AccessAllowed, true);
             }
 
             if (!request.AllowAccessOnHolidays)
@@ -225,7 +224,7 @@ namespace track.application.Services.Access
                 // receives the full moment.
                 if (_store.EmployeeOnVacation(employee.IdEmployees, request.Date.Date))
                 {
-                    SaveEmployee(request, employee.IdEmployees, kind, AppIdentifiers.idMovimentsTypeAccessDenied, kind.DoorMovementType, "O funcionário encontra-se em férias", false);
+                    SaveEmployee(request, employee.IdEmployees, kind, AppIdentifiers.idMovimentsTypeAccessDenied, kind.DoorMovementType, AccessGrantMessages.EmployeeOnVacations, false);
                     return false;
                 }
             }
@@ -234,21 +233,21 @@ namespace track.application.Services.Access
             {
                 if (_store.EmployeeOnAbsence(employee.IdEmployees, request.Date.Date))
                 {
-                    SaveEmployee(request, employee.IdEmployees, kind, AppIdentifiers.idMovimentsTypeAccessDenied, kind.DoorMovementType, "O funionário encontra-se numa ausência", false);
+                    SaveEmployee(request, employee.IdEmployees, kind, AppIdentifiers.idMovimentsTypeAccessDenied, kind.DoorMovementType, AccessGrantMessages.EmployeeOnAbsence, false);
                     return false;
                 }
             }
 
             if (settings.AntiPassbackEmployees && DeniesEmployeeAntiPassback(settings, request, employee.IdEmployees, kind))
             {
-                SaveEmployee(request, employee.IdEmployees, kind, AppIdentifiers.idMovimentsTypeAccessDenied, kind.DoorMovementType, "O visitante tem dois movimentos seguidos de entrada ou saída!!", false);
+                SaveEmployee(request, employee.IdEmployees, kind, AppIdentifiers.idMovimentsTypeAccessDenied, kind.DoorMovementType, AccessGrantMessages.SameDirection, false);
                 return false;
             }
 
             // The capacity decision arrives already made in the request.
             if (!request.ParkingLotAccess)
             {
-                SaveEmployee(request, employee.IdEmployees, kind, AppIdentifiers.idMovimentsTypeAccessDenied, kind.DoorMovementType, "Lotação do espaço atingiu o limite.", false);
+                SaveEmployee(request, employee.IdEmployees, kind, AppIdentifiers.idMovimentsTypeAccessDenied, kind.DoorMovementType, AccessGrantMessages.FullLotation, false);
                 return false;
             }
 
@@ -277,7 +276,7 @@ namespace track.application.Services.Access
                 return SaveEmployee(request, employee.IdEmployees, kind, AppIdentifiers.idMovimentsTypeAccessGranted, AccessDeviceClassifier.DirectionFromDoor(kind.DoorMovementType), $"Acesso efectuado no horário {timeZone.Name}", true);
             }
 
-            SaveEmployee(request, employee.IdEmployees, kind, AppIdentifiers.idMovimentsTypeAccessDenied, kind.DoorMovementType, "Não é permitido ao funcionário aceder a esta hora", false);
+            SaveEmployee(request, employee.IdEmployees, kind, AppIdentifiers.idMovimentsTypeAccessDenied, kind.DoorMovementType, AccessGrantMessages.EmployeeDeniedAtThisTime, false);
             return false;
         }
 
@@ -310,13 +309,13 @@ namespace track.application.Services.Access
 
             if (!visitor.Active)
             {
-                SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, "O visitante encontra-se inactivo", null, null);
+                SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, AccessGrantMessages.InactiveVisitor, null, null);
                 return -2;
             }
 
             if (!visitor.AllowAcess)
             {
-                SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, "O visitante tem o acesso bloqueado", null, null);
+                SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, AccessGrantMessages.AccessDeniedVisitor, null, null);
                 return -3;
             }
 
@@ -326,13 +325,13 @@ namespace track.application.Services.Access
                 {
                     if (!_store.VisitorAssignedToDoor(visitor.IdVisitors, request.DoorId))
                     {
-                        SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, "O visitante não se encontra associado à porta pelo access.track", null, null);
+                        SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, AccessGrantMessages.UnassociatedVisitorWithDoor, null, null);
                         return -4;
                     }
                 }
                 else if (!_store.VisitorAssignedToDevice(visitor.IdVisitors, request.DeviceId))
                 {
-                    SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, "O visitante não se encontra associado à porta pelo access.track", null, null);
+                    SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, AccessGrantMessages.UnassociatedVisitorWithDoor, null, null);
                     return -6;
                 }
             }
@@ -350,13 +349,13 @@ namespace track.application.Services.Access
             // share the code -5.
             if (card is not null && DateTime.Now > card.ExpiringDate)
             {
-                SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, "O cartão já expirou!", null, null);
+                SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, AccessGrantMessages.CardExpired, null, null);
                 return -5;
             }
 
             if (card?.RequisitionDate is not null && DateTime.Now < card.RequisitionDate.Value)
             {
-                SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, "O cartão ainda não se encontra ativo!", null, null);
+                SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, AccessGrantMessages.CardNotActiveYet, null, null);
                 return -5;
             }
 
@@ -364,7 +363,7 @@ namespace track.application.Services.Access
             // rules are all skipped.
             if (!request.MustCheckAccessSchedules)
             {
-                SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessGranted, direction, "Acesso Permitido", null, null);
+                SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessGranted, direction, AccessGrantMessages.AccessAllowed, null, null);
                 return 1;
             }
 
@@ -404,7 +403,7 @@ namespace track.application.Services.Access
             {
                 // Exit doors give -30. Every other door type gives -29.
                 int code = request.DoorMovementType == AppIdentifiers.idDoorMovimentTypeExit ? -30 : -29;
-                SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, "O visitante tem dois movimentos seguidos de entrada ou saída!!", timeZoneId, null);
+                SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, AccessGrantMessages.SameDirection, timeZoneId, null);
                 return code;
             }
 
@@ -415,7 +414,7 @@ namespace track.application.Services.Access
                 var since = request.Date.AddMinutes(-settings.TimeToAllowVisitorAccessMovements);
                 if (_store.HasGrantedVisitorMovement(visitor.IdVisitors, since, request.Date))
                 {
-                    SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, "O visitante já tem um movimento no tempo entre movimentos!", timeZoneId, null);
+                    SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, AccessGrantMessages.MovementsTooShort, timeZoneId, null);
                     return -31;
                 }
             }
@@ -448,7 +447,7 @@ namespace track.application.Services.Access
                     // day, with both ends inclusive.
                     if (request.Date.Date < sport.StartDate.Date || request.Date.Date > sport.EndDate.Date)
                     {
-                        SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, "Desporto, data de entrada inválida!", timeZoneId, null);
+                        SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, AccessGrantMessages.InvalidSportDate, timeZoneId, null);
                         return -18;
                     }
 
@@ -457,7 +456,7 @@ namespace track.application.Services.Access
                     int todayCount = _store.CountGrantedVisitorMovements(visitor.IdVisitors, dayStart, dayStart.AddDays(1));
                     if (todayCount >= sport.DailyEntries)
                     {
-                        SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, "Desporto, atingiu o limite de entradas diárias!", timeZoneId, null);
+                        SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, AccessGrantMessages.InvalidSportDaily, timeZoneId, null);
                         return -19;
                     }
                 }
@@ -470,7 +469,7 @@ namespace track.application.Services.Access
                     int weekCount = _store.CountGrantedVisitorMovements(visitor.IdVisitors, weekStart, weekStart.AddDays(7));
                     if (weekCount >= sport.WeekEntries)
                     {
-                        SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, "Desporto, atingiu o limite de entradas semanais!", timeZoneId, null);
+                        SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, AccessGrantMessages.InvalidSportWeek, timeZoneId, null);
                         return -20;
                     }
                 }
@@ -482,7 +481,7 @@ namespace track.application.Services.Access
                     int monthCount = _store.CountGrantedVisitorMovements(visitor.IdVisitors, monthStart, monthStart.AddMonths(1));
                     if (monthCount >= sport.MonthEntries)
                     {
-                        SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, "Desporto, atingiu o limite de entradas mensais!", timeZoneId, null);
+                        SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, AccessGrantMessages.InvalidSportMonth, timeZoneId, null);
                         return -14;
                     }
                 }
@@ -539,7 +538,7 @@ namespace track.application.Services.Access
                 return 8;
             }
 
-            SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, "Não é permitido ao visitante aceder a esta hora", timeZoneId, null);
+            SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, AccessGrantMessages.VisitorDeniedAtThisTime, timeZoneId, null);
             return -25;
         }
 
@@ -565,7 +564,7 @@ namespace track.application.Services.Access
             double balance = TryBalance(card.Balance, out double parsed) ? parsed : 0;
             if (!visitor.AllowNegativeBalance && (balance - price) < 0)
             {
-                SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, "O visitante não tem saldo suficiente no cartão para aceder", scheduleId, null);
+                SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, AccessGrantMessages.NotEnoughBalance, scheduleId, null);
                 return -24;
             }
 
@@ -601,7 +600,7 @@ namespace track.application.Services.Access
             double master = _store.MasterBalance(visitor, balance);
             if (master <= 0)
             {
-                SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, "O visitante não tem saldo suficiente no cartão para aceder", scheduleId, null);
+                SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, AccessGrantMessages.NotEnoughBalance, scheduleId, null);
                 return -21;
             }
 
@@ -610,7 +609,7 @@ namespace track.application.Services.Access
             {
                 if (!visitor.AllowNegativeBalance && (master - unitPrice) < 0)
                 {
-                    SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, "O visitante não tem saldo suficiente no cartão para aceder", scheduleId, null);
+                    SaveVisitor(request, visitor.IdVisitors, AppIdentifiers.idMovimentsTypeAccessDenied, direction, AccessGrantMessages.NotEnoughBalance, scheduleId, null);
                     return -21;
                 }
 
@@ -716,7 +715,7 @@ namespace track.application.Services.Access
                 MapAttState(request.AttState, out movementType, out direction);
             }
 
-            return SaveEmployee(request, employeeId, kind, movementType, direction, "Acesso Permitido", true);
+            return SaveEmployee(request, employeeId, kind, movementType, direction, AccessGrantMessages.AccessAllowed, true);
         }
 
         /// <summary>

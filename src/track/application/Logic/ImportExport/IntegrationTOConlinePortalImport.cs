@@ -96,8 +96,7 @@ namespace track.application.Logic.ImportExport
         private static bool IsHeaderRow(DataRow row)
         {
             string first = GetCell(row, 0);
-            int n;
-            if (int.TryParse(first, NumberStyles.Integer, CultureInfo.InvariantCulture, out n))
+            if (int.TryParse(first, NumberStyles.Integer, CultureInfo.InvariantCulture, out _))
             {
                 return false;
             }

@@ -193,7 +193,7 @@ public class logicReportGeneral
 			}
 			List<WorkResumeAggregateDto> workResumeAggregate = pLogic.WorkResumeRepository.GetWorkResumeAggregate(selectedIdEmps, resumeSearchStart, resumeSearchStop);
 			List<EmployeeWorkRegimeDto> workRegimes = pLogic.CrudService.GetByFilter<EmployeeWorkRegimeDto>(CrudFilter.In("IdEmployee", selectedIdEmps)).OrderBy((EmployeeWorkRegimeDto x) => x.StartDate).ToList();
-			List<ExtraHourDto> allExtraHours = (from x in pLogic.CrudService.GetByFilters<ExtraHourDto>((IEnumerable<CrudFilter>)new CrudFilter[2]
+			List<ExtraHourDto> allExtraHours = (from x in pLogic.CrudService.GetByFilters<ExtraHourDto>(new CrudFilter[2]
 				{
 					CrudFilter.In("IdEmployees", selectedIdEmps),
 					CrudFilter.Between("Date", searchStart, searchStop)
@@ -203,7 +203,7 @@ public class logicReportGeneral
 			// Package resumes are read from the first of searchStart's month so the month-to-date
 			// balance is complete when the report starts mid-month.
 			List<HourPackageResumeDto> hourPackageResumeListDto = pLogic.HourPackageRepository.GetHourPackageResumeListDto(selectedIdEmps, new DateTime(searchStart.Year, searchStart.Month, 1, 0, 0, 0), searchStop);
-			List<HourPackageDto> hourPackageList = pLogic.CrudService.GetByFilters<HourPackageDto>((IEnumerable<CrudFilter>)new CrudFilter[1]
+			List<HourPackageDto> hourPackageList = pLogic.CrudService.GetByFilters<HourPackageDto>(new CrudFilter[1]
 			{
 				CrudFilter.In("IdEmployee", selectedIdEmps)
 			}).OrderByDescending((HourPackageDto x) => x.Date).ToList();
@@ -245,11 +245,11 @@ public class logicReportGeneral
 				string empScheduleInfo = string.Empty;
 				string empFuncInfo = string.Empty;
 				string teleworkInfoResume = string.Empty;
-				// minWorkHours is the day cursor for filler rows. It starts at searchStart, fills
+				// fillerDay is the day cursor for filler rows. It starts at searchStart, fills
 				// each gap before a work-resume date, then steps past that date. The gaps
 				// therefore come out right only when the resumes arrive in ascending date order;
 				// the list is not sorted here.
-				DateTime minWorkHours = searchStart;
+				DateTime fillerDay = searchStart;
 				bool hasWorkResumes = employeeWorkResumes != null && employeeWorkResumes.Count > 0;
 				if (hasWorkResumes)
 				{
@@ -320,7 +320,7 @@ public class logicReportGeneral
 						DateTime date = dayResume.WorkResume.Date;
 						if (pLogic.Parameters.ParametersDto.AllDaysInReports || pLogic.Parameters.ParametersDto.ShowExpectedHoursInAllReportDays)
 						{
-							while (minWorkHours < date)
+							while (fillerDay < date)
 							{
 								string dayExpectedHours = "";
 								string dayAbsenceInfo = "";
@@ -330,15 +330,15 @@ public class logicReportGeneral
 								bool hasVacations = false;
 								if (pLogic.Parameters.ParametersDto.ShowExpectedHoursInAllReportDays)
 								{
-									DateTime dayStart = minWorkHours.Date;
+									DateTime dayStart = fillerDay.Date;
 									DateTime dayEnd = dayStart.AddDays(1.0).AddSeconds(-1.0);
 									// Expected hours come only from a day that has a schedule the
 									// employee holds and is not a holiday. That schedule's start
 									// and end then bound the absence lookup; otherwise the
 									// calendar day from 00:00:00 to 23:59:59 is used.
-									if (schedulesDictionary.ContainsKey(minWorkHours.Date) && schedulesDictionary[minWorkHours.Date].EmployeeHasSchedule && !pLogic.Core.VerifyHolidays(minWorkHours, idEmployeeStr))
+									if (schedulesDictionary.ContainsKey(fillerDay.Date) && schedulesDictionary[fillerDay.Date].EmployeeHasSchedule && !pLogic.Core.VerifyHolidays(fillerDay, idEmployeeStr))
 									{
-										ScheduleDto scheduleDto = schedulesDictionary[minWorkHours.Date];
+										ScheduleDto scheduleDto = schedulesDictionary[fillerDay.Date];
 										dayExpectedHours = scheduleDto.MinWorkHours.ToString("HH:mm");
 										dayStart = scheduleDto.StartOfDay;
 										dayEnd = scheduleDto.EndOfDay;
@@ -369,7 +369,7 @@ public class logicReportGeneral
 											dayAbsenceInfo = AbsenceHelper.BuildAbsenceInfo(absencesWithReasonListDto);
 										}
 									}
-									hasVacations = pLogic.Core.IsEmployeeOnVacations(idEmployeeStr, minWorkHours, out _);
+									hasVacations = pLogic.Core.IsEmployeeOnVacations(idEmployeeStr, fillerDay, out _);
 									if (hasVacations)
 									{
 										dayAbsenceInfo = ((dayAbsenceInfo.Trim() == "") ? Resx.Vacations : (dayAbsenceInfo + " | " + Resx.Vacations));
@@ -380,7 +380,7 @@ public class logicReportGeneral
 								// cursor.
 								if (!pLogic.Parameters.ParametersDto.AllDaysInReports && dayExpectedHours == "")
 								{
-									minWorkHours = minWorkHours.AddDays(1.0);
+									fillerDay = fillerDay.AddDays(1.0);
 									continue;
 								}
 								string textColor = string.Empty;
@@ -404,13 +404,13 @@ public class logicReportGeneral
 											backColor = pLogic.Parameters.ParametersDto.VacationsBackColor;
 											textColor = pLogic.Parameters.ParametersDto.VacationsTextColor;
 										}
-										else if (pLogic.Core.VerifyHolidays(minWorkHours, idEmployeeStr))
+										else if (pLogic.Core.VerifyHolidays(fillerDay, idEmployeeStr))
 										{
 											backColor = pLogic.Parameters.ParametersDto.HolidaysBackColor;
 											textColor = pLogic.Parameters.ParametersDto.HolidaysTextColor;
 											extraInfo = extraInfo + " - " + Resx.Holiday;
 										}
-										else if (BusinessCalendarHelper.IsWeekend(minWorkHours))
+										else if (BusinessCalendarHelper.IsWeekend(fillerDay))
 										{
 											backColor = pLogic.Parameters.ParametersDto.WeekendsBackColor;
 											textColor = pLogic.Parameters.ParametersDto.WeekendsTextColor;
@@ -427,14 +427,14 @@ public class logicReportGeneral
 								// carry errors, so they are left out.
 								if (!pLogic.EmployeeDetails.Role.OnlyIsDataBool || !pLogic.Parameters.ParametersDto.OnlyShowToRolesOnlyIsDataDaysWithErrors)
 								{
-									AddDefaultDayOffRow(result, idEmployeeStr.ToString(), number, empName, empDepName, minWorkHours, dayExpectedHours, extraInfo, dayAbsenceInfo, textColor, backColor, rhEmpNumber, empScheduleInfo, randomId, hasVacations, hasAbsences);
+									AddDefaultDayOffRow(result, idEmployeeStr, number, empName, empDepName, fillerDay, dayExpectedHours, extraInfo, dayAbsenceInfo, textColor, backColor, rhEmpNumber, empScheduleInfo, randomId, hasVacations, hasAbsences);
 								}
-								minWorkHours = minWorkHours.AddDays(1.0);
+								fillerDay = fillerDay.AddDays(1.0);
 							}
 						}
 						// Steps the cursor past this resume's day so the trailing loop starts
 						// after the last reported day.
-						minWorkHours = minWorkHours.AddDays(1.0);
+						fillerDay = fillerDay.AddDays(1.0);
 						string idHoursPackageResume = string.Empty;
 						string weekDayName = BusinessCalendarHelper.GetWeekDayName(date);
 						int weekCalc = BusinessCalendarHelper.GetWeekCalc(date);
@@ -448,7 +448,7 @@ public class logicReportGeneral
 						string movExit4 = string.Empty;
 						string movEntry5 = string.Empty;
 						string movExit5 = string.Empty;
-						DateTime m = new DateTime(2000, 1, 1);
+						DateTime m1 = new DateTime(2000, 1, 1);
 						DateTime m2 = new DateTime(2000, 1, 1);
 						DateTime m3 = new DateTime(2000, 1, 1);
 						DateTime m4 = new DateTime(2000, 1, 1);
@@ -463,17 +463,17 @@ public class logicReportGeneral
 						// rows use.
 						if (dayResume.WorkResume.M1.Year > 2007)
 						{
-							m = dayResume.WorkResume.M1;
-							movEntry1 = m.DateTimeToStringOnlyHourAbbreviated();
+							m1 = dayResume.WorkResume.M1;
+							movEntry1 = m1.DateTimeToStringOnlyHourAbbreviated();
 							// "*" marks a clock time on the next calendar day or later, as with a
 							// shift that runs past midnight.
-							if (m >= date.Date.AddDays(1.0))
+							if (m1 >= date.Date.AddDays(1.0))
 							{
 								movEntry1 += "*";
 							}
 							if (showMovementsOrigin)
 							{
-								movEntry1 += GetMovementLocation(movements, m);
+								movEntry1 += GetMovementLocation(movements, m1);
 							}
 						}
 						if (dayResume.WorkResume.M2.Year > 2007)
@@ -646,7 +646,7 @@ public class logicReportGeneral
 												if (pLogic.Parameters.ParametersDto.RoundExtraHoursUp)
 												{
 													double halfInterval = pLogic.Parameters.ParametersDto.MinTimeForExtraHours / 2;
-													if ((double)roundedExtraHours.Minute >= halfInterval)
+													if (roundedExtraHours.Minute >= halfInterval)
 													{
 														roundedExtraHours = roundedExtraHours.AddMinutes(minTimeForExtraHours - roundedExtraHours.Minute);
 														roundedExtraHours = roundedExtraHours.AddSeconds(-roundedExtraHours.Second);
@@ -679,7 +679,7 @@ public class logicReportGeneral
 											{
 												double halfInterval = pLogic.Parameters.ParametersDto.MinTimeForExtraHours / 2;
 												int minutesIntoInterval = roundedExtraHours.Minute - minTimeForExtraHours * i;
-												if ((double)minutesIntoInterval >= halfInterval)
+												if (minutesIntoInterval >= halfInterval)
 												{
 													// Rounding up can carry into the next hour: minute
 													// 55 with 15-minute steps moves to the full hour.
@@ -776,10 +776,10 @@ public class logicReportGeneral
 						string packageHoursBalanceDayOriginal = "00:00";
 						bool hourPackageApproved = false;
 						bool justificationByEmployee = false;
-						DateTime auxDate = date.AddMonths(-1);
+						DateTime previousMonthDate = date.AddMonths(-1);
 						int monthBeforeBalance = 0;
 						List<HourPackageDto> monthBeforePackages = (from x in employeeHourPackages
-							where x.Month == auxDate.Month && x.Year == auxDate.Year
+							where x.Month == previousMonthDate.Month && x.Year == previousMonthDate.Year
 							select x).ToList();
 						if (monthBeforePackages.Count > 0)
 						{
@@ -793,7 +793,7 @@ public class logicReportGeneral
 							// it and only when its limit is above 0, so negative balances pass
 							// through. In January, a balance of 600 minutes with quarter cap 540,
 							// month cap 480 and year cap 240 becomes 540, then 480, then 240.
-							if (hourPackageMaxQuarterPass > 0 && (date.Month == 1 || date.Month == 5 || date.Month == 9) && monthBeforeBalance > hourPackageMaxQuarterPass && hourPackageMaxQuarterPass > 0)
+							if (hourPackageMaxQuarterPass > 0 && (date.Month == 1 || date.Month == 5 || date.Month == 9) && monthBeforeBalance > hourPackageMaxQuarterPass)
 							{
 								monthBeforeBalance = hourPackageMaxQuarterPass;
 							}
@@ -845,11 +845,11 @@ public class logicReportGeneral
 								HourPackageResumeDto hourPackageResumeDto = monthApprovedResumes[j];
 								if (hourPackageResumeDto.Manual)
 								{
-									monthTotal += (int)Math.Round((double)hourPackageResumeDto.TotalManual);
+									monthTotal += (int)Math.Round(hourPackageResumeDto.TotalManual);
 								}
 								else
 								{
-									monthTotal += (int)Math.Round((double)hourPackageResumeDto.Total);
+									monthTotal += (int)Math.Round(hourPackageResumeDto.Total);
 								}
 							}
 							TimeSpan balanceSpan = TimeSpan.FromMinutes(monthTotal);
@@ -898,7 +898,7 @@ public class logicReportGeneral
 							idHoursPackageResume = dayPackageResume.IdHoursPackageResume.ToString();
 							hourPackageApproved = dayPackageResume.Approved;
 							justificationByEmployee = dayPackageResume.JustificationByEmployee;
-							TimeSpan balanceSpan = TimeSpan.FromMinutes((int)Math.Round((double)dayPackageResume.Total));
+							TimeSpan balanceSpan = TimeSpan.FromMinutes((int)Math.Round(dayPackageResume.Total));
 							string balanceSign = "";
 							if (balanceSpan.TotalHours < 0.0)
 							{
@@ -915,7 +915,7 @@ public class logicReportGeneral
 								balanceMinutes = "0" + balanceMinutes;
 							}
 							packageHoursBalanceDayOriginal = $"{balanceSign}{balanceHours}:{balanceMinutes}";
-							balanceSpan = TimeSpan.FromMinutes((int)Math.Round((double)dayPackageResume.TotalManual));
+							balanceSpan = TimeSpan.FromMinutes((int)Math.Round(dayPackageResume.TotalManual));
 							balanceSign = "";
 							if (balanceSpan.TotalHours < 0.0)
 							{
@@ -1001,10 +1001,10 @@ public class logicReportGeneral
 									string idZonesActual = pLogic.Core.CheckActualEmployeeZone(movementAggregate.Movement.IdEmployee.ToString(), latitude, longitude, show_only_if_exists: false);
 									if (Guid.TryParse(idZonesActual, out var idZoneGuid))
 									{
-										ZoneDto zoneDto2 = listZones.FirstOrDefault((ZoneDto z) => z.IdZones.ToString() == idZonesActual);
-										if (zoneDto2 != null)
+										ZoneDto actualZoneDto = listZones.FirstOrDefault((ZoneDto z) => z.IdZones.ToString() == idZonesActual);
+										if (actualZoneDto != null)
 										{
-											zones += ((zones == "") ? zoneDto2.Name : (" | " + zoneDto2.Name));
+											zones += ((zones == "") ? actualZoneDto.Name : (" | " + actualZoneDto.Name));
 											updateSql += $"UPDATE Moviments SET idZones = '{idZoneGuid}' WHERE idMoviments = '{movementAggregate.Movement.IdMoviments}'; ";
 										}
 									}
@@ -1134,8 +1134,7 @@ public class logicReportGeneral
 								}
 								// The day-off column always receives the formatted total here,
 								// even when nothing was added.
-								string dayOffTotalText = (paramExtraHoursFormatHHmm ? dayOffTotal.HoursToHourFormat() : Math.Round(dayOffTotal, 2).ToString());
-								extraHoursOnDayOff = dayOffTotalText;
+								extraHoursOnDayOff = (paramExtraHoursFormatHHmm ? dayOffTotal.HoursToHourFormat() : Math.Round(dayOffTotal, 2).ToString());
 							}
 						}
 						if (addExtraHoursParamToDescription)
@@ -1174,23 +1173,23 @@ public class logicReportGeneral
 							// "efectiveHoursOriginal" column receives efectiveHours. The
 							// "efectiveHours" column receives efectiveHoursToUse, which is the
 							// manual value when one is flagged.
-							result.Rows.Add(idEmployeeStr, number, empName, empDepName, date, date.DateTimeToStringToShowToUser(), weekDayName, weekCalc, movEntry1, movExit1, movEntry2, movExit2, movEntry3, movExit3, movEntry4, movExit4, movEntry5, movExit5, expectedHours, efectiveHours, extraHoursToDisplay, lateTime, dayExtraInfo, absenceInfo, hasErrors.ToString(), hoursExpectedWork, hoursEfectiveWork, hoursLateTime, hoursExtra, rowTextColor, rowBackColor, rhEmpNumber, empScheduleInfo, packageHoursMonthBefore, packageHoursBalanceDay, packageHoursBalanceMonth, packageHoursBalanceMonthAccumulated, dayResume.WorkResume.IdWorkResume.ToString(), m, m2, m3, m4, m5, m6, m7, m8, m9, m10, startOfDay, endOfDay, nightWork, extraHoursOriginalValue, extraHoursManualValue, extraHoursToDisplay, dayResume.WorkResume.ExtraHoursAproved, packageHoursBalanceDayManual, idHoursPackageResume, packageHoursBalanceDayOriginal, hourPackageApproved, justificationByEmployee, systemAbsencesDeleted, closed, movementsDetails, true, fault, extraHoursDefault, extraHoursFirstExtraHour, extraHoursSecondExtraHour, extraHoursThirdExtraHour, extraHoursSaturdays, extraHoursSundays, extraHoursHolidays, extraHoursDay, extraHoursNight, extraHoursNocturnal, extraHoursUntilLimit, extraHoursAfterLimit, extraHoursOnDayOff, extraHoursWorkOnHolidays, extraHoursWorkOnSundays, extraHoursWorkOnSaturdays, extraHoursFirstExtraHourNight, extraHoursSecondExtraHourNight, extraHoursOnDayOffNight, zones, efectiveWorkHoursManual, efectiveWorkHoursManualValue, efectiveHoursToUse, fullEfectiveHours, closedToEmployees, observations, DateTimeHelper.TimeSpanToHourFormat(diurnalWork), isOnVacancies ? "S" : "N", isOnAbsences ? "S" : "N", (dayResume.WorkResume.IdSchedule == AppIdentifiers.idSchedules) ? "S" : "N");
+							result.Rows.Add(idEmployeeStr, number, empName, empDepName, date, date.DateTimeToStringToShowToUser(), weekDayName, weekCalc, movEntry1, movExit1, movEntry2, movExit2, movEntry3, movExit3, movEntry4, movExit4, movEntry5, movExit5, expectedHours, efectiveHours, extraHoursToDisplay, lateTime, dayExtraInfo, absenceInfo, hasErrors.ToString(), hoursExpectedWork, hoursEfectiveWork, hoursLateTime, hoursExtra, rowTextColor, rowBackColor, rhEmpNumber, empScheduleInfo, packageHoursMonthBefore, packageHoursBalanceDay, packageHoursBalanceMonth, packageHoursBalanceMonthAccumulated, dayResume.WorkResume.IdWorkResume.ToString(), m1, m2, m3, m4, m5, m6, m7, m8, m9, m10, startOfDay, endOfDay, nightWork, extraHoursOriginalValue, extraHoursManualValue, extraHoursToDisplay, dayResume.WorkResume.ExtraHoursAproved, packageHoursBalanceDayManual, idHoursPackageResume, packageHoursBalanceDayOriginal, hourPackageApproved, justificationByEmployee, systemAbsencesDeleted, closed, movementsDetails, true, fault, extraHoursDefault, extraHoursFirstExtraHour, extraHoursSecondExtraHour, extraHoursThirdExtraHour, extraHoursSaturdays, extraHoursSundays, extraHoursHolidays, extraHoursDay, extraHoursNight, extraHoursNocturnal, extraHoursUntilLimit, extraHoursAfterLimit, extraHoursOnDayOff, extraHoursWorkOnHolidays, extraHoursWorkOnSundays, extraHoursWorkOnSaturdays, extraHoursFirstExtraHourNight, extraHoursSecondExtraHourNight, extraHoursOnDayOffNight, zones, efectiveWorkHoursManual, efectiveWorkHoursManualValue, efectiveHoursToUse, fullEfectiveHours, closedToEmployees, observations, DateTimeHelper.TimeSpanToHourFormat(diurnalWork), isOnVacancies ? "S" : "N", isOnAbsences ? "S" : "N", (dayResume.WorkResume.IdSchedule == AppIdentifiers.idSchedules) ? "S" : "N");
 							// Compared as text, so only the exact "00:00" counts as no extra
 							// hours. The lateness check below works the same way.
 							if (extraHoursToDisplay != "00:00")
 							{
 								hasExtraHoursDays = true;
-								resultResumeExtraHours.Rows.Add(idEmployeeStr, number, empName, empDepName, date, date.DateTimeToStringToShowToUser(), weekDayName, weekCalc, movEntry1, movExit1, movEntry2, movExit2, movEntry3, movExit3, movEntry4, movExit4, movEntry5, movExit5, expectedHours, efectiveHours, extraHoursToDisplay, lateTime, dayExtraInfo, absenceInfo, hasErrors.ToString(), hoursExpectedWork, hoursEfectiveWork, hoursLateTime, hoursExtra, rowTextColor, rowBackColor, rhEmpNumber, empScheduleInfo, packageHoursMonthBefore, packageHoursBalanceDay, packageHoursBalanceMonth, packageHoursBalanceMonthAccumulated, dayResume.WorkResume.IdWorkResume.ToString(), m, m2, m3, m4, m5, m6, m7, m8, m9, m10, startOfDay, endOfDay, nightWork, extraHoursOriginalValue, extraHoursManualValue, extraHoursToDisplay, dayResume.WorkResume.ExtraHoursAproved, packageHoursBalanceDayManual, idHoursPackageResume, packageHoursBalanceDayOriginal, hourPackageApproved, justificationByEmployee, systemAbsencesDeleted, closed, movementsDetails, true, fault, extraHoursDefault, extraHoursFirstExtraHour, extraHoursSecondExtraHour, extraHoursThirdExtraHour, extraHoursSaturdays, extraHoursSundays, extraHoursHolidays, extraHoursDay, extraHoursNight, extraHoursNocturnal, extraHoursUntilLimit, extraHoursAfterLimit, extraHoursOnDayOff, extraHoursWorkOnHolidays, extraHoursWorkOnSundays, extraHoursWorkOnSaturdays, extraHoursFirstExtraHourNight, extraHoursSecondExtraHourNight, extraHoursOnDayOffNight, zones, efectiveWorkHoursManual, efectiveWorkHoursManualValue, efectiveHoursToUse, fullEfectiveHours, closedToEmployees, observations, DateTimeHelper.TimeSpanToHourFormat(diurnalWork), isOnVacancies ? "S" : "N", isOnAbsences ? "S" : "N", (dayResume.WorkResume.IdSchedule == AppIdentifiers.idSchedules) ? "S" : "N");
+								resultResumeExtraHours.Rows.Add(idEmployeeStr, number, empName, empDepName, date, date.DateTimeToStringToShowToUser(), weekDayName, weekCalc, movEntry1, movExit1, movEntry2, movExit2, movEntry3, movExit3, movEntry4, movExit4, movEntry5, movExit5, expectedHours, efectiveHours, extraHoursToDisplay, lateTime, dayExtraInfo, absenceInfo, hasErrors.ToString(), hoursExpectedWork, hoursEfectiveWork, hoursLateTime, hoursExtra, rowTextColor, rowBackColor, rhEmpNumber, empScheduleInfo, packageHoursMonthBefore, packageHoursBalanceDay, packageHoursBalanceMonth, packageHoursBalanceMonthAccumulated, dayResume.WorkResume.IdWorkResume.ToString(), m1, m2, m3, m4, m5, m6, m7, m8, m9, m10, startOfDay, endOfDay, nightWork, extraHoursOriginalValue, extraHoursManualValue, extraHoursToDisplay, dayResume.WorkResume.ExtraHoursAproved, packageHoursBalanceDayManual, idHoursPackageResume, packageHoursBalanceDayOriginal, hourPackageApproved, justificationByEmployee, systemAbsencesDeleted, closed, movementsDetails, true, fault, extraHoursDefault, extraHoursFirstExtraHour, extraHoursSecondExtraHour, extraHoursThirdExtraHour, extraHoursSaturdays, extraHoursSundays, extraHoursHolidays, extraHoursDay, extraHoursNight, extraHoursNocturnal, extraHoursUntilLimit, extraHoursAfterLimit, extraHoursOnDayOff, extraHoursWorkOnHolidays, extraHoursWorkOnSundays, extraHoursWorkOnSaturdays, extraHoursFirstExtraHourNight, extraHoursSecondExtraHourNight, extraHoursOnDayOffNight, zones, efectiveWorkHoursManual, efectiveWorkHoursManualValue, efectiveHoursToUse, fullEfectiveHours, closedToEmployees, observations, DateTimeHelper.TimeSpanToHourFormat(diurnalWork), isOnVacancies ? "S" : "N", isOnAbsences ? "S" : "N", (dayResume.WorkResume.IdSchedule == AppIdentifiers.idSchedules) ? "S" : "N");
 							}
 							if (dayResume.WorkResume.IsOnAbsences)
 							{
 								hasAbsencesDays = true;
-								resultResumeAbsences.Rows.Add(idEmployeeStr, number, empName, empDepName, date, date.DateTimeToStringToShowToUser(), weekDayName, weekCalc, movEntry1, movExit1, movEntry2, movExit2, movEntry3, movExit3, movEntry4, movExit4, movEntry5, movExit5, expectedHours, efectiveHours, extraHoursToDisplay, lateTime, dayExtraInfo, absenceInfo, hasErrors.ToString(), hoursExpectedWork, hoursEfectiveWork, hoursLateTime, hoursExtra, rowTextColor, rowBackColor, rhEmpNumber, empScheduleInfo, packageHoursMonthBefore, packageHoursBalanceDay, packageHoursBalanceMonth, packageHoursBalanceMonthAccumulated, dayResume.WorkResume.IdWorkResume.ToString(), m, m2, m3, m4, m5, m6, m7, m8, m9, m10, startOfDay, endOfDay, nightWork, extraHoursOriginalValue, extraHoursManualValue, extraHoursToDisplay, dayResume.WorkResume.ExtraHoursAproved, packageHoursBalanceDayManual, idHoursPackageResume, packageHoursBalanceDayOriginal, hourPackageApproved, justificationByEmployee, systemAbsencesDeleted, closed, movementsDetails, true, fault, extraHoursDefault, extraHoursFirstExtraHour, extraHoursSecondExtraHour, extraHoursThirdExtraHour, extraHoursSaturdays, extraHoursSundays, extraHoursHolidays, extraHoursDay, extraHoursNight, extraHoursNocturnal, extraHoursUntilLimit, extraHoursAfterLimit, extraHoursOnDayOff, extraHoursWorkOnHolidays, extraHoursWorkOnSundays, extraHoursWorkOnSaturdays, extraHoursFirstExtraHourNight, extraHoursSecondExtraHourNight, extraHoursOnDayOffNight, zones, efectiveWorkHoursManual, efectiveWorkHoursManualValue, efectiveHoursToUse, fullEfectiveHours, closedToEmployees, observations, DateTimeHelper.TimeSpanToHourFormat(diurnalWork), isOnVacancies ? "S" : "N", isOnAbsences ? "S" : "N", (dayResume.WorkResume.IdSchedule == AppIdentifiers.idSchedules) ? "S" : "N");
+								resultResumeAbsences.Rows.Add(idEmployeeStr, number, empName, empDepName, date, date.DateTimeToStringToShowToUser(), weekDayName, weekCalc, movEntry1, movExit1, movEntry2, movExit2, movEntry3, movExit3, movEntry4, movExit4, movEntry5, movExit5, expectedHours, efectiveHours, extraHoursToDisplay, lateTime, dayExtraInfo, absenceInfo, hasErrors.ToString(), hoursExpectedWork, hoursEfectiveWork, hoursLateTime, hoursExtra, rowTextColor, rowBackColor, rhEmpNumber, empScheduleInfo, packageHoursMonthBefore, packageHoursBalanceDay, packageHoursBalanceMonth, packageHoursBalanceMonthAccumulated, dayResume.WorkResume.IdWorkResume.ToString(), m1, m2, m3, m4, m5, m6, m7, m8, m9, m10, startOfDay, endOfDay, nightWork, extraHoursOriginalValue, extraHoursManualValue, extraHoursToDisplay, dayResume.WorkResume.ExtraHoursAproved, packageHoursBalanceDayManual, idHoursPackageResume, packageHoursBalanceDayOriginal, hourPackageApproved, justificationByEmployee, systemAbsencesDeleted, closed, movementsDetails, true, fault, extraHoursDefault, extraHoursFirstExtraHour, extraHoursSecondExtraHour, extraHoursThirdExtraHour, extraHoursSaturdays, extraHoursSundays, extraHoursHolidays, extraHoursDay, extraHoursNight, extraHoursNocturnal, extraHoursUntilLimit, extraHoursAfterLimit, extraHoursOnDayOff, extraHoursWorkOnHolidays, extraHoursWorkOnSundays, extraHoursWorkOnSaturdays, extraHoursFirstExtraHourNight, extraHoursSecondExtraHourNight, extraHoursOnDayOffNight, zones, efectiveWorkHoursManual, efectiveWorkHoursManualValue, efectiveHoursToUse, fullEfectiveHours, closedToEmployees, observations, DateTimeHelper.TimeSpanToHourFormat(diurnalWork), isOnVacancies ? "S" : "N", isOnAbsences ? "S" : "N", (dayResume.WorkResume.IdSchedule == AppIdentifiers.idSchedules) ? "S" : "N");
 							}
 							if (lateTime != "00:00")
 							{
 								hasDelaysDays = true;
-								resultResumeDelays.Rows.Add(idEmployeeStr, number, empName, empDepName, date, date.DateTimeToStringToShowToUser(), weekDayName, weekCalc, movEntry1, movExit1, movEntry2, movExit2, movEntry3, movExit3, movEntry4, movExit4, movEntry5, movExit5, expectedHours, efectiveHours, extraHoursToDisplay, lateTime, dayExtraInfo, absenceInfo, hasErrors.ToString(), hoursExpectedWork, hoursEfectiveWork, hoursLateTime, hoursExtra, rowTextColor, rowBackColor, rhEmpNumber, empScheduleInfo, packageHoursMonthBefore, packageHoursBalanceDay, packageHoursBalanceMonth, packageHoursBalanceMonthAccumulated, dayResume.WorkResume.IdWorkResume.ToString(), m, m2, m3, m4, m5, m6, m7, m8, m9, m10, startOfDay, endOfDay, nightWork, extraHoursOriginalValue, extraHoursManualValue, extraHoursToDisplay, dayResume.WorkResume.ExtraHoursAproved, packageHoursBalanceDayManual, idHoursPackageResume, packageHoursBalanceDayOriginal, hourPackageApproved, justificationByEmployee, systemAbsencesDeleted, closed, movementsDetails, true, fault, extraHoursDefault, extraHoursFirstExtraHour, extraHoursSecondExtraHour, extraHoursThirdExtraHour, extraHoursSaturdays, extraHoursSundays, extraHoursHolidays, extraHoursDay, extraHoursNight, extraHoursNocturnal, extraHoursUntilLimit, extraHoursAfterLimit, extraHoursOnDayOff, extraHoursWorkOnHolidays, extraHoursWorkOnSundays, extraHoursWorkOnSaturdays, extraHoursFirstExtraHourNight, extraHoursSecondExtraHourNight, extraHoursOnDayOffNight, zones, efectiveWorkHoursManual, efectiveWorkHoursManualValue, efectiveHoursToUse, fullEfectiveHours, closedToEmployees, observations, DateTimeHelper.TimeSpanToHourFormat(diurnalWork), isOnVacancies ? "S" : "N", isOnAbsences ? "S" : "N", (dayResume.WorkResume.IdSchedule == AppIdentifiers.idSchedules) ? "S" : "N");
+								resultResumeDelays.Rows.Add(idEmployeeStr, number, empName, empDepName, date, date.DateTimeToStringToShowToUser(), weekDayName, weekCalc, movEntry1, movExit1, movEntry2, movExit2, movEntry3, movExit3, movEntry4, movExit4, movEntry5, movExit5, expectedHours, efectiveHours, extraHoursToDisplay, lateTime, dayExtraInfo, absenceInfo, hasErrors.ToString(), hoursExpectedWork, hoursEfectiveWork, hoursLateTime, hoursExtra, rowTextColor, rowBackColor, rhEmpNumber, empScheduleInfo, packageHoursMonthBefore, packageHoursBalanceDay, packageHoursBalanceMonth, packageHoursBalanceMonthAccumulated, dayResume.WorkResume.IdWorkResume.ToString(), m1, m2, m3, m4, m5, m6, m7, m8, m9, m10, startOfDay, endOfDay, nightWork, extraHoursOriginalValue, extraHoursManualValue, extraHoursToDisplay, dayResume.WorkResume.ExtraHoursAproved, packageHoursBalanceDayManual, idHoursPackageResume, packageHoursBalanceDayOriginal, hourPackageApproved, justificationByEmployee, systemAbsencesDeleted, closed, movementsDetails, true, fault, extraHoursDefault, extraHoursFirstExtraHour, extraHoursSecondExtraHour, extraHoursThirdExtraHour, extraHoursSaturdays, extraHoursSundays, extraHoursHolidays, extraHoursDay, extraHoursNight, extraHoursNocturnal, extraHoursUntilLimit, extraHoursAfterLimit, extraHoursOnDayOff, extraHoursWorkOnHolidays, extraHoursWorkOnSundays, extraHoursWorkOnSaturdays, extraHoursFirstExtraHourNight, extraHoursSecondExtraHourNight, extraHoursOnDayOffNight, zones, efectiveWorkHoursManual, efectiveWorkHoursManualValue, efectiveHoursToUse, fullEfectiveHours, closedToEmployees, observations, DateTimeHelper.TimeSpanToHourFormat(diurnalWork), isOnVacancies ? "S" : "N", isOnAbsences ? "S" : "N", (dayResume.WorkResume.IdSchedule == AppIdentifiers.idSchedules) ? "S" : "N");
 							}
 							// A day goes to the faults table on errors or fault. It also goes
 							// there on lateness when includeLateOnFault is set.
@@ -1203,7 +1202,7 @@ public class logicReportGeneral
 								{
 									absenceInfo = Resx.MissingMovements;
 								}
-								resultResumeFaults.Rows.Add(idEmployeeStr, number, empName, empDepName, date, date.DateTimeToStringToShowToUser(), weekDayName, weekCalc, movEntry1, movExit1, movEntry2, movExit2, movEntry3, movExit3, movEntry4, movExit4, movEntry5, movExit5, expectedHours, efectiveHours, extraHoursToDisplay, lateTime, dayExtraInfo, absenceInfo, hasErrors.ToString(), hoursExpectedWork, hoursEfectiveWork, hoursLateTime, hoursExtra, rowTextColor, rowBackColor, rhEmpNumber, empScheduleInfo, packageHoursMonthBefore, packageHoursBalanceDay, packageHoursBalanceMonth, packageHoursBalanceMonthAccumulated, dayResume.WorkResume.IdWorkResume.ToString(), m, m2, m3, m4, m5, m6, m7, m8, m9, m10, startOfDay, endOfDay, nightWork, extraHoursOriginalValue, extraHoursManualValue, extraHoursToDisplay, dayResume.WorkResume.ExtraHoursAproved, packageHoursBalanceDayManual, idHoursPackageResume, packageHoursBalanceDayOriginal, hourPackageApproved, justificationByEmployee, systemAbsencesDeleted, closed, movementsDetails, true, fault, extraHoursDefault, extraHoursFirstExtraHour, extraHoursSecondExtraHour, extraHoursThirdExtraHour, extraHoursSaturdays, extraHoursSundays, extraHoursHolidays, extraHoursDay, extraHoursNight, extraHoursNocturnal, extraHoursUntilLimit, extraHoursAfterLimit, extraHoursOnDayOff, extraHoursWorkOnHolidays, extraHoursWorkOnSundays, extraHoursWorkOnSaturdays, extraHoursFirstExtraHourNight, extraHoursSecondExtraHourNight, extraHoursOnDayOffNight, zones, efectiveWorkHoursManual, efectiveWorkHoursManualValue, efectiveHoursToUse, fullEfectiveHours, closedToEmployees, observations, DateTimeHelper.TimeSpanToHourFormat(diurnalWork), isOnVacancies ? "S" : "N", isOnAbsences ? "S" : "N", (dayResume.WorkResume.IdSchedule == AppIdentifiers.idSchedules) ? "S" : "N");
+								resultResumeFaults.Rows.Add(idEmployeeStr, number, empName, empDepName, date, date.DateTimeToStringToShowToUser(), weekDayName, weekCalc, movEntry1, movExit1, movEntry2, movExit2, movEntry3, movExit3, movEntry4, movExit4, movEntry5, movExit5, expectedHours, efectiveHours, extraHoursToDisplay, lateTime, dayExtraInfo, absenceInfo, hasErrors.ToString(), hoursExpectedWork, hoursEfectiveWork, hoursLateTime, hoursExtra, rowTextColor, rowBackColor, rhEmpNumber, empScheduleInfo, packageHoursMonthBefore, packageHoursBalanceDay, packageHoursBalanceMonth, packageHoursBalanceMonthAccumulated, dayResume.WorkResume.IdWorkResume.ToString(), m1, m2, m3, m4, m5, m6, m7, m8, m9, m10, startOfDay, endOfDay, nightWork, extraHoursOriginalValue, extraHoursManualValue, extraHoursToDisplay, dayResume.WorkResume.ExtraHoursAproved, packageHoursBalanceDayManual, idHoursPackageResume, packageHoursBalanceDayOriginal, hourPackageApproved, justificationByEmployee, systemAbsencesDeleted, closed, movementsDetails, true, fault, extraHoursDefault, extraHoursFirstExtraHour, extraHoursSecondExtraHour, extraHoursThirdExtraHour, extraHoursSaturdays, extraHoursSundays, extraHoursHolidays, extraHoursDay, extraHoursNight, extraHoursNocturnal, extraHoursUntilLimit, extraHoursAfterLimit, extraHoursOnDayOff, extraHoursWorkOnHolidays, extraHoursWorkOnSundays, extraHoursWorkOnSaturdays, extraHoursFirstExtraHourNight, extraHoursSecondExtraHourNight, extraHoursOnDayOffNight, zones, efectiveWorkHoursManual, efectiveWorkHoursManualValue, efectiveHoursToUse, fullEfectiveHours, closedToEmployees, observations, DateTimeHelper.TimeSpanToHourFormat(diurnalWork), isOnVacancies ? "S" : "N", isOnAbsences ? "S" : "N", (dayResume.WorkResume.IdSchedule == AppIdentifiers.idSchedules) ? "S" : "N");
 							}
 						}
 					}
@@ -1310,7 +1309,7 @@ public class logicReportGeneral
 				// searchStart.
 				if (pLogic.Parameters.ParametersDto.AllDaysInReports || pLogic.Parameters.ParametersDto.ShowExpectedHoursInAllReportDays)
 				{
-					while (minWorkHours < searchStop)
+					while (fillerDay < searchStop)
 					{
 						// A number of 0 is taken as not yet loaded and is reloaded from the
 						// employee record. If it stays 0, no filler row is written, but the cursor
@@ -1331,14 +1330,14 @@ public class logicReportGeneral
 							bool hasVacations = false;
 							if (pLogic.Parameters.ParametersDto.ShowExpectedHoursInAllReportDays)
 							{
-								DateTime dayStart = minWorkHours.Date;
+								DateTime dayStart = fillerDay.Date;
 								DateTime dayEnd = dayStart.AddDays(1.0).AddSeconds(-1.0);
 								// Same rules as the gap days before each resume: expected hours
 								// only from a held schedule on a non-holiday, which also bounds
 								// the absence lookup.
-								if (schedulesDictionary.ContainsKey(minWorkHours.Date) && schedulesDictionary[minWorkHours.Date].EmployeeHasSchedule && !pLogic.Core.VerifyHolidays(minWorkHours, idEmployeeStr))
+								if (schedulesDictionary.ContainsKey(fillerDay.Date) && schedulesDictionary[fillerDay.Date].EmployeeHasSchedule && !pLogic.Core.VerifyHolidays(fillerDay, idEmployeeStr))
 								{
-									ScheduleDto scheduleDto = schedulesDictionary[minWorkHours.Date];
+									ScheduleDto scheduleDto = schedulesDictionary[fillerDay.Date];
 									dayExpectedHours = scheduleDto.MinWorkHours.ToString("HH:mm");
 									dayStart = scheduleDto.StartOfDay;
 									dayEnd = scheduleDto.EndOfDay;
@@ -1366,7 +1365,7 @@ public class logicReportGeneral
 										dayAbsenceInfo = AbsenceHelper.BuildAbsenceInfo(absencesWithReasonListDto);
 									}
 								}
-								hasVacations = pLogic.Core.IsEmployeeOnVacations(idEmployeeStr, minWorkHours, out _);
+								hasVacations = pLogic.Core.IsEmployeeOnVacations(idEmployeeStr, fillerDay, out _);
 								if (hasVacations)
 								{
 									dayAbsenceInfo = ((dayAbsenceInfo.Trim() == "") ? Resx.Vacations : (dayAbsenceInfo + " | " + Resx.Vacations));
@@ -1374,7 +1373,7 @@ public class logicReportGeneral
 							}
 							if (!pLogic.Parameters.ParametersDto.AllDaysInReports && dayExpectedHours == "")
 							{
-								minWorkHours = minWorkHours.AddDays(1.0);
+								fillerDay = fillerDay.AddDays(1.0);
 								continue;
 							}
 							string textColor = string.Empty;
@@ -1396,13 +1395,13 @@ public class logicReportGeneral
 										backColor = pLogic.Parameters.ParametersDto.VacationsBackColor;
 										textColor = pLogic.Parameters.ParametersDto.VacationsTextColor;
 									}
-									else if (pLogic.Core.VerifyHolidays(minWorkHours, idEmployeeStr))
+									else if (pLogic.Core.VerifyHolidays(fillerDay, idEmployeeStr))
 									{
 										backColor = pLogic.Parameters.ParametersDto.HolidaysBackColor;
 										textColor = pLogic.Parameters.ParametersDto.HolidaysTextColor;
 										extraInfo = extraInfo + " - " + Resx.Holiday;
 									}
-									else if (BusinessCalendarHelper.IsWeekend(minWorkHours))
+									else if (BusinessCalendarHelper.IsWeekend(fillerDay))
 									{
 										backColor = pLogic.Parameters.ParametersDto.WeekendsBackColor;
 										textColor = pLogic.Parameters.ParametersDto.WeekendsTextColor;
@@ -1416,10 +1415,10 @@ public class logicReportGeneral
 							}
 							if (!pLogic.EmployeeDetails.Role.OnlyIsDataBool || !pLogic.Parameters.ParametersDto.OnlyShowToRolesOnlyIsDataDaysWithErrors)
 							{
-								AddDefaultDayOffRow(result, idEmployeeStr.ToString(), number, empName, empDepName, minWorkHours, dayExpectedHours, extraInfo, dayAbsenceInfo, textColor, backColor, rhEmpNumber, empScheduleInfo, randomId, hasVacations, hasAbsences);
+								AddDefaultDayOffRow(result, idEmployeeStr, number, empName, empDepName, fillerDay, dayExpectedHours, extraInfo, dayAbsenceInfo, textColor, backColor, rhEmpNumber, empScheduleInfo, randomId, hasVacations, hasAbsences);
 							}
 						}
-						minWorkHours = minWorkHours.AddDays(1.0);
+						fillerDay = fillerDay.AddDays(1.0);
 					}
 				}
 				// The employee is listed only when it has work resumes and at least one row in
@@ -1510,7 +1509,7 @@ public class logicReportGeneral
 		}
 		if (!string.IsNullOrWhiteSpace(baseText))
 		{
-			return baseText.TrimEnd(Array.Empty<char>()) + " | " + summary;
+			return baseText.TrimEnd() + " | " + summary;
 		}
 		return summary;
 	}
