@@ -36,9 +36,9 @@ namespace track.infrastructure.data.Repositories
             {
                 List<ParameterDto> rows = _crud.GetAll<ParameterDto>()?.ToList()
                     ?? new List<ParameterDto>();
-                Parameters logic = new Parameters(null);
-                logic.LoadParameters(logic, rows);
-                return logic.ParametersDto ?? new ParameterSettings();
+                Parameters parameters = new Parameters(null);
+                parameters.LoadParameters(parameters, rows);
+                return parameters.ParametersDto ?? new ParameterSettings();
             }
             catch (Exception ex)
             {

@@ -157,7 +157,7 @@ namespace track.infrastructure.data.Repositories
                 return new List<EmployeeAlertProcessingModel>();
             }
 
-            var cAlertTypesSql = DomainLogicHelper.ListGuidToStringSql(supportedAlertTypes.ToList());
+            var alertTypesSql = DomainLogicHelper.ListGuidToStringSql(supportedAlertTypes.ToList());
             // An alert is due when it was last processed before processDate or never processed.
             // Alert, link, employee and department must all be live.
             var query = $@"
@@ -175,11 +175,11 @@ namespace track.infrastructure.data.Repositories
                     AND d.deletedAt IS NULL
                     AND (ea.lastProcess < '{DateTimeHelper.DateTimeToString(processDate)}' OR ea.lastProcess IS NULL)
                     AND a.active = 1
-                    AND a.idAlertType IN ({cAlertTypesSql});";
+                    AND a.idAlertType IN ({alertTypesSql});";
 
             // Three split markers give four objects. The fourth is an EmployeeAlertProcessingModel
             // that only carries DepartmentName.
-            var cResult = _repository.QueryMultipleObjects<EmployeeAlertProcessingModel>(
+            return _repository.QueryMultipleObjects<EmployeeAlertProcessingModel>(
                     query,
                     new[] { typeof(EmployeeAlertDto), typeof(AlertDto), typeof(EmployeeDto), typeof(EmployeeAlertProcessingModel) },
                     objects =>
@@ -195,8 +195,6 @@ namespace track.infrastructure.data.Repositories
                     null,
                     "Split1,Split2,Split3")
                 .ToList();
-
-            return cResult;
         }
 
         /// <summary>

@@ -242,7 +242,7 @@ namespace track.infrastructure.data.Repositories
         /// </summary>
         public List<AccessGrantScheduleRowDto> ListEmployeeAccessSchedules(Guid employeeId, DateTime date)
         {
-            const string cSql = @"
+            const string sql = @"
                 SET DATEFORMAT ymd;
                 SELECT acs.idAccessSchedules AS IdAccessSchedules, acs.name AS Name, acs.start AS Start, acs.stop AS Stop
                 FROM EmployeesAccessSchedules eas
@@ -253,7 +253,7 @@ namespace track.infrastructure.data.Repositories
                   AND eas.enable = 1";
 
             return _repository.QueryCustom<AccessGrantScheduleRowDto>(
-                cSql,
+                sql,
                 new { employeeId, day = date.Day, month = date.Month, year = date.Year }).ToList();
         }
 
@@ -263,7 +263,7 @@ namespace track.infrastructure.data.Repositories
         /// </summary>
         public List<AccessGrantScheduleRowDto> ListVisitorSchedules(int visitorNumber, DateTime date)
         {
-            const string cSql = @"
+            const string sql = @"
                 SET DATEFORMAT ymd;
                 SELECT vs.idVisitorsSchedules AS IdAccessSchedules, v.name AS Name, vs.initHour AS Start, vs.endHour AS Stop
                 FROM VisitorsSchedules vs
@@ -274,11 +274,11 @@ namespace track.infrastructure.data.Repositories
 
             // Half-open range over the whole calendar day. Example: 14:30 on a date gives 00:00
             // that day up to, but not including, 00:00 the next day.
-            var cDayStart = date.Date;
+            var dayStart = date.Date;
 
             return _repository.QueryCustom<AccessGrantScheduleRowDto>(
-                cSql,
-                new { visitorNumber, dayStart = cDayStart, dayEnd = cDayStart.AddDays(1) }).ToList();
+                sql,
+                new { visitorNumber, dayStart, dayEnd = dayStart.AddDays(1) }).ToList();
         }
 
         /// <summary>
@@ -287,7 +287,7 @@ namespace track.infrastructure.data.Repositories
         /// </summary>
         public AccessGrantMovementRowDto LastGrantedEmployeeMovement(Guid employeeId, DateTime from, DateTime to)
         {
-            const string cSql = @"
+            const string sql = @"
                 SET DATEFORMAT ymd;
                 SELECT TOP 1 idMoviments AS Id, movimentType AS MovementType, idMovimentsDirection AS DirectionId, date AS Date,
                     isTimeMoviment AS IsTimeMovement, isAccessMoviment AS IsAccessMovement
@@ -298,7 +298,7 @@ namespace track.infrastructure.data.Repositories
                 ORDER BY date DESC";
 
             return _repository.QueryCustom<AccessGrantMovementRowDto>(
-                cSql,
+                sql,
                 new { employeeId, from, to, granted = AppIdentifiers.idMovimentsTypeAccessGranted })
                 .FirstOrDefault();
         }
@@ -309,7 +309,7 @@ namespace track.infrastructure.data.Repositories
         /// </summary>
         public AccessGrantMovementRowDto LastGrantedVisitorMovement(Guid visitorId, DateTime from, DateTime to)
         {
-            const string cSql = @"
+            const string sql = @"
                 SET DATEFORMAT ymd;
                 SELECT TOP 1 idMovimentsVisitos AS Id, movimentType AS MovementType, idMovimentsDirection AS DirectionId, date AS Date,
                     idAccessSchedules AS ScheduleId
@@ -320,7 +320,7 @@ namespace track.infrastructure.data.Repositories
                 ORDER BY date DESC";
 
             return _repository.QueryCustom<AccessGrantMovementRowDto>(
-                cSql,
+                sql,
                 new { visitorId, from, to, granted = AppIdentifiers.idMovimentsTypeAccessGranted })
                 .FirstOrDefault();
         }
@@ -330,7 +330,7 @@ namespace track.infrastructure.data.Repositories
         /// </summary>
         public List<AccessGrantMovementRowDto> ListGrantedVisitorMovements(Guid visitorId, DateTime from, DateTime to)
         {
-            const string cSql = @"
+            const string sql = @"
                 SET DATEFORMAT ymd;
                 SELECT idMovimentsVisitos AS Id, movimentType AS MovementType, idMovimentsDirection AS DirectionId, date AS Date,
                     idAccessSchedules AS ScheduleId
@@ -340,7 +340,7 @@ namespace track.infrastructure.data.Repositories
                   AND movimentType = @granted";
 
             return _repository.QueryCustom<AccessGrantMovementRowDto>(
-                cSql,
+                sql,
                 new { visitorId, from, to, granted = AppIdentifiers.idMovimentsTypeAccessGranted })
                 .ToList();
         }
@@ -350,7 +350,7 @@ namespace track.infrastructure.data.Repositories
         /// </summary>
         public Guid? LastVisitorDirection(Guid visitorId, DateTime day)
         {
-            const string cSql = @"
+            const string sql = @"
                 SET DATEFORMAT ymd;
                 SELECT TOP 1 idMovimentsDirection AS DirectionId
                 FROM MovimentsVisitors
@@ -358,14 +358,14 @@ namespace track.infrastructure.data.Repositories
                   AND date >= @dayStart AND date < @dayEnd
                 ORDER BY date DESC";
 
-            var cDayStart = day.Date;
-            var cLast = _repository.QueryCustom<AccessGrantMovementRowDto>(
-                    cSql,
-                    new { visitorId, dayStart = cDayStart, dayEnd = cDayStart.AddDays(1) })
+            var dayStart = day.Date;
+            var last = _repository.QueryCustom<AccessGrantMovementRowDto>(
+                    sql,
+                    new { visitorId, dayStart, dayEnd = dayStart.AddDays(1) })
                 .FirstOrDefault();
 
             // A movement whose direction is Guid.Empty counts the same as no movement.
-            return cLast != null && cLast.DirectionId != Guid.Empty ? cLast.DirectionId : (Guid?)null;
+            return last != null && last.DirectionId != Guid.Empty ? last.DirectionId : (Guid?)null;
         }
 
         /// <summary>
