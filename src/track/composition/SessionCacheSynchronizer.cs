@@ -592,8 +592,7 @@ namespace track.composition
 
             if (current is Guid)
             {
-                var expectedGuid = Guid.Empty;
-                if (Guid.TryParse(Convert.ToString(expected, CultureInfo.InvariantCulture), out expectedGuid))
+                if (Guid.TryParse(Convert.ToString(expected, CultureInfo.InvariantCulture), out var expectedGuid))
                 {
                     return (Guid)current == expectedGuid;
                 }
