@@ -4,9 +4,9 @@ using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Text;
 
-namespace DJONBJGKFBMHIINDNKALBOBJFIMEEJJIBJMA
+namespace track.resources
 {
-    internal partial class JFAPANBDMFNIMDDBPFHCFKOMCCLLGBFGBNMH
+    internal partial class EncryptedStringTable
     {
         private const string ResourceName = "f47fad62-c24d-42bf-8f2d-4ff2f8a5f164";
 
@@ -15,13 +15,13 @@ namespace DJONBJGKFBMHIINDNKALBOBJFIMEEJJIBJMA
         private static readonly byte[] IvPlaceholder = new byte[16];
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static string EEFFBPFCKPCJAFKBBGKJCMDHBONPMDELPABO(int offset)
+        internal static string GetString(int offset)
         {
             // The table is built only while the cache is empty; later calls reuse it and only read
             // one entry.
-            if (n9mkvQaEO.Length == 0)
+            if (table.Length == 0)
             {
-                Type ownerType = typeof(JFAPANBDMFNIMDDBPFHCFKOMCCLLGBFGBNMH);
+                Type ownerType = typeof(EncryptedStringTable);
                 BinaryReader reader = new BinaryReader(ownerType.Assembly.GetManifestResourceStream(ResourceName));
                 reader.BaseStream.Position = 0L;
                 byte[] data = reader.ReadBytes((int)reader.BaseStream.Length);
@@ -54,7 +54,7 @@ namespace DJONBJGKFBMHIINDNKALBOBJFIMEEJJIBJMA
 
                 if (offset == -1)
                 {
-                    SymmetricAlgorithm algorithm = NCAIBBILHJAAALJHJOMAAKEAKOANAFJBFMBM();
+                    SymmetricAlgorithm algorithm = CreateAlgorithm();
                     algorithm.Mode = CipherMode.CBC;
                     ICryptoTransform decryptor = algorithm.CreateDecryptor(key, iv);
                     MemoryStream output = new MemoryStream();
@@ -62,11 +62,11 @@ namespace DJONBJGKFBMHIINDNKALBOBJFIMEEJJIBJMA
                     cryptoStream.Write(data, 0, data.Length);
                     // Processes the final block before the output is read.
                     cryptoStream.FlushFinalBlock();
-                    n9mkvQaEO = output.ToArray();
+                    table = output.ToArray();
                     output.Close();
                     cryptoStream.Close();
                     reader.Close();
-                    data = n9mkvQaEO;
+                    data = table;
                 }
 
                 // A length of 10 gives two full words plus one 2-byte partial word.
@@ -175,16 +175,16 @@ namespace DJONBJGKFBMHIINDNKALBOBJFIMEEJJIBJMA
                     }
                 }
 
-                n9mkvQaEO = result;
+                table = result;
             }
 
             // Each entry is a 4-byte length in bytes, then that many bytes of UTF-16 text; a bad
             // offset throws here, outside the fallback.
-            int length = BitConverter.ToInt32(n9mkvQaEO, offset);
+            int length = BitConverter.ToInt32(table, offset);
             try
             {
                 byte[] bytes = new byte[length];
-                Array.Copy(n9mkvQaEO, offset + 4, bytes, 0, length);
+                Array.Copy(table, offset + 4, bytes, 0, length);
                 return Encoding.Unicode.GetString(bytes, 0, bytes.Length);
             }
             catch
